@@ -1,0 +1,256 @@
+using System;
+
+/// <summary>
+/// Asks the player whether to rest and to which time of day, then shows a bar while the rest runs.
+/// </summary>
+[System.Serializable]
+public class WantToSleepDialog : UnityEngine.MonoBehaviour
+{
+    public UnityEngine.GUISkin skin;
+    public UnityEngine.Rect rect;
+    private GUIState state;
+    private float totalTime;
+    private UnityEngine.GUIStyle pStyle;
+    private UnityEngine.Rect cdRect;
+    private float barWPercent;
+    private float barHPercent;
+    private UnityEngine.Rect barRect;
+    private UnityEngine.Rect progressRect;
+    private float timeLeft;
+    public WantToSleepDialog()
+    {
+        rect = new UnityEngine.Rect(0, 0, 200, 100);
+        cdRect = new UnityEngine.Rect(0, 0, 250, 150);
+        barWPercent = 70;
+        barHPercent = 20;
+    }
+    public virtual void Awake()
+    {
+        // Kept across scene loads, so PlayerRest's callbacks stay bound to this instance.
+        UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
+        PlayerRest.ActivateRestDialog = new PlayerRest.GUIActivateCallback(this.ActivateDialog);
+        PlayerRest.ActivateCountdownTimer = t => this.ActivateCountdownTimer(t);
+        PlayerRest.DeactivateDialog = resetCreatures => this.EndDialog(resetCreatures);
+        // Stays disabled until PlayerRest calls back, so Update and OnGUI do nothing meanwhile.
+        this.enabled = false;
+        // Places the dialog 30 pixels from the top right edge of the screen.
+        rect.x = UnityEngine.Screen.width - rect.width - 30;
+        rect.y = 30;
+    }
+    public virtual void ActivateDialog()
+    {
+        UnityEngine.Debug.Log("Dialog activated");
+        state = GUIState.Dialog;
+        this.enabled = true;
+        // The cursor is unlocked before otherIsOpen is set, because UnlockCursor does nothing
+        // while otherIsOpen is true.
+        WindowManager.UnlockCursor();
+        WindowManager.isLocked = true;
+        WindowManager.otherIsOpen = true;
+    }
+    /// <summary>
+    /// resetCreatures is taken as object and converted with Boo truthiness.
+    /// </summary>
+    public virtual void EndDialog(object resetCreatures)
+    {
+        CreatureTrigger[] triggerArray1;
+        if (Boo.Lang.Runtime.RuntimeServices.ToBool(resetCreatures))
+        {
+            triggerArray1 = (CreatureTrigger[])UnityEngine.Object.FindObjectsOfType(typeof(CreatureTrigger));
+            int num1 = 0;
+            CreatureTrigger[] triggerArray2 = triggerArray1;
+            int num2;
+            for (num2 = triggerArray2.Length; num1 < num2; ++num1)
+            {
+                UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("destroying scent for ", ((UnityEngine.Object)((UnityEngine.Component)triggerArray2[num1]).transform).name));
+                triggerArray2[num1].ResetTrigger();
+                triggerArray2[num1].CancelPickUp();
+            }
+        }
+        this.enabled = false;
+        // The flags are cleared before RelockCursor, which only locks while otherIsOpen is false.
+        WindowManager.isLocked = false;
+        WindowManager.otherIsOpen = false;
+        WindowManager.RelockCursor();
+    }
+    public virtual void DialogGUI()
+    {
+        UnityEngine.GUI.Box(rect, string.Empty);
+        UnityEngine.Rect rect1 = new UnityEngine.Rect(rect.x + 20, rect.y + 20, rect.width, rect.height);
+        UnityEngine.GUILayout.BeginArea(rect1);
+        UnityEngine.GUILayout.Space(20);
+        UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
+        UnityEngine.GUILayout.Space(40);
+        UnityEngine.GUILayout.Label("Do you want to rest?", new UnityEngine.GUILayoutOption[0]);
+        UnityEngine.GUILayout.EndHorizontal();
+        UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
+        UnityEngine.GUILayout.Space(50);
+        if (UnityEngine.GUILayout.Button("Cancel", new UnityEngine.GUILayoutOption[]
+                { UnityEngine.GUILayout.Width(100) }))
+        {
+            PlayerRest.CancelRest();
+            EndDialog(false);
+        }
+        UnityEngine.GUILayout.EndHorizontal();
+        UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
+        UnityEngine.GUILayout.Space(65);
+        UnityEngine.GUILayout.Label("Sleep Until:", new UnityEngine.GUILayoutOption[0]);
+        UnityEngine.GUILayout.EndHorizontal();
+        UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
+        // The button for the current time of day is greyed out, so the rest always moves to
+        // another time.
+        bool flag;
+        if (PlayerRest.TODIndex == 0)
+            flag = false;
+        else
+            flag = true;
+        UnityEngine.GUI.enabled = flag;
+        if (UnityEngine.GUILayout.Button("Dawn", new UnityEngine.GUILayoutOption[]
+                { UnityEngine.GUILayout.Width(100) }))
+        {
+            PlayerRest.RestTo(0);
+            EndDialog(true);
+        }
+        bool flag2;
+        if (PlayerRest.TODIndex == 1)
+            flag2 = false;
+        else
+            flag2 = true;
+        UnityEngine.GUI.enabled = flag2;
+        if (UnityEngine.GUILayout.Button("Day", new UnityEngine.GUILayoutOption[]
+                { UnityEngine.GUILayout.Width(100) }))
+        {
+            PlayerRest.RestTo(1);
+            EndDialog(true);
+        }
+        // GUI.enabled is global state, so it is reset before the end of each row to keep later
+        // controls active.
+        UnityEngine.GUI.enabled = true;
+        UnityEngine.GUILayout.EndHorizontal();
+        UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
+        bool flag3;
+        if (PlayerRest.TODIndex == 2)
+            flag3 = false;
+        else
+            flag3 = true;
+        UnityEngine.GUI.enabled = flag3;
+        if (UnityEngine.GUILayout.Button("Dusk", new UnityEngine.GUILayoutOption[]
+                { UnityEngine.GUILayout.Width(100) }))
+        {
+            PlayerRest.RestTo(2);
+            EndDialog(true);
+        }
+        bool flag4;
+        if (PlayerRest.TODIndex == 3)
+            flag4 = false;
+        else
+            flag4 = true;
+        UnityEngine.GUI.enabled = flag4;
+        if (UnityEngine.GUILayout.Button("Night", new UnityEngine.GUILayoutOption[]
+                { UnityEngine.GUILayout.Width(100) }))
+        {
+            PlayerRest.RestTo(3);
+            EndDialog(true);
+        }
+        UnityEngine.GUI.enabled = true;
+        UnityEngine.GUILayout.EndHorizontal();
+        UnityEngine.GUILayout.EndArea();
+    }
+    /// <summary>
+    /// t is the real-time length of the rest in seconds.
+    /// </summary>
+    public virtual void ActivateCountdownTimer(float t)
+    {
+        UnityEngine.Debug.Log("Countdown activated");
+        timeLeft = t;
+        totalTime = t;
+        state = GUIState.Countdown;
+        this.enabled = true;
+        WindowManager.isLocked = true;
+        WindowManager.otherIsOpen = true;
+        cdRect.x = UnityEngine.Screen.width / 2 - cdRect.width / 2;
+        cdRect.y = UnityEngine.Screen.height / 2 - cdRect.height / 2;
+        // The bar takes 70% of the box width and 20% of its height, centred: in a 250 by 150 box
+        // it is 175 by 30.
+        barRect = new UnityEngine.Rect(0, 0, cdRect.width * barWPercent * 0.01f, cdRect.height * barHPercent * .01f);
+        barRect.x = cdRect.x + cdRect.width / 2 - barRect.width / 2;
+        barRect.y = cdRect.y + cdRect.height / 2 - barRect.height / 2;
+        progressRect = barRect;
+        // The fill starts empty at the same origin as the bar.
+        progressRect.width = 0;
+    }
+    public virtual void CountdownGUI()
+    {
+        UnityEngine.GUI.Box(cdRect, string.Empty);
+        UnityEngine.GUILayout.BeginArea(cdRect);
+        UnityEngine.GUILayout.Space(10);
+        UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
+        UnityEngine.GUILayout.FlexibleSpace();
+        UnityEngine.GUILayout.Label("Resting...", new UnityEngine.GUILayoutOption[0]);
+        UnityEngine.GUILayout.FlexibleSpace();
+        UnityEngine.GUILayout.EndHorizontal();
+        UnityEngine.GUILayout.FlexibleSpace();
+        UnityEngine.GUILayout.EndArea();
+        // The bar frame is drawn with the default skin, then the custom skin is put back for later
+        // drawing.
+        UnityEngine.GUI.skin = null;
+        UnityEngine.GUI.Box(barRect, string.Empty);
+        UnityEngine.GUI.skin = skin;
+        // The fill style and its one-pixel blue texture are built once and reused every frame.
+        if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(pStyle, null))
+        {
+            pStyle = new UnityEngine.GUIStyle();
+            pStyle.fixedWidth = 0;
+            pStyle.fixedHeight = 0;
+            pStyle.padding.left = 10;
+            pStyle.padding.right = 10;
+            UnityEngine.Texture2D texture2d1 = new UnityEngine.Texture2D(1, 1);
+            texture2d1.SetPixels(new UnityEngine.Color[]{ UnityEngine.Color.blue });
+            texture2d1.Apply(false);
+            pStyle.normal.background = texture2d1;
+        }
+        UnityEngine.GUI.Box(progressRect, string.Empty, pStyle);
+    }
+    public virtual void EndCountdown()
+    {
+        UnityEngine.Debug.Log("Ending countdown");
+        // The flags are cleared before PlayerRest is told the countdown ended; the cursor is not
+        // relocked here.
+        this.enabled = false;
+        WindowManager.isLocked = false;
+        WindowManager.otherIsOpen = false;
+        PlayerRest.CountdownFinished();
+    }
+    public virtual void Update()
+    {
+        if (state == GUIState.Countdown)
+            if (!(timeLeft <= 0))
+            {
+                timeLeft -= UnityEngine.Time.deltaTime;
+                // Clamped at zero so the fill never overruns the bar; the next frame then ends the
+                // countdown.
+                if (!(timeLeft >= 0))
+                    timeLeft = 0;
+                // Fraction elapsed: with totalTime 10 and 2.5 left, the fill is 75% of the bar
+                // width. A totalTime of 0 never reaches here, because timeLeft starts at 0.
+                float single1 = (totalTime - timeLeft) / totalTime;
+                progressRect.width = barRect.width;
+                progressRect.width = progressRect.width * single1;
+            }
+            else
+                EndCountdown();
+    }
+    public virtual void OnGUI()
+    {
+        UnityEngine.GUI.skin = skin;
+        switch (state)
+        {
+            case GUIState.Dialog:
+                DialogGUI();
+                break;
+            case GUIState.Countdown:
+                CountdownGUI();
+                break;
+        }
+    }
+}
