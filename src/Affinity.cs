@@ -13,7 +13,7 @@ public class Affinity : UnityEngine.MonoBehaviour
 	
 	public virtual void Awake ()
 	{
-		GlobalStated.RegisterBehaviour(this, WQEpisode.HYBRID);
+		GlobalStated.RegisterBehaviour(this, WQEpisode.WE_2);
 		this.enabled = false;
 	}
 	

@@ -98,7 +98,7 @@ public class CarcassTrigger : MonoBehaviour {
 				// Nothing is registered if the player has left the area during the delays.
 				if(!playerExited) {	// Player can exit the carcass area before the spawn occurs
 					missionManager.RegisterStandaloneCarcass(carcassInstance.transform, destroyCoyoteOnEnemyDistance, this.gameObject,
-																							 spawnsCoyote ? CreatureType.coyote : CreatureType.grizzly);
+																							 spawnsCoyote ? CreatureType.Coyote : CreatureType.Grizzly);
 				}
 			}
 		}

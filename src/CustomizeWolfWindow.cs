@@ -269,11 +269,11 @@ public class CustomizeWolfWindow : MonoBehaviour {
 						Debug.Log("load target = "+LoadSaveGame.loadTarget);
 						// Only CROSSING is loaded directly. Every other target, or forceToCreek,
 						// loads CREEK.
-						if (LoadSaveGame.loadTarget == WQEpisode.CROSSING  && !forceToCreek) {
+						if (LoadSaveGame.loadTarget == WQEpisode.WE_1  && !forceToCreek) {
 							NetworkController.mainGameLevel=(int)LoadSaveGame.loadTarget;
 							Loader.LoadLevel(NetworkController.mainGameLevel);
 						} else {
-							Loader.LoadLevel((int)WQEpisode.CREEK);
+							Loader.LoadLevel((int)WQEpisode.WE_2);
 						}
 					} else {
 						((Component)rulesGUI).SendMessage("ShowRules");

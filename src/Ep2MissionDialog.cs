@@ -1,4 +1,3 @@
-using MTU;
 using UnityEngine;
 
 [System.Serializable]

@@ -17,7 +17,7 @@ public class ExtraFood : UnityEngine.MonoBehaviour
 	public virtual void Awake ()
 	{
         if (!GlobalState.DoNetworking)
-            GlobalStated.RegisterBehaviour(this, WQEpisode.HYBRID);
+            GlobalStated.RegisterBehaviour(this, WQEpisode.WE_2);
         else if (children)
             children.SetActiveRecursively(false);
 

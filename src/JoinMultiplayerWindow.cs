@@ -105,7 +105,7 @@ public class JoinMultiplayerWindow : MonoBehaviour
         // The argument must be a boxed bool; any other type throws an InvalidCastException here.
         privateFlag = (System.Boolean)thePrivateFlag;
 
-        NetworkController.main.privateFlag = (System.Boolean)thePrivateFlag;
+        NetworkController.privateFlag = (System.Boolean)thePrivateFlag;
 
         if (privateFlag)
         {

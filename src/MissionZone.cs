@@ -137,14 +137,14 @@ public class MissionZone : MonoBehaviour
 		}
 		else if(myMissionType == FixedMissionType.TerritoryChallenge)
 		{
-			if(GlobalStated.CurrentEpisode == WQEpisode.THREE)
+			if(GlobalStated.CurrentEpisode == WQEpisode.WE_1)
 				(FindObjectOfType(typeof(QuestAlert)) as QuestAlert).StartCoroutine((FindObjectOfType(typeof(QuestAlert)) as QuestAlert).ShowTutorial(6));
 			else
 				(FindObjectOfType(typeof(QuestAlert)) as QuestAlert).StartCoroutine((FindObjectOfType(typeof(QuestAlert)) as QuestAlert).ShowTutorial(16));
 			
 			StartCoroutine(PlaySoundOnEnter(missionStartSound));
 		}
-		else if(myMissionType == FixedMissionType.ElkHunt && !missionManager.GetElkHuntStatus() && NetworkController.main.IsLocalPlayer(triggerCreature.transform))
+		else if(myMissionType == FixedMissionType.ElkHunt && !missionManager.GetElkHuntStatus() && NetworkController.IsLocalPlayer(triggerCreature.transform))
 		{
 			(FindObjectOfType(typeof(QuestAlert)) as QuestAlert).StartCoroutine((FindObjectOfType(typeof(QuestAlert)) as QuestAlert).ShowTutorial(7));
 			
@@ -223,7 +223,7 @@ public class MissionZone : MonoBehaviour
 		
 		// Compass changes apply only for the local player, so remote wolves entering do not move
 		// this player's icon.
-		if(compassUnit.gameObject.active && !compassDisabled && NetworkController.main.IsLocalPlayer(triggerCreature.transform)) compassUnit.SetActiveMissionIcon(gameObject);
+		if(compassUnit.gameObject.active && !compassDisabled && NetworkController.IsLocalPlayer(triggerCreature.transform)) compassUnit.SetActiveMissionIcon(gameObject);
 	}
 	
 	public void DisableCompass()
@@ -270,7 +270,7 @@ public class MissionZone : MonoBehaviour
 	
 	public void OnZoneExit(Collider trigBy)
 	{
-		if(NetworkController.main.IsLocalPlayer(triggerCreature.transform) && compassUnit.gameObject.active && !compassDisabled) compassUnit.HideActiveMissionIcon(gameObject);
+		if(NetworkController.IsLocalPlayer(triggerCreature.transform) && compassUnit.gameObject.active && !compassDisabled) compassUnit.HideActiveMissionIcon(gameObject);
 		// destroy any scent trails in this zone.
 		if(scentTrails) DestroyScentTrails(trigBy, scentTrails);
 	}

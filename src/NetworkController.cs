@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Wolfquest;
 
 /// <summary>
 /// Persistent multiplayer controller, reached through the static main. It hosts or joins games,
@@ -196,7 +195,7 @@ public class NetworkController : MonoBehaviour {
 			if (s.StartsWith("loc:") && int.TryParse( s.Substring(4), out v ) && v > 0 && v < Application.levelCount ) mainGameLevel = v ;			
 		} // foreach
 		if ( t == -1 ) {
-			t = (int)DayTime.day ;
+			t = (int)DayTime.afternoon ;
 			Debug.LogWarning ( "Didn't get time of day with server info" ) ;
 		} else Debug.LogWarning ( "Got time of day " + t + " with server info" ) ;
 		PlayerRest.TodIndexInit(t);		// Set rest dialog from type of day
@@ -484,7 +483,7 @@ public class NetworkController : MonoBehaviour {
 			Physiology mp = WolfWalker.singleton.mate.GetComponent( typeof( Physiology ) ) as Physiology ;
 			Physiology wp = WolfWalker.singleton.GetComponent( typeof( Physiology ) ) as Physiology ;
 			// The test mate always gets the opposite sex of the player's wolf.
-			mp.sex = ( wp.sex == Sex.male ? Sex.female : Sex.male ) ;
+			mp.sex = ( wp.sex == Sex.Male ? Sex.Female : Sex.Male ) ;
 			mp.creatureName = "Test mate" ;
 			WolfPelts mpw = mp.GetComponentInChildren( typeof( WolfPelts ) ) as WolfPelts ;
 			mpw.SetPeltColor( Color.black, mp.transform ) ;

@@ -1,5 +1,4 @@
 using System;
-using MTU;
 using UnityEngine;
 
 [Serializable]

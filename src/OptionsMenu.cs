@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using Boo.Lang.Runtime;
 using UnityEngine;
+using AssemblyUnityScript;
 
 /// <summary>
 /// Pause menu. Opening it saves the HUD, minimap and controls state and turns them off; closing it

@@ -1,6 +1,5 @@
 using System;
 using Boo.Lang.Runtime;
-using MTU;
 using UnityEngine;
 
 [Serializable]

@@ -557,7 +557,7 @@ public class SocialController : MonoBehaviour
         // In the arctic episode, outside the final journey mission, aggressiveness is scaled by
         // the player's distance ratio from the den center. During that mission it is a flat ×0.6
         // instead.
-        if ( GlobalStated.CurrentEpisode == WQEpisode.ARCTIC )
+        if ( GlobalStated.CurrentEpisode == WQEpisode.WE_2 )
         {
             if ( !( ( Ep2Mission ) FinalJourneyMission.Main ).MissionIsActive )
                 aggressiveChance *= PuppyManager.Den.Territory.DistanceRatioFromCenter ( playerWolf.transform.position );
@@ -1585,7 +1585,7 @@ public class SocialController : MonoBehaviour
         // including the model swap and unrooting.
         if ( state == SocialState.Dead )
         {
-            if ( GlobalStated.CurrentEpisode == WQEpisode.ARCTIC )
+            if ( GlobalStated.CurrentEpisode == WQEpisode.WE_2 )
                 Ep2MissionManager.StrangerWolfFailure ();
             npcBoid.UpRoot ();
             npcWolf.SendMessage ( "ExitScene" );
@@ -1596,7 +1596,7 @@ public class SocialController : MonoBehaviour
         }
         else
         {
-            if ( GlobalStated.CurrentEpisode == WQEpisode.ARCTIC )
+            if ( GlobalStated.CurrentEpisode == WQEpisode.WE_2 )
             {
                 // In the arctic episode, fleeing counts as failure and every other ending counts
                 // as success.

@@ -462,8 +462,8 @@ public class Splash : MonoBehaviour
 						SetSkybox(0);	//Skybox 0 is desert, and is used on both maps
 						ToggleGUI(false);
 						customize.isMultiplayer = false; 		//Turns animations on for Wolf
-						LoadSaveGame.loadTarget = WQEpisode.ONE;
-						GlobalStated.CurrentEpisode = WQEpisode.ONE; 
+						LoadSaveGame.loadTarget = WQEpisode.WE_1;
+						GlobalStated.CurrentEpisode = WQEpisode.WE_1; 
 						MissionFSM.ResetStats();
 						customize.ToggleGUI();
 					}
@@ -477,7 +477,7 @@ public class Splash : MonoBehaviour
 						// Returning to the startup state is safe because OnGUI draws the load
 						// window before the startup screen while selectLoadFile is true.
 						LoadSaveGame.selectLoadFile = true;
-						LoadSaveGame.loadTarget = WQEpisode.ONE;
+						LoadSaveGame.loadTarget = WQEpisode.WE_1;
 						SaveUtil.Init(); 		//Checks if save slot is empty
 						
 						chooseSP 	= false;
@@ -486,9 +486,9 @@ public class Splash : MonoBehaviour
 					GUILayout.Space(buttonVSpace);
 					if (SaveUtil.Episode2Available){
 						if (GUILayout.Button("Slough Creek", GUILayout.Width(buttonWidth))){
-							LoadSaveGame.loadTarget = WQEpisode.TWO;
+							LoadSaveGame.loadTarget = WQEpisode.WE_2;
 							LoadSaveGame.selectLoadFile = true;
-							GlobalStated.CurrentEpisode = WQEpisode.TWO; 
+							GlobalStated.CurrentEpisode = WQEpisode.WE_2; 
 							SaveUtil.Init(); 		//Checks if save slot is empty	
 							chooseSP 	= false;
 							startup		= true;
@@ -589,7 +589,7 @@ public class Splash : MonoBehaviour
 				if (GUILayout.Button("Amethyst Mountain", GUILayout.Width(buttonWidth))){
 					SetSkybox(0);
 					ToggleGUI(false);
-					NetworkController.main.mainGameLevel = DemoLevels.teaser_level;
+					NetworkController.mainGameLevel = DemoLevels.teaser_level;
 					// Time of day and chat type are passed on before the network window opens, so
 					// the next level load picks them up.
 					TimeOfDayManager.SetTimeOnNextLoad((DayTime) timeOfDaySelection);
@@ -602,7 +602,7 @@ public class Splash : MonoBehaviour
 				if (GUILayout.Button("Slough Creek", GUILayout.Width(buttonWidth))){
 					SetSkybox(1);
 					ToggleGUI(false);
-					NetworkController.main.mainGameLevel = DemoLevels.main_level;
+					NetworkController.mainGameLevel = DemoLevels.main_level;
 					TimeOfDayManager.SetTimeOnNextLoad((DayTime) timeOfDaySelection);
 					ChatPhrasesModel.SetPrimaryChat(chatTypeSelection);
 					multiplayer.StartWindow(backToPrivate);
@@ -614,7 +614,7 @@ public class Splash : MonoBehaviour
 				if (GUILayout.Button("Slough Creek with Snowpack", GUILayout.Width(buttonWidth + 100))){
 					SetSkybox(1);
 					ToggleGUI(false);
-					NetworkController.main.mainGameLevel = DemoLevels.teaser_level_snow;
+					NetworkController.mainGameLevel = DemoLevels.teaser_level_snow;
 					TimeOfDayManager.SetTimeOnNextLoad((DayTime) timeOfDaySelection);
 					ChatPhrasesModel.SetPrimaryChat(chatTypeSelection);
 					multiplayer.StartWindow(backToPrivate);

@@ -105,7 +105,7 @@ public class StatsWindow : MonoBehaviour
                 dimensions.x = windowWidth - 200;
             }
 
-            if (LoadSaveGame.loadTarget == WQEpisode.Ep2_SumterValley &&
+            if (LoadSaveGame.loadTarget == WQEpisode.WE_2 &&
                 ((Ep2Mission) TrainPupsMission.Main).MissionIsUnlocked)
                 pupNames = PuppyManager.GetNames();
             Debug.Log(dimensions.x);
@@ -227,7 +227,7 @@ public class StatsWindow : MonoBehaviour
             GUILayout.Space(3);
         }
 
-        if (LoadSaveGame.loadTarget == WQEpisode.Ep2_SumterValley &&
+        if (LoadSaveGame.loadTarget == WQEpisode.WE_2 &&
             ((Ep2Mission) TrainPupsMission.Main).MissionIsUnlocked)
         {
             GUILayout.Space(5);
@@ -317,7 +317,7 @@ public class StatsWindow : MonoBehaviour
                     flag = false;
                 }
 
-                if (LoadSaveGame.loadTarget == WQEpisode.Ep2_SumterValley &&
+                if (LoadSaveGame.loadTarget == WQEpisode.WE_2 &&
                     ((Ep2Mission) TrainPupsMission.Main).MissionIsUnlocked && Ep2MissionManager.CanNamePups)
                 {
                     for (int i = 0; i < pupNames.Length; i++)
@@ -341,7 +341,7 @@ public class StatsWindow : MonoBehaviour
                     ((PlayerNameDisplay) WolfWalker.singleton.mate.GetComponent(typeof(PlayerNameDisplay))).wolfName = mateName;
                 }
 
-                if (LoadSaveGame.loadTarget == WQEpisode.Ep2_SumterValley &&
+                if (LoadSaveGame.loadTarget == WQEpisode.WE_2 &&
                     ((Ep2Mission) TrainPupsMission.Main).MissionIsUnlocked && Ep2MissionManager.CanNamePups)
                     PuppyManager.SetNames(pupNames);
                 // Re-enables the parent menu only if it was the opener; ToggleGUI then clears

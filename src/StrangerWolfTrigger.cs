@@ -237,7 +237,7 @@ public virtual IEnumerator EndEncounter (bool wasArena)
 {
 	WolfFSM wolfFSM = (WolfFSM)WolfWalker.singleton.GetComponent(typeof(WolfFSM));
 	wolfFSM.FrozenSocialEncounter = false;
-	if (GlobalStated.CurrentEpisode == WQEpisode.EP1)
+	if (GlobalStated.CurrentEpisode == WQEpisode.WE_1)
 	{
 		if (wasArena)
 		{

@@ -101,13 +101,13 @@ public partial class WolfCamera : MonoBehaviour
             
                 dialogs.RegisterListener(gameObject);
             
-                if (LoadSaveGame.loadTarget == WQEpisode.Ep2) {
+                if (LoadSaveGame.loadTarget == WQEpisode.WE_2) {
                     if (Loader.IsJustromMarking) {
                         dialogs.StartCoroutine(dialogs.ShowDialog(19));
                     } else {
                         dialogs.StartCoroutine(dialogs.ShowDialog(14));
                     }
-                } else if (LoadSaveGame.loadTarget == WQEpisode.Ep1 && !GlobalState.DoNetworking) {
+                } else if (LoadSaveGame.loadTarget == WQEpisode.WE_1 && !GlobalState.DoNetworking) {
                     if (!((MissionFSM)FindObjectOfType(typeof(MissionFSM))).GetMaritalStatus()) {
                         dialogs.StartCoroutine(dialogs.ShowDialog(0));
                     }
@@ -140,7 +140,7 @@ public partial class WolfCamera : MonoBehaviour
             ((MissionFSM)FindObjectOfType(typeof(MissionFSM))).RegisterEvent(MissionEvent.NetworkWolfCamInitComplete);
         }
 
-        if (GlobalStated.CurrentEpisode == WQEpisode.Ep2)
+        if (GlobalStated.CurrentEpisode == WQEpisode.WE_2)
         {
             PhysiologyBase.SubscribeToAggressors(new PhysiologyBase.AggressorCallback(this.PupEndangered), CreatureType.Pup);
             FinalJourneyMission.Main.MissionTriumphFunction = FinalJourneyFinished;

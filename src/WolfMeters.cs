@@ -53,7 +53,7 @@ public class WolfMeters : UnityEngine.MonoBehaviour
             energyTex[num1] = (UnityEngine.Texture2D)UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(
                 "wolfmeter_energy/newstrength00", (object)(num1 + 1)));
             // Pack and territory textures load only for Episode2; other episodes skip them.
-            if (LoadSaveGame.loadTarget != WQEpisode.Episode2)
+            if (LoadSaveGame.loadTarget != WQEpisode.WE_2)
                 continue;
             packTex[num1] = (UnityEngine.Texture2D)UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(
                 "wolfmeter_pack/pack_meter00", (object)(num1 + 1)));
@@ -77,7 +77,7 @@ public class WolfMeters : UnityEngine.MonoBehaviour
         SetEnergy(1);
         // Outside Episode2, or when networked, there is no badge and no pack or territory setup;
         // networked games also drop the pup icons and experience text.
-        if (LoadSaveGame.loadTarget != WQEpisode.Episode2 || GlobalState.DoNetworking)
+        if (LoadSaveGame.loadTarget != WQEpisode.WE_2 || GlobalState.DoNetworking)
         {
             statusBG = UnityEngine.GameObject.Find("wolfMateStatusBG");
             if ((bool)statusBG)
@@ -106,7 +106,7 @@ public class WolfMeters : UnityEngine.MonoBehaviour
     {
         // Badge and meters follow mission unlocks: neither, territory only, then territory and
         // pack.
-        if (GlobalStated.CurrentEpisode != WQEpisode.Episode1 && !GlobalState.DoNetworking)
+        if (GlobalStated.CurrentEpisode != WQEpisode.WE_1 && !GlobalState.DoNetworking)
         {
             if (!MarkTerritoryMission.Main.MissionIsUnlocked)
             {

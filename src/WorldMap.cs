@@ -189,7 +189,7 @@ public class WorldMap : MonoBehaviour {
 		GUILayout.FlexibleSpace();
 		// Pack Stats appears only for the second episode. Wolf movement is stopped here while the
 		// stats panel is open.
-		if(LoadSaveGame.loadTarget == WQEpisode.Second && GUILayout.Button("Pack Stats")) {
+		if(LoadSaveGame.loadTarget == WQEpisode.WE_2 && GUILayout.Button("Pack Stats")) {
 			((WolfWalker)FindObjectOfType(typeof(WolfWalker))).enabled=false;
 			statsPanel.ToggleGUI();
 			

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Steering and locomotion of a creature.
+/// </summary>
+[System.Serializable]
+public class BoidBase : MonoBehaviour {
+	// The pup being carried, null when none.
+	public Transform Pup;
+	public bool Swimming;
+	public bool constrainToGround = true;
+
+	public virtual bool TurnInProgress () {
+		throw new System.NotImplementedException();
+	}
+
+	public virtual void SuspendMovementAnimation (bool suspend) {
+		throw new System.NotImplementedException();
+	}
+
+	public virtual void SetBoidDisabled (bool disabled) {
+		throw new System.NotImplementedException();
+	}
+
+	public virtual void GrowRoots () {
+		throw new System.NotImplementedException();
+	}
+
+	public virtual void UpRoot () {
+		throw new System.NotImplementedException();
+	}
+
+	public virtual void SetSeekTarget (Transform target) {
+		throw new System.NotImplementedException();
+	}
+
+	public virtual void ExitScene () {
+		throw new System.NotImplementedException();
+	}
+
+	[RPC]
+	public virtual void NetworkDestroyBoid (NetworkViewID id) {
+		throw new System.NotImplementedException();
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the episode 2 missions. Each mission is a singleton reached through its own static Main.
+/// </summary>
+[System.Serializable]
+public abstract class Ep2Mission
+{
+	public delegate void DialogFunction(string dialogText, Ep2Mission mission);
+	public delegate void VoidFunction();
+	public delegate void BoolFunction(bool value);
+
+	public DialogFunction MissionInitFunction;
+	public string IntroDialogText;
+	public bool FirstRun = true;
+	public bool MissionIsActive = false;
+	public bool MissionIsUnlocked = false;
+
+	public static implicit operator bool(Ep2Mission mission)
+	{
+		return mission != null;
+	}
+
+	public void InitGUIFinished(bool finished)
+	{
+		throw new System.NotImplementedException();
+	}
+
+	public void MissionExit()
+	{
+		throw new System.NotImplementedException();
+	}
+
+	public void RegisterBehaviour(MonoBehaviour behaviour, string method)
+	{
+		throw new System.NotImplementedException();
+	}
+}

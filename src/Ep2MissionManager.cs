@@ -1,0 +1,53 @@
+using UnityEngine;
+
+/// <summary>
+/// The episode 2 mission progression: the current mission, the chosen den and the saved mission state.
+/// </summary>
+public static class Ep2MissionManager
+{
+	public static Ep2Mission CurrentMission;
+	public static string RegisteredDen;
+	public static bool CanNamePups = false;
+	public static bool LoadedFinalJourney = false;
+
+	public static string EncodedMissionStatus
+	{
+		get { throw new System.NotImplementedException(); }
+		set { throw new System.NotImplementedException(); }
+	}
+
+	public static void Shutdown()
+	{
+		throw new System.NotImplementedException();
+	}
+
+	public static void StartCattleRanch()
+	{
+		throw new System.NotImplementedException();
+	}
+
+	public static void StrangerWolfFailure()
+	{
+		throw new System.NotImplementedException();
+	}
+
+	public static void StrangerWolfSuccess()
+	{
+		throw new System.NotImplementedException();
+	}
+
+	public static void ResetToTrainPups()
+	{
+		throw new System.NotImplementedException();
+	}
+
+	public static void GameCompleted()
+	{
+		throw new System.NotImplementedException();
+	}
+
+	public static void RegisterElkHuntingGrounds(Transform huntingGrounds)
+	{
+		throw new System.NotImplementedException();
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public enum MusicEvent
+{
+	SetPendingMusic = 0
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Makes the scent objects that the scent view finds, and shows or hides them.
+/// </summary>
+public class ScentManager
+{
+	public static ScentInfoBase GetScentObject(Vector3 position, string objectName, Transform trail, Transform parent,
+		float length, float radius, string description, ParticleRenderer trailRenderer)
+	{
+		throw new System.NotImplementedException();
+	}
+
+	public static void SetScentsActive(bool active)
+	{
+		throw new System.NotImplementedException();
+	}
+}

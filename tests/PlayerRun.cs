@@ -1,0 +1,37 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+// Runs the player program (stubs/Player) as a user runs it: a script of commands, a level, a data folder of its own.
+public static class PlayerRun
+{
+	public static string NewDataFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	public static string Run(string script, string level = null, string dataFolder = null)
+	{
+		string dll = Path.Combine(AppContext.BaseDirectory, "Player.dll");
+		string scriptFile = Path.GetTempFileName();
+		File.WriteAllText(scriptFile, script);
+		var info = new ProcessStartInfo("dotnet");
+		info.ArgumentList.Add(dll);
+		if (level != null) { info.ArgumentList.Add("--level"); info.ArgumentList.Add(level); }
+		info.ArgumentList.Add(scriptFile);
+		info.RedirectStandardOutput = true;
+		info.RedirectStandardError = true;
+		info.Environment["STANDIN_DATA"] = dataFolder ?? NewDataFolder();
+		info.Environment["STANDIN_SEED"] = "1";
+		using (var p = Process.Start(info))
+		{
+			var err = p.StandardError.ReadToEndAsync();
+			string output = p.StandardOutput.ReadToEnd();
+			if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException(output); }
+			File.Delete(scriptFile);
+			return output + err.Result;
+		}
+	}
+}
