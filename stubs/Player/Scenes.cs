@@ -4,7 +4,7 @@ using UnityEngine;
 public static class Scenes
 {
 	public static readonly string[] LevelNames = {
-		"Splash", "AmethystMtn_terrain_work", "SloughCreek_terrain_work", "SloughCreekSnow_terrain_work", "GUI samples"
+		"Splash", "AmethystMtn", "SloughCreek", "SloughCreekSnow", "GUI samples"
 	};
 
 	// Called by the engine inside its building block; returns whether the level has a scene.
@@ -12,9 +12,84 @@ public static class Scenes
 	{
 		switch (name)
 		{
+			case "Splash": Menu(); return true;
 			case "GUI samples": GuiSamples(); return true;
 			default: return index >= 0 && index < LevelNames.Length;
 		}
+	}
+
+	// A text shipped with the game (src/Data, copied beside the player) as a TextAsset.
+	public static TextAsset Data(string file)
+	{
+		TextAsset asset = new TextAsset(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", file)));
+		asset.name = System.IO.Path.GetFileNameWithoutExtension(file);
+		return asset;
+	}
+
+	// The game's GUI skin: the style names the code asks for, customStyles up to index 28, blank art.
+	public static GUISkin Skin()
+	{
+		GUISkin skin = new GUISkin();
+		skin.name = "Game Skin";
+		// CustomizeWolfWindow samples the gray and tint ramps from customStyles[1] and [8].
+		string[] names = { "button_flex", "grayramp_horizontalslider", "label_centered_yellow", "label_centered_small",
+			"button_disabled", "centered_label", "button_selected", "small_text", "tintramp_horizontalslider",
+			"small_text_hilite", "title", "frame", "blank_bg", "plain_box", "xp_box", "chat_text_transcript", "chat_text_field",
+			"pelt_icon", "ramp_horizontalsliderthumb", "textfield_small", "player_name", "map_marker", "heart", "keyboard_legend" };
+		skin.customStyles = new GUIStyle[29];
+		for (int i = 0; i < skin.customStyles.Length; i++)
+		{
+			skin.customStyles[i] = new GUIStyle(i < names.Length ? names[i] : "custom" + i);
+			skin.customStyles[i].normal.background = new Texture2D(1, 1);
+		}
+		return skin;
+	}
+
+	// Level 0: the menu. Logo with the menu windows, the wolf customizer, the theme music, the rules,
+	// the popups, the connection tester and the persistent network controller.
+	static void Menu()
+	{
+		GUISkin skin = Skin();
+		GameObject logo = new GameObject("Logo");
+		logo.transform.position = new Vector3(0.5f, 0.5f, 0);
+		logo.transform.localScale = Vector3.zero;
+		GUITexture logoTexture = (GUITexture)logo.AddComponent(typeof(GUITexture));
+		logoTexture.texture = new Texture2D(1, 1);
+		logoTexture.pixelInset = new Rect(0, 0, 1024, 768);
+		Splash splash = (Splash)logo.AddComponent(typeof(Splash));
+		splash.guiSkin = skin;
+		splash.publicVersionString = "2.5";
+		splash.buildDate = "2009-06-01";
+		splash.builtinBadWords = Data("badwords.txt");
+		splash.skyboxes = new Material[] { new Material() };
+		logo.AddComponent(typeof(MultiplayerWindow));
+		((StartMultiplayerWindow)logo.AddComponent(typeof(StartMultiplayerWindow))).guiSkin = skin;
+		((JoinMultiplayerWindow)logo.AddComponent(typeof(JoinMultiplayerWindow))).guiSkin = skin;
+
+		GameObject player = new GameObject("WolfPlayer");
+		CustomizeWolfWindow customize = (CustomizeWolfWindow)player.AddComponent(typeof(CustomizeWolfWindow));
+		customize.guiSkin = skin;
+		customize.sizeIcons = new Texture2D[] { new Texture2D(1, 1), new Texture2D(1, 1) };
+		GameObject wolf = new GameObject("Wolf");
+		wolf.transform.parent = player.transform;
+		wolf.AddComponent(typeof(SkinnedMeshRenderer));
+		WolfPelts pelts = (WolfPelts)wolf.AddComponent(typeof(WolfPelts));
+		pelts.peltTextures = new Texture2D[5];
+		pelts.thumbnails = new Texture[5];
+		for (int i = 0; i < 5; i++)
+		{
+			pelts.peltTextures[i] = new Texture2D(1, 1);
+			pelts.thumbnails[i] = pelts.peltTextures[i];
+			pelts.thumbnails[i].name = "pelt " + (i + 1);
+		}
+
+		new GameObject("Theme-Music").AddComponent(typeof(AudioSource));
+		new GameObject("rules").AddComponent(typeof(RulesGUI));
+		QuestAlert alert = (QuestAlert)new GameObject("QuestAlert").AddComponent(typeof(QuestAlert));
+		alert.guiSkin = skin;
+		new GameObject("ServerConnectionTester").AddComponent(typeof(ServerConnectionTester));
+		new GameObject("NetworkController").AddComponent(typeof(NetworkController));
+		new GameObject("WantToSleepDialog").AddComponent(typeof(WantToSleepDialog));
 	}
 
 	// The engine's GUI sample scripts on one object; Selector's toggles switch the others on.
