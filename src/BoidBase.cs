@@ -10,12 +10,15 @@ public class BoidBase : MonoBehaviour {
 	public bool Swimming;
 	public bool constrainToGround = true;
 
+	private bool turnInProgress = false;
+	private bool movementAnimationSuspended = false;
+
 	public virtual bool TurnInProgress () {
-		throw new System.NotImplementedException();
+		return turnInProgress;
 	}
 
 	public virtual void SuspendMovementAnimation (bool suspend) {
-		throw new System.NotImplementedException();
+		movementAnimationSuspended = suspend;
 	}
 
 	public virtual void SetBoidDisabled (bool disabled) {

@@ -9,6 +9,14 @@ public class MusicFSM : MonoBehaviour
 {
 	public static MusicFSM main;
 
+	private float volume = 0.8f;
+
+	public void Awake()
+	{
+		main = this;
+		SetVolume(PlayerPrefs.GetFloat("Music Volume", 0.8f));
+	}
+
 	public void RegisterEvent(MusicEvent e)
 	{
 		throw new System.NotImplementedException();
@@ -26,11 +34,12 @@ public class MusicFSM : MonoBehaviour
 
 	public float GetVolume()
 	{
-		throw new System.NotImplementedException();
+		return volume;
 	}
 
 	public void SetVolume(float volume)
 	{
-		throw new System.NotImplementedException();
+		this.volume = Mathf.Clamp01(volume);
+		if (audio) audio.volume = this.volume;
 	}
 }

@@ -92,11 +92,11 @@ public class PhysiologyBase : MonoBehaviour {
 	}
 
 	public virtual float getHealthFraction () {
-		throw new System.NotImplementedException();
+		return health / maxHealth;
 	}
 
 	public virtual float getEnergyFraction () {
-		throw new System.NotImplementedException();
+		return energy / 100;
 	}
 
 	public virtual string GetSocialStats () {

@@ -32,7 +32,6 @@ public class PlayerControlState : MonoBehaviour
 		maxSpeed = speed;
 	}
 
-	// Applies to the current frame only.
 	public void ModulateTurnSpeed(float factor)
 	{
 		turnSpeedFactor = factor;

@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class ScentManager
 {
+	private static bool scentsActive = false;
+
 	public static ScentInfoBase GetScentObject(Vector3 position, string objectName, Transform trail, Transform parent,
 		float length, float radius, string description, ParticleRenderer trailRenderer)
 	{
@@ -13,6 +15,6 @@ public class ScentManager
 
 	public static void SetScentsActive(bool active)
 	{
-		throw new System.NotImplementedException();
+		scentsActive = active;
 	}
 }

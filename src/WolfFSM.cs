@@ -13,7 +13,9 @@ public class WolfFSM : MonoBehaviour {
 	public bool FrozenSocialEncounter;
 	public Transform Mate;
 
+	private bool playerControlled = false;
+
 	public virtual void SetPlayerControlled () {
-		throw new System.NotImplementedException();
+		playerControlled = true;
 	}
 }

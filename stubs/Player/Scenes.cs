@@ -1,7 +1,7 @@
 // The player's stand-in scenes: the shortest code that builds each level's objects (no art, no engine scene files).
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public static readonly string[] LevelNames = {
 		"Splash", "AmethystMtn", "SloughCreek", "SloughCreekSnow", "GUI samples"
@@ -24,6 +24,34 @@ public static class Scenes
 		TextAsset asset = new TextAsset(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", file)));
 		asset.name = System.IO.Path.GetFileNameWithoutExtension(file);
 		return asset;
+	}
+
+	// A content table of src/Data: blocks parted by a blank line; index, heading, button ("-": none), body lines.
+	public static DialogContent[] Table(string file)
+	{
+		DialogContent[] table = new DialogContent[20];
+		foreach (string block in Data(file).text.Replace("\r", "").Split(new string[] { "\n\n" }, System.StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] lines = block.Trim('\n').Split('\n');
+			DialogContent content = new DialogContent();
+			content.headingText = lines[1];
+			content.buttonText = lines[2] == "-" ? "" : lines[2];
+			content.bodyText = new TextAsset(string.Join("\n", lines, 3, lines.Length - 3));
+			table[int.Parse(lines[0])] = content;
+		}
+		return table;
+	}
+
+	// The popups object with its dialog, alert and tutorial tables.
+	public static QuestAlert Alerts(GUISkin skin)
+	{
+		QuestAlert alert = (QuestAlert)new GameObject("QuestAlert").AddComponent(typeof(QuestAlert));
+		alert.guiSkin = skin;
+		alert.icon = new Texture2D(1, 1);
+		alert.dialogs = Table("dialogs.txt");
+		alert.alerts = Table("alerts.txt");
+		alert.tutorials = Table("tutorials.txt");
+		return alert;
 	}
 
 	// The game's GUI skin: the style names the code asks for, customStyles up to index 28, blank art.
@@ -85,8 +113,7 @@ public static class Scenes
 
 		new GameObject("Theme-Music").AddComponent(typeof(AudioSource));
 		new GameObject("rules").AddComponent(typeof(RulesGUI));
-		QuestAlert alert = (QuestAlert)new GameObject("QuestAlert").AddComponent(typeof(QuestAlert));
-		alert.guiSkin = skin;
+		Alerts(skin);
 		new GameObject("ServerConnectionTester").AddComponent(typeof(ServerConnectionTester));
 		new GameObject("NetworkController").AddComponent(typeof(NetworkController));
 		new GameObject("WantToSleepDialog").AddComponent(typeof(WantToSleepDialog));
