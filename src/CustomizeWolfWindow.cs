@@ -219,6 +219,7 @@ public class CustomizeWolfWindow : MonoBehaviour {
 			selectedStrength = 0.5f;
 			selectedStamina = 0.5f;
 			selectedSpeed = 0.5f;
+			newStrength = newStamina = newSpeed = 0.5f;
 		}
 		GUILayout.FlexibleSpace();
 		// Sex options
@@ -322,7 +323,7 @@ public class CustomizeWolfWindow : MonoBehaviour {
 		pelts.SetPeltColor(newTintColor, wolf);
 		
 		// WOLF SEX
-		float newSexBasedScale = 0;
+		float newSexBasedScale = (selectedSex == 1) ? femaleScale : maleScale;
 		bool needanupdate = false;
 		if (!isMultiplayer) {  //can't do gender in multiplayer
 			if (selectedSex != newSex) {

@@ -14,6 +14,7 @@ public static partial class Scenes
 		{
 			case "Splash": Menu(); return true;
 			case "GUI samples": GuiSamples(); return true;
+			case "AmethystMtn": case "SloughCreek": case "SloughCreekSnow": Map(); return true;
 			default: return index >= 0 && index < LevelNames.Length;
 		}
 	}
@@ -115,7 +116,7 @@ public static partial class Scenes
 		new GameObject("rules").AddComponent(typeof(RulesGUI));
 		Alerts(skin);
 		new GameObject("ServerConnectionTester").AddComponent(typeof(ServerConnectionTester));
-		new GameObject("NetworkController").AddComponent(typeof(NetworkController));
+		((NetworkController)new GameObject("NetworkController").AddComponent(typeof(NetworkController))).wolfGhost = WolfPrefab();
 		new GameObject("WantToSleepDialog").AddComponent(typeof(WantToSleepDialog));
 	}
 

@@ -435,10 +435,11 @@ namespace UnityEngine.StandIn
 			pendingLevelName = name;
 		}
 
-		public static void LoadLevelNow(int index) { Load(index, null); }
-		public static void LoadLevelNow(string name) { Load(-1, name); }
+		// The first scene of a run: as the engine does, it gets no OnLevelWasLoaded.
+		public static void LoadLevelNow(int index) { Load(index, null, false); }
+		public static void LoadLevelNow(string name) { Load(-1, name, false); }
 
-		static void Load(int index, string name)
+		static void Load(int index, string name, bool announce = true)
 		{
 			if (name == null) { if (LevelNames != null && index >= 0 && index < LevelNames.Length) name = LevelNames[index]; }
 			else if (LevelNames != null) index = Array.IndexOf(LevelNames, name);
@@ -457,7 +458,7 @@ namespace UnityEngine.StandIn
 			catch (Exception e) { Console.WriteLine("Exception in SceneBuilder: " + e); }
 			finally { Building = false; }
 			if (!ok) Debug.LogError("Level '" + (name ?? index.ToString()) + "' couldn't be loaded.");
-			BroadcastAll("OnLevelWasLoaded", index);
+			if (announce) BroadcastAll("OnLevelWasLoaded", index);
 		}
 
 		// Object.Instantiate: a copy of the object tree; references inside the tree point at the copies

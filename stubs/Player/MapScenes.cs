@@ -1,0 +1,132 @@
+// The player's stand-in scenes of the three maps (levels 1-3): what the level start looks up, and the player wolf's prefab.
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static partial class Scenes
+{
+	static T Add<T>(string name) where T : Component
+	{
+		return (T)new GameObject(name).AddComponent(typeof(T));
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	static GUITexture Hud(string name)
+	{
+		GUITexture t = Add<GUITexture>(name);
+		t.texture = new Texture2D(1, 1);
+		return t;
+	}
+
+	// A map: terrain, spawn point, flyby start, camera rig and cameras, HUD, missions, popups, options with the help windows.
+	static void Map()
+	{
+		GUISkin skin = Skin();
+		Add<Terrain>("Terrain");
+		new GameObject("WolfPlayerSpawn").transform.position = new Vector3(500, 0, 500);
+		new GameObject("Cam Start Pos").transform.position = new Vector3(300, 60, 300);
+
+		LevelData level = Add<LevelData>("LevelData");
+		level.cameras = new GameObject("Cameras").transform;
+		Camera main = (Camera)Child(level.cameras.gameObject, "Main Camera").AddComponent(typeof(Camera));
+		main.tag = "MainCamera";
+		string[] cams = { "UI Camera", "Scent Camera", "Scent Plume Camera", "Minimap Camera" };
+		foreach (string name in cams) Add<Camera>(name);
+
+		Add<MissionFSM>("MissionManager");
+		Add<Missions>("Missions");
+		Alerts(skin).gameObject.name = "QuestDialogs";
+		Add<Ep2MissionDialog>("Ep2MissionDialog");
+		Add<Cursor3D>("Cursor3D");
+		Add<Cursor2D>("Cursor2D").cursor = Hud("Cursor");
+		Add<TogglePlayerName>("TogglePlayerName");
+		WorldMap map = Add<WorldMap>("WorldMap");
+		map.guiSkin = skin;
+		map.legendColors = new Material[0];
+		map.colorsNoAlpha = new Color[0];
+		Add<Camera>("Map Camera");
+		Add<RaycastForScents>("RaycastForScents").guiSkin = skin;
+		Add<PopupInfo>("PopupInfo").skin = skin;
+		Add<HelpHint>("HelpHint").guiSkin = skin;
+
+		GameObject displays = new GameObject("Wolf Displays");
+		displays.AddComponent(typeof(GUIText));
+		WolfMeters meters = (WolfMeters)displays.AddComponent(typeof(WolfMeters));
+		meters.healthTex = new Texture2D[10];
+		meters.energyTex = new Texture2D[10];
+		meters.packTex = new Texture2D[10];
+		meters.territoryTex = new Texture2D[10];
+		meters.healthMeter = Hud("Health Meter");
+		meters.energyMeter = Hud("Energy Meter");
+		meters.packMeter = Hud("Pack Meter");
+		meters.territoryMeter = Hud("Territory Meter");
+		meters.pupStatusTex = new GUITexture[0];
+		Hud("wolfMateStatus");
+		Hud("wolfMateStatusBG");
+		Hud("wolfMeterBG");
+
+		CompassController compass = Add<CompassController>("Compass");
+		compass.compassOverlay = Hud("Compass Overlay");
+		compass.iconBG = Hud("Compass Icon BG");
+		compass.activeMissionIcon = Hud("Active Mission Icon");
+		compass.compassCam = Add<Camera>("Compass Camera");
+		compass.mateLocatorCam = Add<Camera>("Mate Locator Camera");
+		compass.iconTextures = new Texture2D[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+		compass.mateIconPrefab = new GameObject("Mate Icon");
+		Engine.MakePrefab(compass.mateIconPrefab);
+		compass.compassLight = new GameObject("Compass Light");
+		compass.mateLocLight = new GameObject("Mate Locator Light");
+		Add<CompassRotate>("Compass Rotate");
+
+		GameObject options = new GameObject("Options");
+		((OptionsMenu)options.AddComponent(typeof(OptionsMenu))).guiSkin = skin;
+		KeyboardLegendWindow legend = (KeyboardLegendWindow)options.AddComponent(typeof(KeyboardLegendWindow));
+		legend.guiSkin = skin;
+		legend.imageWidth = 800;
+		legend.imageHeight = 400;
+		HelpWindow help = (HelpWindow)options.AddComponent(typeof(HelpWindow));
+		help.guiSkin = skin;
+		help.creditRoll = Data("help.txt");
+		options.AddComponent(typeof(UIKeyListener));
+	}
+
+	// The player wolf as NetworkController.wolfGhost holds it: the walker, camera and body parts with the children the code finds by name.
+	public static GameObject WolfPrefab()
+	{
+		GameObject wolf = new GameObject("WolfPlayer");
+		System.Type[] parts = { typeof(Physiology), typeof(WolfFSM), typeof(Boid), typeof(PlayerControlState), typeof(GaitController),
+			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera) };
+		foreach (System.Type t in parts) wolf.AddComponent(t);
+		Transform head = wolf.transform;
+		string[] bones = { "Wolf_lobone", "root", "spine1", "spine3", "chest", "neck1", "neck2", "head" };
+		foreach (string bone in bones) head = Child(head.gameObject, bone).transform;
+		((WolfWalker)wolf.GetComponent(typeof(WolfWalker))).nose = head;
+		WolfPelts pelts = (WolfPelts)wolf.AddComponent(typeof(WolfPelts));
+		pelts.peltTextures = new Texture2D[5];
+		for (int i = 0; i < 5; i++) pelts.peltTextures[i] = new Texture2D(1, 1);
+		GameObject[] models = { Child(wolf, "Wolf"), wolf.transform.Find("Wolf_lobone").gameObject };
+		foreach (GameObject model in models)
+		{
+			model.AddComponent(typeof(SkinnedMeshRenderer));
+			model.AddComponent(typeof(Animation));
+		}
+		Child(wolf, "WolfBite").AddComponent(typeof(AudioSource));
+		GameObject marker = Child(wolf, "MapMarker");
+		Child(marker, "pack");
+		Child(marker, "player");
+		Child(wolf, "CameraTarget");
+		Child(wolf, "CompassDirection");
+		Child(wolf, "POV");
+		WolfCamera camera = (WolfCamera)wolf.GetComponent(typeof(WolfCamera));
+		camera.cameraTarget = wolf.transform.Find("CameraTarget");
+		camera.POV = wolf.transform.Find("POV");
+		Engine.MakePrefab(wolf);
+		return wolf;
+	}
+}
