@@ -6,8 +6,8 @@ using Xunit;
 // J13, J40, J41, J43: from New Game on the main menu into the first map, its opening dialog, flyby, keyboard legend, help text and tutorials.
 public class LevelStartTests
 {
-	const string NewGame = "frames 3\nclick Single Player\nclick New Game\ntype Grey\nkey return\nframes 10\n";
-	const string Flyby = NewGame + "click OK\nkey space\nframes 200\n";
+	const string NewGame = PlayerRun.NewGame;
+	const string Flyby = PlayerRun.Flyby;
 
 	// The position that "objects NAME" prints for an object.
 	static float[] Position(string output, string name)

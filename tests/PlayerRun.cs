@@ -5,6 +5,10 @@ using System.IO;
 // Runs the player program (stubs/Player) as a user runs it: a script of commands, a level, a data folder of its own.
 public static class PlayerRun
 {
+	// From the main menu a new game into the first map, up to its opening dialog; then past the dialog and the flyby.
+	public const string NewGame = "frames 3\nclick Single Player\nclick New Game\ntype Grey\nkey return\nframes 10\n";
+	public const string Flyby = NewGame + "click OK\nkey space\nframes 200\n";
+
 	public static string NewDataFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));

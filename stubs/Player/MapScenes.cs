@@ -94,6 +94,8 @@ public static partial class Scenes
 		help.guiSkin = skin;
 		help.creditRoll = Data("help.txt");
 		options.AddComponent(typeof(UIKeyListener));
+		World(skin);
+		Windows(skin, options);
 	}
 
 	// The player wolf as NetworkController.wolfGhost holds it: the walker, camera and body parts with the children the code finds by name.
