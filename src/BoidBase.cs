@@ -12,9 +12,27 @@ public class BoidBase : MonoBehaviour {
 
 	private bool turnInProgress = false;
 	private bool movementAnimationSuspended = false;
+	private bool boidDisabled = false;
+	private bool rooted = false;
 
 	public virtual bool TurnInProgress () {
 		return turnInProgress;
+	}
+
+	// Moves forward at speed (negative backs up) and turns by turn degrees this frame, on the ground unless a jump lifts it.
+	public virtual void Move (float speed, float turn) {
+		if(boidDisabled || rooted){
+			turnInProgress = false;
+			return;
+		}
+		turnInProgress = speed == 0 && turn != 0;
+		transform.rotation = transform.rotation * Quaternion.Euler(0, turn, 0);
+		transform.position = transform.position + transform.forward * speed * Time.deltaTime;
+		if(constrainToGround && TerrainUtility.ActiveTerrain)
+			transform.position = TerrainUtility.GroundPoint(transform.position);
+		GaitController gaits = (GaitController)GetComponent(typeof(GaitController));
+		if(gaits && !movementAnimationSuspended)
+			gaits.SetGait(speed, turn);
 	}
 
 	public virtual void SuspendMovementAnimation (bool suspend) {
@@ -22,15 +40,16 @@ public class BoidBase : MonoBehaviour {
 	}
 
 	public virtual void SetBoidDisabled (bool disabled) {
-		throw new System.NotImplementedException();
+		boidDisabled = disabled;
 	}
 
+	// Pins the boid where it stands; called again after it was placed, it stays where it now is.
 	public virtual void GrowRoots () {
-		throw new System.NotImplementedException();
+		rooted = true;
 	}
 
 	public virtual void UpRoot () {
-		throw new System.NotImplementedException();
+		rooted = false;
 	}
 
 	public virtual void SetSeekTarget (Transform target) {
@@ -41,8 +60,10 @@ public class BoidBase : MonoBehaviour {
 		throw new System.NotImplementedException();
 	}
 
+	// Sent to every peer by the owner; each destroys its own copy of that boid.
 	[RPC]
 	public virtual void NetworkDestroyBoid (NetworkViewID id) {
-		throw new System.NotImplementedException();
+		if(id == networkView.viewID)
+			Destroy(gameObject);
 	}
 }

@@ -16,6 +16,10 @@ public class PhysiologyBase : MonoBehaviour {
 	public float health = 100;
 	public float maxHealth = 100;
 	public float energy = 100;
+	public float maxEnergy = 100;
+	// Fractions of the maximum under which isLowEnergy and isVeryLowHealth hold.
+	public float lowEnergyFraction = 0.2f;
+	public float veryLowHealthFraction = 0.1f;
 	public float strength;
 	public float staminaEnergyModifier = 1;
 	public float energyRecoveryRate;
@@ -24,7 +28,25 @@ public class PhysiologyBase : MonoBehaviour {
 	public float aggressiveness;
 	public bool isHome;
 
+	private int damagedFrame = -2;
+	private float sentHealth = -1;
+	private float sentEnergy = -1;
+
 	public virtual void Main () {
+	}
+
+	// Recovers energy over time and tells the meters whenever health or energy changed, whoever changed them.
+	public virtual void Update () {
+		if(energyRecoveryRate > 0)
+			energy = Mathf.Min(maxEnergy, energy + energyRecoveryRate * Time.deltaTime);
+		if(health != sentHealth){
+			sentHealth = health;
+			SendMessage("SetHealthPercentage", getHealthFraction(), SendMessageOptions.DontRequireReceiver);
+		}
+		if(energy != sentEnergy){
+			sentEnergy = energy;
+			SendMessage("SetEnergyPercentage", getEnergyFraction(), SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	public virtual string ProperName {
@@ -35,16 +57,26 @@ public class PhysiologyBase : MonoBehaviour {
 		throw new System.NotImplementedException();
 	}
 
+	// Health stops at exactly 0, and the creature dies on the hit that brings it there.
 	public virtual void Damage (float amount) {
-		throw new System.NotImplementedException();
+		if(health <= 0 || amount <= 0)
+			return;
+		damagedFrame = Time.frameCount;
+		health = Mathf.Clamp(health - amount, 0, maxHealth);
+		if(health == 0)
+			BroadcastMessage("Death", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public virtual void UseEnergy (float amount) {
-		throw new System.NotImplementedException();
+		energy = Mathf.Clamp(energy - amount, 0, maxEnergy);
 	}
 
+	// Food restores health and energy alike.
 	public virtual void Recover (float amount) {
-		throw new System.NotImplementedException();
+		if(health <= 0)
+			return;
+		health = Mathf.Clamp(health + amount, 0, maxHealth);
+		energy = Mathf.Clamp(energy + amount, 0, maxEnergy);
 	}
 
 	public virtual void DoAttack (float damage, float energyDrain, Physiology target) {
@@ -64,31 +96,32 @@ public class PhysiologyBase : MonoBehaviour {
 	}
 
 	public virtual bool isElk () {
-		throw new System.NotImplementedException();
+		return CreatureType == CreatureType.Elk;
 	}
 
 	public virtual bool isFullHealth () {
-		throw new System.NotImplementedException();
+		return health >= maxHealth;
 	}
 
 	public virtual bool isFullEnergy () {
-		throw new System.NotImplementedException();
+		return energy >= maxEnergy;
 	}
 
 	public virtual bool isLowEnergy () {
-		throw new System.NotImplementedException();
+		return getEnergyFraction() < lowEnergyFraction;
 	}
 
 	public virtual bool isVeryLowHealth () {
-		throw new System.NotImplementedException();
+		return getHealthFraction() < veryLowHealthFraction;
 	}
 
 	public virtual bool isLowBiteEnergy (float multiplier) {
 		throw new System.NotImplementedException();
 	}
 
+	// Damage taken this frame or the last, so a reader early in the frame still sees a hit from late in the one before.
 	public virtual bool wasDamaged () {
-		throw new System.NotImplementedException();
+		return Time.frameCount - damagedFrame <= 1;
 	}
 
 	public virtual float getHealthFraction () {
@@ -96,7 +129,7 @@ public class PhysiologyBase : MonoBehaviour {
 	}
 
 	public virtual float getEnergyFraction () {
-		return energy / 100;
+		return energy / maxEnergy;
 	}
 
 	public virtual string GetSocialStats () {

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 public class SpawnUtils {
+	// p moved up or down onto the terrain.
 	public static Vector3 GroundPosition (Vector3 p) {
-		throw new System.NotImplementedException();
+		return TerrainUtility.GroundPoint(p);
 	}
 }

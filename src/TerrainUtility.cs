@@ -3,11 +3,17 @@ using UnityEngine;
 public class TerrainUtility
 {
 	/// <summary>
-	/// The terrain in use.
+	/// The terrain in use: the landscape manager's full or reduced one, else the scene's.
 	/// </summary>
 	public static Terrain ActiveTerrain
 	{
-		get { return Terrain.activeTerrain; }
+		get
+		{
+			LandscapeManager landscape = (LandscapeManager)Object.FindObjectOfType(typeof(LandscapeManager));
+			if (landscape && landscape.theTerrain)
+				return landscape.theTerrain;
+			return Terrain.activeTerrain;
+		}
 	}
 
 	/// <summary>

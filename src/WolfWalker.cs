@@ -1711,7 +1711,8 @@ public class WolfWalker : MonoBehaviour {
 		
 		if(didRespawn){
 			//connect the player to the world map
-			oTerritoryQuality.ReconnectPlayerToWorldMap(WolfWalker.singleton.gameObject.transform);
+			if(oTerritoryQuality)
+				oTerritoryQuality.ReconnectPlayerToWorldMap(WolfWalker.singleton.gameObject.transform);
 			
 			//force the triggers to tell about the wolf
 			MissionZoneTrigger[] mtriggers = (MissionZoneTrigger[]) FindObjectsOfType(typeof(MissionZoneTrigger));

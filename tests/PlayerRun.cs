@@ -16,7 +16,8 @@ public static class PlayerRun
 		return dir;
 	}
 
-	public static string Run(string script, string level = null, string dataFolder = null)
+	// editor: as in the editor, where the game's debug keys work.
+	public static string Run(string script, string level = null, string dataFolder = null, bool editor = false)
 	{
 		string dll = Path.Combine(AppContext.BaseDirectory, "Player.dll");
 		string scriptFile = Path.GetTempFileName();
@@ -29,6 +30,7 @@ public static class PlayerRun
 		info.RedirectStandardError = true;
 		info.Environment["STANDIN_DATA"] = dataFolder ?? NewDataFolder();
 		info.Environment["STANDIN_SEED"] = "1";
+		if (editor) info.Environment["STANDIN_EDITOR"] = "1";
 		using (var p = Process.Start(info))
 		{
 			var err = p.StandardError.ReadToEndAsync();

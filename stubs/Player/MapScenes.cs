@@ -28,7 +28,13 @@ public static partial class Scenes
 	static void Map()
 	{
 		GUISkin skin = Skin();
-		Add<Terrain>("Terrain");
+		// Flat around the spawn, rising northwards from z 500; the outer fence on the terrain's edges.
+		Terrain terrain = Add<Terrain>("Terrain");
+		terrain.terrainData.SetHeights(0, 0, new float[,] { { 0, 0, 0 }, { 0, 0, 0 }, { 0.02f, 0.02f, 0.02f } });
+		GameObject fence = new GameObject("Outer fence 2k");
+		string[] sides = { "Back", "Front", "Left", "Right" };
+		Vector3[] at = { new Vector3(500, 0, 0), new Vector3(500, 0, 1000), new Vector3(0, 0, 500), new Vector3(1000, 0, 500) };
+		for (int i = 0; i < 4; i++) Child(fence, sides[i]).transform.position = at[i];
 		new GameObject("WolfPlayerSpawn").transform.position = new Vector3(500, 0, 500);
 		new GameObject("Cam Start Pos").transform.position = new Vector3(300, 60, 300);
 
@@ -67,9 +73,16 @@ public static partial class Scenes
 		meters.packMeter = Hud("Pack Meter");
 		meters.territoryMeter = Hud("Territory Meter");
 		meters.pupStatusTex = new GUITexture[0];
+		meters.expDisplay = Add<GUIText>("Experience");
 		Hud("wolfMateStatus");
 		Hud("wolfMateStatusBG");
 		Hud("wolfMeterBG");
+		GameObject prey = new GameObject("Prey Data");
+		prey.AddComponent(typeof(GUIObject));
+		PreyData preyData = (PreyData)prey.AddComponent(typeof(PreyData));
+		preyData.nameText = (GUIText)Child(prey, "Prey Name").AddComponent(typeof(GUIText));
+		preyData.lifeMeter = (GUITexture)Child(prey, "Prey Life Meter").AddComponent(typeof(GUITexture));
+		preyData.currentTargetArrow = Hud("Current Target Arrow").gameObject;
 
 		CompassController compass = Add<CompassController>("Compass");
 		compass.compassOverlay = Hud("Compass Overlay");
@@ -94,6 +107,7 @@ public static partial class Scenes
 		help.guiSkin = skin;
 		help.creditRoll = Data("help.txt");
 		options.AddComponent(typeof(UIKeyListener));
+		((StatsWindow)options.AddComponent(typeof(StatsWindow))).guiSkin = skin;
 		World(skin);
 		Windows(skin, options);
 	}
@@ -103,8 +117,20 @@ public static partial class Scenes
 	{
 		GameObject wolf = new GameObject("WolfPlayer");
 		System.Type[] parts = { typeof(Physiology), typeof(WolfFSM), typeof(Boid), typeof(PlayerControlState), typeof(GaitController),
-			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera) };
+			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera), typeof(PlayerRest), typeof(AudioSource), typeof(NetworkView) };
 		foreach (System.Type t in parts) wolf.AddComponent(t);
+		((Physiology)wolf.GetComponent(typeof(Physiology))).CreatureType = CreatureType.Wolf;
+		WolfWalker walker = (WolfWalker)wolf.GetComponent(typeof(WolfWalker));
+		walker.howlSound = new AudioClip();
+		walker.howlSound.name = "howl";
+		walker.bowWhineSound = new AudioClip();
+		walker.bowWhineSound.name = "bow whine";
+		walker.fallSound = new AudioClip();
+		walker.fallSound.name = "fall";
+		// Where the camera watches the wolf die from.
+		GameObject observer = Child(wolf, "Death Camera");
+		observer.transform.localPosition = new Vector3(0, 6, -10);
+		walker.deathCameraDestination = observer.transform;
 		Transform head = wolf.transform;
 		string[] bones = { "Wolf_lobone", "root", "spine1", "spine3", "chest", "neck1", "neck2", "head" };
 		foreach (string bone in bones) head = Child(head.gameObject, bone).transform;
@@ -128,6 +154,7 @@ public static partial class Scenes
 		WolfCamera camera = (WolfCamera)wolf.GetComponent(typeof(WolfCamera));
 		camera.cameraTarget = wolf.transform.Find("CameraTarget");
 		camera.POV = wolf.transform.Find("POV");
+		((PlayerNameDisplay)wolf.GetComponent(typeof(PlayerNameDisplay))).guiSkin = Skin();
 		Engine.MakePrefab(wolf);
 		return wolf;
 	}

@@ -87,9 +87,15 @@ public static class Program
 				Frames(2);
 				break;
 			case "hold":
-				// The name may hold spaces ("left shift"); value and frame count are the last two words.
-				n = int.Parse(words[words.Length - 1]);
-				InputFeed.Hold(string.Join(" ", words, 0, words.Length - 2), Number(words[words.Length - 2]), n);
+				// The name may hold spaces ("left shift"); value and frame count are the last two words. Holds joined by " + " start together.
+				n = 0;
+				foreach (string hold in rest.Split(" + "))
+				{
+					words = hold.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					int frames = int.Parse(words[words.Length - 1]);
+					InputFeed.Hold(string.Join(" ", words, 0, words.Length - 2), Number(words[words.Length - 2]), frames);
+					n = Math.Max(n, frames);
+				}
 				Frames(n);
 				break;
 			case "mouse":
@@ -126,13 +132,16 @@ public static class Program
 		foreach (GameObject go in Engine.SceneObjects())
 			if (go.name == name) { found = go; break; }
 		if (found == null) { Console.WriteLine("no object named \"" + name + "\""); return; }
-		Console.WriteLine(found.name + (found.active ? "" : " [inactive]") + " " + found.transform.position + " tag " + found.transform.tag + " layer " + found.layer);
+		Console.WriteLine(found.name + (found.active ? "" : " [inactive]") + " " + found.transform.position + " tag " + found.transform.tag + " layer " + found.layer + " rotation " + found.transform.eulerAngles);
 		foreach (Component c in found.transform.GetComponents(typeof(Component)))
 		{
 			Behaviour b = c as Behaviour;
 			Console.WriteLine("  " + c.GetType().Name + (b != null && !b.enabled ? " [disabled]" : ""));
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 				if (Array.IndexOf(Bases, f.DeclaringType) < 0) Console.WriteLine("    " + f.Name + " = " + Show(f.GetValue(c)));
+			if (c is Animation)
+				foreach (AnimationState s in (Animation)c)
+					if (s.enabled) Console.WriteLine("    playing " + s.name + " speed " + s.speed.ToString(Inv) + " layer " + s.layer);
 		}
 	}
 

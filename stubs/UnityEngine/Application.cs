@@ -14,7 +14,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static bool isEditor { get { return false; } }
+		// STANDIN_EDITOR=1 plays as in the editor, where the game's debug keys work.
+		public static bool isEditor { get { return Environment.GetEnvironmentVariable("STANDIN_EDITOR") == "1"; } }
 		public static bool isPlaying { get { return true; } }
 		public static bool isLoadingLevel { get { return Engine.levelPending; } }
 		public static bool runInBackground { get; set; }

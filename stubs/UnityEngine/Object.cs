@@ -40,7 +40,14 @@ namespace UnityEngine
 			List<Object> l = Engine.FindAll(type, true);
 			return l.Count > 0 ? l[0] : null;
 		}
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
+		// As the engine does, the array is of the asked type, so callers may cast it to that type's array.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> l = Engine.FindAll(type, false);
+			Object[] a = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, l.Count) : new Object[l.Count];
+			l.CopyTo(a);
+			return a;
+		}
 	}
 
 	public sealed class GameObject : Object
