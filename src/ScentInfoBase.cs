@@ -6,8 +6,10 @@ using UnityEngine;
 [System.Serializable]
 public class ScentInfoBase : MonoBehaviour {
 	public float timeLaid;
+	// What the scent box shows for this scent, e.g. "Female Elk".
+	public string description;
 
 	public virtual string GetDescriptionString () {
-		throw new System.NotImplementedException();
+		return description;
 	}
 }

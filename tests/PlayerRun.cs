@@ -16,7 +16,7 @@ public static class PlayerRun
 		return dir;
 	}
 
-	public static string Run(string script, string level = null, string dataFolder = null)
+	public static string Run(string script, string level = null, string dataFolder = null, string graphicsCard = null)
 	{
 		string dll = Path.Combine(AppContext.BaseDirectory, "Player.dll");
 		string scriptFile = Path.GetTempFileName();
@@ -29,6 +29,7 @@ public static class PlayerRun
 		info.RedirectStandardError = true;
 		info.Environment["STANDIN_DATA"] = dataFolder ?? NewDataFolder();
 		info.Environment["STANDIN_SEED"] = "1";
+		if (graphicsCard != null) info.Environment["STANDIN_GRAPHICS"] = graphicsCard;
 		using (var p = Process.Start(info))
 		{
 			var err = p.StandardError.ReadToEndAsync();

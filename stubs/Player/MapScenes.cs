@@ -102,6 +102,8 @@ public static partial class Scenes
 	public static GameObject WolfPrefab()
 	{
 		GameObject wolf = new GameObject("WolfPlayer");
+		wolf.tag = "Player";
+		wolf.AddComponent(typeof(CapsuleCollider));
 		System.Type[] parts = { typeof(Physiology), typeof(WolfFSM), typeof(Boid), typeof(PlayerControlState), typeof(GaitController),
 			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera) };
 		foreach (System.Type t in parts) wolf.AddComponent(t);

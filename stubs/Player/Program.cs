@@ -125,8 +125,18 @@ public static class Program
 		GameObject found = null;
 		foreach (GameObject go in Engine.SceneObjects())
 			if (go.name == name) { found = go; break; }
+		// An engine settings class (RenderSettings, LightmapSettings, QualitySettings) shows its static values.
+		Type settings = typeof(RenderSettings).Assembly.GetType("UnityEngine." + name);
+		if (found == null && settings != null && settings.IsAbstract && settings.IsSealed)
+		{
+			foreach (MemberInfo m in settings.GetMembers(BindingFlags.Public | BindingFlags.Static))
+				if (m is FieldInfo || (m is PropertyInfo && ((PropertyInfo)m).CanRead))
+					Console.WriteLine("  " + m.Name + " = " + Show(m is FieldInfo ? ((FieldInfo)m).GetValue(null) : ((PropertyInfo)m).GetValue(null)));
+			return;
+		}
 		if (found == null) { Console.WriteLine("no object named \"" + name + "\""); return; }
-		Console.WriteLine(found.name + (found.active ? "" : " [inactive]") + " " + found.transform.position + " tag " + found.transform.tag + " layer " + found.layer);
+		Console.WriteLine(found.name + (found.active ? "" : " [inactive]") + " " + found.transform.position + " tag " + found.transform.tag + " layer " + found.layer
+			+ " rotation " + found.transform.eulerAngles);
 		foreach (Component c in found.transform.GetComponents(typeof(Component)))
 		{
 			Behaviour b = c as Behaviour;

@@ -134,8 +134,10 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string graphicsDeviceName { get { return "Stand-in Renderer"; } }
-		public static string graphicsDeviceVendor { get { return "Stand-in"; } }
+		// STANDIN_GRAPHICS ("vendor|device name") stands for another graphics card.
+		static string[] card = (Environment.GetEnvironmentVariable("STANDIN_GRAPHICS") ?? "Stand-in|Stand-in Renderer").Split('|');
+		public static string graphicsDeviceName { get { return card[card.Length - 1]; } }
+		public static string graphicsDeviceVendor { get { return card[0]; } }
 		public static string graphicsDeviceVersion { get { return "Stand-in 1.0"; } }
 	}
 

@@ -40,7 +40,14 @@ namespace UnityEngine
 			List<Object> l = Engine.FindAll(type, true);
 			return l.Count > 0 ? l[0] : null;
 		}
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type, false).ToArray(); }
+		// An array of the asked type, as the engine makes it (callers cast it to that type's array).
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = Engine.FindAll(type, false);
+			Object[] array = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(array);
+			return array;
+		}
 	}
 
 	public sealed class GameObject : Object
