@@ -16,9 +16,13 @@ public static class Ep2MissionManager
 		set { throw new System.NotImplementedException(); }
 	}
 
+	// Clears the episode 2 progression before a new game or an episode 2 save.
 	public static void Shutdown()
 	{
-		throw new System.NotImplementedException();
+		CurrentMission = null;
+		RegisteredDen = null;
+		CanNamePups = false;
+		LoadedFinalJourney = false;
 	}
 
 	public static void StartCattleRanch()

@@ -20,6 +20,12 @@ public class MissionFSM : MonoBehaviour
 		main = this;
 	}
 
+	// The time in game counts while a map is played.
+	public void Update()
+	{
+		GlobalStated.PlayerStats.timeInGame += Time.deltaTime;
+	}
+
 	/// <summary>
 	/// A state of the machine, as CurrentState returns it.
 	/// </summary>
@@ -50,7 +56,7 @@ public class MissionFSM : MonoBehaviour
 			case MissionEvent.ITEM_GOT_SOCIAL_HELP: socialActive = true; break;
 			case MissionEvent.ITEM_FINISHED_SOCIAL_HELP: socialActive = false; break;
 			case MissionEvent.RECRUITED_MATE: maritalStatus = true; break;
-			case MissionEvent.Dead: socialActive = false; respawnStatus = false; break;
+			case MissionEvent.Dead: socialActive = false; respawnStatus = false; GlobalStated.PlayerStats.deaths++; break;
 		}
 	}
 

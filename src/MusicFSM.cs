@@ -9,7 +9,12 @@ public class MusicFSM : MonoBehaviour
 {
 	public static MusicFSM main;
 
+	// The blip tracks, found by clip name ("Major Danger", the dialogs' musicTrack).
+	public AudioClip[] tracks = new AudioClip[0];
+
 	private float volume = 0.8f;
+	private float blipEnd;
+	private bool musicPending;
 
 	public void Awake()
 	{
@@ -17,19 +22,37 @@ public class MusicFSM : MonoBehaviour
 		SetVolume(PlayerPrefs.GetFloat("Music Volume", 0.8f));
 	}
 
+	/// <summary>
+	/// SetPendingMusic stops the music and holds off new tracks while the ending waits for its own.
+	/// </summary>
 	public void RegisterEvent(MusicEvent e)
 	{
-		throw new System.NotImplementedException();
+		if (e == MusicEvent.SetPendingMusic) {
+			musicPending = true;
+			if (audio) audio.Stop();
+		}
 	}
 
 	public void BlipTrack(string track)
 	{
-		throw new System.NotImplementedException();
+		if (musicPending || !audio) return;
+		for (int i = 0; i < tracks.Length; i++) {
+			if (tracks[i] && tracks[i].name == track) {
+				audio.PlayOneShot(tracks[i]);
+				blipEnd = Time.time + tracks[i].length;
+				return;
+			}
+		}
+		Debug.Log("No music track " + track);
 	}
 
+	/// <summary>
+	/// Yields until the blip track playing has ended.
+	/// </summary>
 	public IEnumerator WaitUntilCanPlayMusic()
 	{
-		throw new System.NotImplementedException();
+		while (Time.time < blipEnd)
+			yield return null;
 	}
 
 	public float GetVolume()

@@ -16,23 +16,36 @@ public class RuntimeWolfStats
 	public int dispersalMateEncounters;
 	public float timeInGame;
 
+	// A copy for a save, so later play does not change what was saved.
 	public RuntimeWolfStats Episode1Stats()
 	{
-		throw new System.NotImplementedException();
+		RuntimeWolfStats stats = new RuntimeWolfStats();
+		stats.SetEpisode1Stats(this);
+		return stats;
 	}
 
 	public void SetEpisode1Stats(RuntimeWolfStats stats)
 	{
-		throw new System.NotImplementedException();
+		elkHunts = stats.elkHunts;
+		cowElkKilled = stats.cowElkKilled;
+		bullElkKilled = stats.bullElkKilled;
+		coyotesKilled = stats.coyotesKilled;
+		haresKilled = stats.haresKilled;
+		carcassesFed = stats.carcassesFed;
+		deaths = stats.deaths;
+		grizzliesChasedAway = stats.grizzliesChasedAway;
+		strangerWolfSurvivals = stats.strangerWolfSurvivals;
+		dispersalMateEncounters = stats.dispersalMateEncounters;
+		timeInGame = stats.timeInGame;
 	}
 
 	public RuntimeWolfStats Episode2Stats()
 	{
-		throw new System.NotImplementedException();
+		return Episode1Stats();
 	}
 
 	public void SetEpisode2Stats(RuntimeWolfStats stats)
 	{
-		throw new System.NotImplementedException();
+		SetEpisode1Stats(stats);
 	}
 }

@@ -159,7 +159,7 @@ namespace UnityEngine.StandIn
 			return true;
 		}
 
-		static void Report(Object target, string method, Exception e)
+		internal static void Report(Object target, string method, Exception e)
 		{
 			string where = e.StackTrace == null ? "" : e.StackTrace.Split('\n')[0].Trim();
 			Console.WriteLine("Exception in " + target.GetType().Name + "." + method + ": " + e.GetType().Name + ": " + e.Message + " " + where);

@@ -31,14 +31,16 @@ namespace UnityEngine
 
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, text, null); }
 
+		// As in the engine, a window's function runs after the OnGUI that asked for it has returned.
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
 		{
-			GuiRecorder.Add("window #" + id + " \"" + text + "\"", false);
-			GuiRecorder.Push(clientRect, true);
-			bool wasEnabled = enabled;
-			func(id);
-			enabled = wasEnabled;
-			GuiRecorder.Pop();
+			GuiRecorder.windows.Add(delegate
+			{
+				GuiRecorder.Add("window #" + id + " \"" + text + "\"", false);
+				GuiRecorder.Push(clientRect, true);
+				func(id);
+				GuiRecorder.Pop();
+			});
 			return clientRect;
 		}
 
@@ -158,6 +160,7 @@ namespace UnityEngine.StandIn
 		public static List<string> LastScreen = new List<string>();
 		public static bool LastClickTaken, LastTypeTaken, LastSlideTaken;
 		internal static string nextName, focused;
+		internal static readonly List<Action> windows = new List<Action>();
 		static string click, typed;
 		static int typeN, slideN, fields, sliders, focusedField;
 		static float slideValue;
@@ -219,7 +222,15 @@ namespace UnityEngine.StandIn
 				top = new Frame();
 				frames.Clear();
 				nextName = null;
+				windows.Clear();
 				Engine.CallMessage(b, "OnGUI", new object[0]);
+				for (int i = 0; i < windows.Count; i++)
+				{
+					GUI.enabled = true;
+					top = new Frame();
+					try { windows[i](); }
+					catch (Exception e) { Engine.Report(b, "OnGUI", e); }
+				}
 			}
 			Event.current = new Event(EventType.Layout, KeyCode.None);
 		}
