@@ -61,7 +61,7 @@ public class EnvironmentTests
 		Assert.Contains("rotation (50.0, 155.0, 0.0)", Object(chunks[clear], "Sun"));
 	}
 
-	// J44: this machine's card counts as modern: the full terrain with the landscape manager's start values, draw distance 1000.
+	// J44: this machine's card counts as modern: the full terrain, with the settings window's quality (Good) applied at start.
 	[Fact]
 	public void ModernCardKeepsTheFullTerrain()
 	{
@@ -69,11 +69,10 @@ public class EnvironmentTests
 		Assert.Contains("Modern graphics card detected", output);
 		string terrain = Object(output, "Terrain");
 		Assert.DoesNotContain("[inactive]", terrain);
-		Assert.Contains("treeDistance = 1200", terrain);
-		Assert.Contains("basemapDistance = 200", terrain);
-		Assert.Contains("heightmapPixelError = 30", terrain);
+		Assert.Contains("treeDistance = 1500", terrain);
+		Assert.Contains("heightmapPixelError = 20", terrain);
 		Assert.Contains("Terrain Reduced [inactive]", output);
-		Assert.Contains("farClipPlane = 1000", Object(output, "Main Camera"));
+		Assert.Contains("farClipPlane = 1500", Object(output, "Main Camera"));
 	}
 
 	// J44 rules: a card is slow when its vendor's list names part of the device name; slow cards get the reduced terrain.

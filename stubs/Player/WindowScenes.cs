@@ -17,7 +17,25 @@ public static partial class Scenes
 		GameObject music = new GameObject("Music");
 		music.AddComponent(typeof(AudioSource));
 		music.AddComponent(typeof(MusicFSM));
-		Landscape(settings);
+
+		// The landscape quality presets from the settings window's own per-level tables; shadows from Good up.
+		LandscapeQualityManager lqm = (LandscapeQualityManager)Object.FindObjectOfType(typeof(LandscapeQualityManager));
+		LandscapeQuality[] levels = new LandscapeQuality[6];
+		for (int i = 0; i < levels.Length; i++)
+		{
+			levels[i] = new LandscapeQuality();
+			levels[i].drawDistance = settings.drawDistances[i];
+			levels[i].treeDrawDistance = settings.treeDrawDistances[i];
+			levels[i].splatDrawDistance = settings.splatDrawDistances[i];
+			levels[i].pixelError = settings.pixelErrors[i];
+			levels[i].fogLevel = settings.fogLevels[i];
+			levels[i].maxTreeCount = settings.maxTreeCounts[i];
+			levels[i].waterMode = settings.waterModes[i];
+			levels[i].shadowType = i >= 3 ? LightShadows.Soft : LightShadows.None;
+		}
+		LandscapeQualitySettings presets = lqm.landscapeQualities = new LandscapeQualitySettings();
+		presets.fastest = levels[0]; presets.fast = levels[1]; presets.simple = levels[2];
+		presets.good = levels[3]; presets.beautiful = levels[4]; presets.fantastic = levels[5];
 
 		// The world map's legend: the player's marker, the pack pair shown once mated, then the map's fixed missions.
 		WorldMap map = (WorldMap)Object.FindObjectOfType(typeof(WorldMap));
@@ -32,36 +50,5 @@ public static partial class Scenes
 		}
 		map.colorsNoAlpha = new Color[4];
 		map.locatorMapTexture = map.distanceTexture = new Texture2D(1, 1);
-	}
-
-	// The settings window works on the environment's graphics detection, weather and landscape quality; a map whose World()
-	// brings none gets plain ones, the quality presets taken from the window's own per-level tables.
-	static void Landscape(QualityMenu q)
-	{
-		if (!Object.FindObjectOfType(typeof(DetermineSlowGraphicsCards)))
-			Add<DetermineSlowGraphicsCards>("Graphics Detection").shaderDetectFragmentPrograms = new Shader();
-		if (!Object.FindObjectOfType(typeof(WeatherHelper)))
-		{
-			WeatherHelper weather = Add<WeatherHelper>("Precipitation");
-			weather.emitters = new ParticleEmitter[0];
-			weather.renderers = new ParticleRenderer[0];
-		}
-		if (Object.FindObjectOfType(typeof(LandscapeQualityManager))) return;
-		LandscapeQualityManager lqm = Add<LandscapeQualityManager>("Landscape Quality");
-		lqm.sunLite = Add<Light>("Sun");
-		new GameObject("Water Features");
-		LandscapeQuality[] levels = new LandscapeQuality[6];
-		for (int i = 0; i < levels.Length; i++)
-		{
-			levels[i] = new LandscapeQuality();
-			levels[i].drawDistance = q.drawDistances[i];
-			levels[i].treeDrawDistance = q.treeDrawDistances[i];
-			levels[i].pixelError = q.pixelErrors[i];
-			levels[i].fogLevel = q.fogLevels[i];
-			levels[i].maxTreeCount = q.maxTreeCounts[i];
-			levels[i].waterMode = q.waterModes[i];
-		}
-		LandscapeQualitySettings s = lqm.landscapeQualities = new LandscapeQualitySettings();
-		s.fastest = levels[0]; s.fast = levels[1]; s.simple = levels[2]; s.good = levels[3]; s.beautiful = levels[4]; s.fantastic = levels[5];
 	}
 }

@@ -26,15 +26,6 @@ public static partial class Scenes
 		landscape.sunLight = sun;
 		LandscapeQualityManager quality = Add<LandscapeQualityManager>("LandscapeQualityManager");
 		quality.sunLite = sunLight;
-		quality.landscapeQualities = new LandscapeQualitySettings();
-		// Draw distance grows with the level; water modes as the settings window's table; shadows from Good up.
-		quality.landscapeQualities.fastest = Quality(300, 0, LightShadows.None);
-		quality.landscapeQualities.fast = Quality(500, 0, LightShadows.None);
-		quality.landscapeQualities.simple = Quality(700, 0, LightShadows.None);
-		quality.landscapeQualities.good = Quality(1000, 0, LightShadows.Soft);
-		quality.landscapeQualities.beautiful = Quality(1200, 1, LightShadows.Soft);
-		quality.landscapeQualities.fantastic = Quality(1500, 2, LightShadows.Soft);
-
 		// Time of day: the sun, the four times, colour correction on the main camera, one lightmap slot.
 		TimeOfDayManager time = Add<TimeOfDayManager>("TimeOfDayManager");
 		time.gameObject.AddComponent(typeof(AudioSource));
@@ -106,20 +97,6 @@ public static partial class Scenes
 		box.isTrigger = true;
 		box.size = size;
 		return area;
-	}
-
-	static LandscapeQuality Quality(float drawDistance, int waterMode, LightShadows shadows)
-	{
-		LandscapeQuality q = new LandscapeQuality();
-		q.drawDistance = drawDistance;
-		q.treeDrawDistance = drawDistance;
-		q.splatDrawDistance = drawDistance / 5;
-		q.pixelError = 5;
-		q.fogLevel = 1 / drawDistance;
-		q.waterMode = waterMode;
-		q.shadowType = shadows;
-		q.shadowDistance = drawDistance / 10;
-		return q;
 	}
 
 	// A colour correction curve from 0 to top.
