@@ -84,7 +84,7 @@ public static partial class Scenes
 		preyData.lifeMeter = (GUITexture)Child(prey, "Prey Life Meter").AddComponent(typeof(GUITexture));
 		preyData.currentTargetArrow = Hud("Current Target Arrow").gameObject;
 
-		CompassController compass = Add<CompassController>("Compass");
+		CompassController compass = Add<CompassController>("CompassUnit");
 		compass.compassOverlay = Hud("Compass Overlay");
 		compass.iconBG = Hud("Compass Icon BG");
 		compass.activeMissionIcon = Hud("Active Mission Icon");
@@ -107,7 +107,6 @@ public static partial class Scenes
 		help.guiSkin = skin;
 		help.creditRoll = Data("help.txt");
 		options.AddComponent(typeof(UIKeyListener));
-		((StatsWindow)options.AddComponent(typeof(StatsWindow))).guiSkin = skin;
 		World(skin);
 		Windows(skin, options);
 	}
@@ -116,6 +115,8 @@ public static partial class Scenes
 	public static GameObject WolfPrefab()
 	{
 		GameObject wolf = new GameObject("WolfPlayer");
+		wolf.tag = "Player";
+		wolf.AddComponent(typeof(CapsuleCollider));
 		System.Type[] parts = { typeof(Physiology), typeof(WolfFSM), typeof(Boid), typeof(PlayerControlState), typeof(GaitController),
 			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera), typeof(PlayerRest), typeof(AudioSource), typeof(NetworkView) };
 		foreach (System.Type t in parts) wolf.AddComponent(t);
