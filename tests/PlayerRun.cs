@@ -16,8 +16,10 @@ public static class PlayerRun
 		return dir;
 	}
 
-	// editor: as in the editor, where the game's debug keys work; graphicsCard: "vendor|device name" of another card.
-	public static string Run(string script, string level = null, string dataFolder = null, bool editor = false, string graphicsCard = null)
+	// editor: as in the editor, where the game's debug keys work; graphicsCard: "vendor|device name" of another card;
+	// natStatus: the connection test's answer; workFolder: the folder the player runs in.
+	public static string Run(string script, string level = null, string dataFolder = null, bool editor = false, string graphicsCard = null,
+		string natStatus = null, string workFolder = null)
 	{
 		string dll = Path.Combine(AppContext.BaseDirectory, "Player.dll");
 		string scriptFile = Path.GetTempFileName();
@@ -32,6 +34,8 @@ public static class PlayerRun
 		info.Environment["STANDIN_SEED"] = "1";
 		if (editor) info.Environment["STANDIN_EDITOR"] = "1";
 		if (graphicsCard != null) info.Environment["STANDIN_GRAPHICS"] = graphicsCard;
+		if (natStatus != null) info.Environment["STANDIN_NAT_STATUS"] = natStatus;
+		if (workFolder != null) info.WorkingDirectory = workFolder;
 		using (var p = Process.Start(info))
 		{
 			var err = p.StandardError.ReadToEndAsync();

@@ -109,6 +109,7 @@ public static partial class Scenes
 		options.AddComponent(typeof(UIKeyListener));
 		World(skin);
 		Windows(skin, options);
+		TeleportPoints();
 	}
 
 	// The player wolf as NetworkController.wolfGhost holds it: the walker, camera and body parts with the children the code finds by name.

@@ -4,7 +4,8 @@ using UnityEngine;
 public static partial class Scenes
 {
 	public static readonly string[] LevelNames = {
-		"Splash", "AmethystMtn", "SloughCreek", "SloughCreekSnow", "GUI samples"
+		"Splash", "AmethystMtn", "SloughCreek", "SloughCreekSnow", "GUI samples",
+		"Tree shadow tiles", "Network tester", "AmethystMtn_terrain_work", "SloughCreek_terrain_work", "SloughCreekSnow_terrain_work"
 	};
 
 	// Called by the engine inside its building block; returns whether the level has a scene.
@@ -14,6 +15,9 @@ public static partial class Scenes
 		{
 			case "Splash": Menu(); return true;
 			case "GUI samples": GuiSamples(); return true;
+			case "Tree shadow tiles": TileRenderer(); return true;
+			case "Network tester": NatTester(); return true;
+			case "AmethystMtn_terrain_work": case "SloughCreek_terrain_work": case "SloughCreekSnow_terrain_work": TerrainWork(); return true;
 			case "AmethystMtn": case "SloughCreek": case "SloughCreekSnow": Map(); return true;
 			default: return index >= 0 && index < LevelNames.Length;
 		}

@@ -18,7 +18,26 @@ public static partial class Scenes
 		music.AddComponent(typeof(AudioSource));
 		music.AddComponent(typeof(MusicFSM));
 
-		// The landscape quality presets from the settings window's own per-level tables; shadows from Good up.
+		Presets(settings);
+
+		// The world map's legend: the player's marker, the pack pair shown once mated, then the map's fixed missions.
+		WorldMap map = (WorldMap)Object.FindObjectOfType(typeof(WorldMap));
+		map.legendStrings = new string[] { "Wolf", "Pack Pair", "Elk Hunt", "Territory Challenge" };
+		map.legendColors = new Material[4];
+		map.markerTextures = new Texture[4];
+		map.markerIcons = new Texture[4];
+		for (int i = 0; i < 4; i++)
+		{
+			map.legendColors[i] = new Material();
+			map.markerTextures[i] = map.markerIcons[i] = new Texture2D(1, 1);
+		}
+		map.colorsNoAlpha = new Color[4];
+		map.locatorMapTexture = map.distanceTexture = new Texture2D(1, 1);
+	}
+
+	// The landscape quality presets from the settings window's own per-level tables; shadows from Good up.
+	static void Presets(QualityMenu settings)
+	{
 		LandscapeQualityManager lqm = (LandscapeQualityManager)Object.FindObjectOfType(typeof(LandscapeQualityManager));
 		LandscapeQuality[] levels = new LandscapeQuality[6];
 		for (int i = 0; i < levels.Length; i++)
@@ -36,19 +55,5 @@ public static partial class Scenes
 		LandscapeQualitySettings presets = lqm.landscapeQualities = new LandscapeQualitySettings();
 		presets.fastest = levels[0]; presets.fast = levels[1]; presets.simple = levels[2];
 		presets.good = levels[3]; presets.beautiful = levels[4]; presets.fantastic = levels[5];
-
-		// The world map's legend: the player's marker, the pack pair shown once mated, then the map's fixed missions.
-		WorldMap map = (WorldMap)Object.FindObjectOfType(typeof(WorldMap));
-		map.legendStrings = new string[] { "Wolf", "Pack Pair", "Elk Hunt", "Territory Challenge" };
-		map.legendColors = new Material[4];
-		map.markerTextures = new Texture[4];
-		map.markerIcons = new Texture[4];
-		for (int i = 0; i < 4; i++)
-		{
-			map.legendColors[i] = new Material();
-			map.markerTextures[i] = map.markerIcons[i] = new Texture2D(1, 1);
-		}
-		map.colorsNoAlpha = new Color[4];
-		map.locatorMapTexture = map.distanceTexture = new Texture2D(1, 1);
 	}
 }

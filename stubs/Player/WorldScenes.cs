@@ -15,7 +15,12 @@ public static partial class Scenes
 			GameObject.Find(name).transform.localPosition = Vector3.zero;
 		}
 		Add<ScentController>(" Scent Controller");
+		Landscape();
+	}
 
+	// The maps' environment without the scents (also the terrain work scenes'): needs "Terrain" and the main camera.
+	static void Landscape()
+	{
 		// Graphics detection before everything that asks isSlow(); the full terrain and its reduced twin.
 		Add<DetermineSlowGraphicsCards>("Graphics Detection").shaderDetectFragmentPrograms = new Shader();
 		GameObject sun = new GameObject("Sun");
@@ -29,7 +34,7 @@ public static partial class Scenes
 		// Time of day: the sun, the four times, colour correction on the main camera, one lightmap slot.
 		TimeOfDayManager time = Add<TimeOfDayManager>("TimeOfDayManager");
 		time.gameObject.AddComponent(typeof(AudioSource));
-		time.levelLocation = (Location)System.Enum.Parse(typeof(Location), Application.loadedLevelName);
+		time.levelLocation = (Location)System.Enum.Parse(typeof(Location), Application.loadedLevelName.Replace("_terrain_work", ""));
 		time.sun = sun.transform;
 		time.sunLite = sunLight;
 		time.dayTimes = new TimesOfDay();
