@@ -11,11 +11,8 @@ public class DenTerritory
 	public float Radius;
 	public float[] WedgeQualities;
 
-	public static float[] SaveData
-	{
-		get { throw new System.NotImplementedException(); }
-		set { throw new System.NotImplementedException(); }
-	}
+	// The marking of the registered den's territory as a save holds it.
+	public static float[] SaveData;
 
 	public float TotalTerritoryQualityPercentage
 	{

@@ -10,11 +10,7 @@ public static class Ep2MissionManager
 	public static bool CanNamePups = false;
 	public static bool LoadedFinalJourney = false;
 
-	public static string EncodedMissionStatus
-	{
-		get { throw new System.NotImplementedException(); }
-		set { throw new System.NotImplementedException(); }
-	}
+	public static string EncodedMissionStatus;
 
 	// Clears the episode 2 progression before a new game or an episode 2 save.
 	public static void Shutdown()
@@ -23,6 +19,9 @@ public static class Ep2MissionManager
 		RegisteredDen = null;
 		CanNamePups = false;
 		LoadedFinalJourney = false;
+		EncodedMissionStatus = null;
+		PuppyManager.SaveData = null;
+		DenTerritory.SaveData = null;
 	}
 
 	public static void StartCattleRanch()

@@ -533,11 +533,11 @@ public class LoadSaveGame : UnityEngine.MonoBehaviour
 		
 		phys.sex = wolf.sex;
 		phys.creatureName	= wolf.name;
-		phys.health = wolf.Health;
+		phys.health = wolf.health;
 		phys.energy = wolf.energy;
 		WolfFSM wfsm = (WolfFSM)WolfWalker.singleton.GetComponent (typeof(WolfFSM));
 		// ExtraFood and the final-journey howl flag exist only in the episode 2 format.
-		wfsm.ExtraFood = wolf.ExtraFood;
+		wfsm.ExtraFood = wolf.extraFood;
 		WolfWalker.singleton.startFinalJourneyMissionOnHowl = wolf.startFinalJourneyMissionOnHowl;
 		
 		/* CURRENT EPISODE = readSave.episode; we do this in Load now */

@@ -10,11 +10,7 @@ public static class PuppyManager
 	public static Ep2Mission.DialogFunction AllPupsDiedFunction;
 	public static string AllPupsDiedText;
 
-	public static ArrayList SaveData		// of SaveGameFacade2.Wolf, null when there are no pups
-	{
-		get { throw new System.NotImplementedException(); }
-		set { throw new System.NotImplementedException(); }
-	}
+	public static ArrayList SaveData;		// of SaveGameFacade2.Wolf, null when there are no pups
 
 	public static string[] GetNames()
 	{

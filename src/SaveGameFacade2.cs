@@ -1,98 +1,53 @@
 using System.Collections;
-using UnityEngine;
 
 /// <summary>
-/// An episode 2 format save file. Nothing is written until Persist is called.
+/// An episode 2 format save file: the episode 1 format with the episode 2 wolf, pups, den and
+/// mission status. Carcass, StrangerStatistics and StrangerWolf are the episode 1 records.
 /// </summary>
 [System.Serializable]
-public class SaveGameFacade2
+public class SaveGameFacade2 : SaveGameFacade
 {
 	public WQEpisode episode;
-	public SaveGameFacade2.PCData pcData;
-	public ArrayList carcasses;			// of SaveGameFacade2.Carcass
-	public ArrayList strangerWolves;	// of SaveGameFacade2.StrangerWolf
+	public new SaveGameFacade2.PCData pcData;
 	public ArrayList pups;				// of SaveGameFacade2.Wolf, may be null
 	public string den;
 	public string missionStatus;
 
 	[System.Serializable]
-	public class PCData
+	public new class PCData : SaveGameFacade.PCData
 	{
-		public SaveGameFacade2.Wolf wolf;
-		public int experience;
-		public RuntimeWolfStats stats;
-		public SaveGameFacade2.MateData mate;
-		public ArrayList npcsMetData = new ArrayList();	// of SaveGameFacade2.StrangerStatistics
+		public new SaveGameFacade2.Wolf wolf;
+		public new SaveGameFacade2.MateData mate;
 		public float[] ep2Territory;
 	}
 
 	[System.Serializable]
-	public class Wolf
+	public new class Wolf : SaveGameFacade.Wolf
 	{
-		public Vector3 location;
-		public Quaternion rotation;
-		public Sex sex;
-		public string name;
-		public float health;
-		public float Health;
-		public float energy;
-		public Color color;
-		public int peltIndex;
-		public float speed;
-		public float strength;
-		public float stamina;
-		public float size;
 		public float extraFood;
-		public float ExtraFood;
 		public bool startFinalJourneyMissionOnHowl;
 	}
 
 	[System.Serializable]
-	public class MateData
+	public new class MateData
 	{
 		public SaveGameFacade2.Wolf wolf;
 	}
 
-	[System.Serializable]
-	public class Carcass
+	public static new SaveGameFacade2 NewSave(string fullPath)
 	{
-		public Vector3 location;
-		public float foodValue;
+		SaveGameFacade2 save = new SaveGameFacade2();
+		save.path = fullPath;
+		return save;
 	}
 
-	[System.Serializable]
-	public class StrangerStatistics
+	public static new SaveGameFacade2 ReadSave(string fullPath)
 	{
-		public string triggerName;
-		public int npcsMet;
-		public int dispersalThreshold;
+		return (SaveGameFacade2)Read(fullPath, typeof(SaveGameFacade2));
 	}
 
-	[System.Serializable]
-	public class StrangerWolf
+	public static new SaveGameFacade2 ReadSave(string fullPath, bool flag)
 	{
-		public string packName;
-		public string name;
-		public bool isAlive;
-	}
-
-	public static SaveGameFacade2 NewSave(string fullPath)
-	{
-		throw new System.NotImplementedException();
-	}
-
-	public static SaveGameFacade2 ReadSave(string fullPath)
-	{
-		throw new System.NotImplementedException();
-	}
-
-	public static SaveGameFacade2 ReadSave(string fullPath, bool flag)
-	{
-		throw new System.NotImplementedException();
-	}
-
-	public void Persist()
-	{
-		throw new System.NotImplementedException();
+		return ReadSave(fullPath);
 	}
 }

@@ -11,7 +11,12 @@ public static class SaveUtil
 
 	public static SaveFunc saveCallback;
 	public static string SavePath;
-	public static bool Episode2Available = false;
+
+	// An episode 1 game can go on in the second map once it has a mate.
+	public static bool Episode2Available
+	{
+		get { return Episode2Saves.Length > 0; }
+	}
 
 	public static SaveDescriptor[] Episode1Saves
 	{
@@ -28,13 +33,11 @@ public static class SaveUtil
 	{
 		SavePath = Application.persistentDataPath + Path.DirectorySeparatorChar + "Saves" + Path.DirectorySeparatorChar;
 		Directory.CreateDirectory(SavePath);
-		Episode2Available = Episode2Saves.Length > 0;
 	}
 
 	public static void Remove(string fileName)
 	{
 		if (File.Exists(SavePath + fileName)) File.Delete(SavePath + fileName);
-		Episode2Available = Episode2Saves.Length > 0;
 	}
 
 	// Lists are read from the folder each time, so added or removed files show at once. A file
@@ -43,7 +46,9 @@ public static class SaveUtil
 	{
 		ArrayList list = new ArrayList();
 		if (SavePath == null || !Directory.Exists(SavePath)) return new SaveDescriptor[0];
-		foreach (string file in Directory.GetFiles(SavePath)) {
+		string[] files = Directory.GetFiles(SavePath);
+		System.Array.Sort(files);
+		foreach (string file in files) {
 			SaveDescriptor sd = new SaveDescriptor();
 			sd.SaveName = Path.GetFileName(file);
 			sd.PrettyName = Path.GetFileNameWithoutExtension(file);

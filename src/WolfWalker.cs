@@ -337,7 +337,11 @@ public class WolfWalker : MonoBehaviour {
 	}
 	
 	// Refresh wolf speed from skills
+	// The values before any bonus, kept from the first call so that a later one does not compound.
+	private float[] unbonused;
 	public virtual void SetStatBonuses(){
+		if(unbonused == null)
+			unbonused = new float[]{gallopSpeed, initialBiteDamage, sustainedDamagePerSecond, phys.strength, phys.staminaEnergyModifier, phys.energyRecoveryRate};
 		// Reads meters without a null check, and Start calls this method, so a WolfMeters object
 		// must exist in the scene before the wolf starts.
 		meters.SetName(GetName());
@@ -355,7 +359,7 @@ public class WolfWalker : MonoBehaviour {
 		}
 		
 		// Speed
-		float baseGallopSpeed = gallopSpeed;
+		float baseGallopSpeed = unbonused[0];
 		// Maps the 0..1 skill value onto -1..1 around the midpoint, scaled by the base value. With
 		// gallopSpeed 8 and speed 0.75: delta = 8 * 0.25 * 2 = 4, so the speed becomes 8 + 0.5 * 4
 		// = 10. With speed 0.25: delta = -4, so 8 + 0.1 * -4 = 7.6.
@@ -368,12 +372,12 @@ public class WolfWalker : MonoBehaviour {
 
 		PlayerControlState walkerController = ((PlayerControlState)GetComponent(typeof(PlayerControlState)));
 		walkerController.maxRunSpeed = baseGallopSpeed;
-		// Overwrites the serialized gallopSpeed with the adjusted value. A second call would
-		// compound the bonus on top of an already adjusted speed.
+		// Overwrites the serialized gallopSpeed with the adjusted value. A second call starts again
+		// from the unbonused speed.
 		gallopSpeed = baseGallopSpeed;
 		
 		// Combat strength/
-		float baseInitialBiteDamage = initialBiteDamage;
+		float baseInitialBiteDamage = unbonused[1];
 		delta = baseInitialBiteDamage * (strengthFraction - 0.5f)*2f;
 		if (delta > 0)
 			baseInitialBiteDamage += strengthBonusMaxPercent * delta;
@@ -381,7 +385,7 @@ public class WolfWalker : MonoBehaviour {
 			baseInitialBiteDamage += strengthBonusMinPercent * delta;
 		initialBiteDamage = baseInitialBiteDamage;
 
-		float baseSustainedDamagePerSecond = sustainedDamagePerSecond;
+		float baseSustainedDamagePerSecond = unbonused[2];
 		delta = baseSustainedDamagePerSecond * (strengthFraction - 0.5f)*2f;
 		if (delta > 0)
 			baseSustainedDamagePerSecond += strengthBonusMaxPercent * delta;
@@ -390,7 +394,7 @@ public class WolfWalker : MonoBehaviour {
 		sustainedDamagePerSecond = baseSustainedDamagePerSecond;
 		
 		//also apply the strength to physiology
-		float basePhysStrength = phys.strength;
+		float basePhysStrength = unbonused[3];
 		// Strength moves phys.strength the opposite way from bite damage: above the midpoint it is
 		// reduced, below it is raised.
 		delta = basePhysStrength * (strengthFraction - 0.5f)*2f;
@@ -401,7 +405,7 @@ public class WolfWalker : MonoBehaviour {
 		phys.strength = basePhysStrength;
 		
 		// Stamina
-		float staminaEnergyUsageFactor = phys.staminaEnergyModifier;
+		float staminaEnergyUsageFactor = unbonused[4];
 		// Stamina is subtracted here, so a higher stamina means a lower energy-usage factor. With
 		// factor 1 and stamina 1: delta = 1, giving 1 - 0.3 = 0.7.
 		delta = staminaEnergyUsageFactor * (staminaFraction - 0.5f)*2f;
@@ -412,7 +416,7 @@ public class WolfWalker : MonoBehaviour {
 		phys.staminaEnergyModifier = staminaEnergyUsageFactor;
 		
 		// Energy recovery rate
-		float energyRecoveryRate = phys.energyRecoveryRate;
+		float energyRecoveryRate = unbonused[5];
 		// Recovery rate moves the opposite way from usage: higher stamina adds to it.
 		delta = energyRecoveryRate * (staminaFraction - 0.5f)*2f;
 		if (delta > 0)

@@ -1,0 +1,198 @@
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// J38 save, J04 load and delete, the second map opened by an episode-1 save; the two save formats and the save lists.
+public class SaveLoadTests
+{
+	const string Menu = "frames 3\nclick Single Player\n";
+
+	// An episode-1 save as the game writes it, with a mate: it can go on in the second map.
+	const string MatedSave = "save=SaveGameFacade\nsave.pcData=SaveGameFacade+PCData\nsave.pcData.wolf=SaveGameFacade+Wolf\n"
+		+ "save.pcData.wolf.rotation=UnityEngine.Quaternion\nsave.pcData.wolf.rotation.w=1\nsave.pcData.wolf.sex=Female\n"
+		+ "save.pcData.wolf.name=Luna\nsave.pcData.wolf.health=70\nsave.pcData.wolf.energy=60\nsave.pcData.wolf.speed=0.5\n"
+		+ "save.pcData.wolf.strength=0.5\nsave.pcData.wolf.stamina=0.5\nsave.pcData.wolf.size=1\nsave.pcData.experience=250\n"
+		+ "save.pcData.stats=RuntimeWolfStats\nsave.pcData.stats.deaths=2\nsave.pcData.mate=SaveGameFacade+MateData\n"
+		+ "save.pcData.mate.wolf=SaveGameFacade+Wolf\nsave.pcData.mate.wolf.name=Sky\nsave.carcasses=0\nsave.strangerWolves=0\n";
+
+	static string Saves(string data, params string[] namesAndTexts)
+	{
+		Directory.CreateDirectory(Path.Combine(data, "Saves"));
+		for (int i = 0; i < namesAndTexts.Length; i += 2)
+			File.WriteAllText(Path.Combine(data, "Saves", namesAndTexts[i] + ".wolfquest"), namesAndTexts[i + 1]);
+		return data;
+	}
+
+	// The value of "name = value" in the first object print after at.
+	static string Field(string output, string name, int at = 0)
+	{
+		int start = output.IndexOf("    " + name + " = ", at) + name.Length + 7;
+		return output.Substring(start, output.IndexOf('\n', start) - start);
+	}
+
+	static string Place(string output, int at = 0)
+	{
+		int start = output.IndexOf("WolfPlayer(Clone) (", at);
+		return output.Substring(start, output.IndexOf(')', start) - start);
+	}
+
+	// The stats window down to the time in game.
+	static string Stats(string output)
+	{
+		int at = output.IndexOf("window #16");
+		return output.Substring(at, output.IndexOf("label: 00:", at) - at);
+	}
+
+	// J38 then J04: a customised wolf that leapt and walked is saved under a name with a '/', walks on, and the in-game
+	// load puts it back; a new start of the player loads it from the single-player window with its look, meters and stats.
+	[Fact]
+	public void SavedWolfComesBackInGameAndAfterARestart()
+	{
+		string data = PlayerRun.NewDataFolder();
+		string play = Menu + "click New Game\ntype Luna\nclick Female\nslide 3 1\nkey return\nframes 10\nclick OK\nkey space\nframes 200\n"
+			+ "click Close\nkey Leap\nframes 60\nhold Vertical 1 50\nframes 5\n";
+		string stats = "key Options\nclick Pack Stats\nscreen\n";
+		string saved = PlayerRun.Run(play + "key Options\nclick Save Game\nscreen\ntype Luna/den\nkey return\nobjects WolfPlayer(Clone)\n"
+			+ "click Pack Stats\nscreen\nclick Done\nclick Resume Game\nhold Vertical 1 50\n" + "key Options\nclick Load Game\nscreen\nkey return\nframes 10\n"
+			+ "objects WolfPlayer(Clone)\n", null, data);
+		Assert.Contains("window #1 \"Save Game\"\n  scrollview\n  field #1 (SaveText): \"\"", saved);
+		Assert.True(File.Exists(Path.Combine(data, "Saves", "Luna_den.wolfquest")));
+		string[] parts = saved.Split("> objects WolfPlayer(Clone)");
+		Assert.Contains("window #1 \"Load Game\"\n  scrollview\n    button: Luna_den", parts[1]);
+		Assert.Contains("Level was loaded: 1", parts[1]);
+		Assert.Equal(Place(parts[1]), Place(parts[2]));
+
+		string loaded = PlayerRun.Run(Menu + "click Amethyst Mountain\nscreen\nclick Load\nframes 10\nobjects WolfPlayer(Clone)\n"
+			+ "click OK\nkey space\nframes 5\nclick Close\n" + stats, null, data);
+		Assert.Contains("button: Luna_den", loaded);
+		Assert.DoesNotContain("Exception", loaded);
+		Assert.Equal(Place(parts[1]), Place(loaded));
+		foreach (string field in new[] { "sex", "health", "energy", "staminaEnergyModifier", "gallopSpeed", "initialBiteDamage" })
+			Assert.Equal(Field(parts[1], field), Field(loaded, field));
+		Assert.Equal("\"Luna\"", Field(loaded, "creatureName"));
+		Assert.Equal(Stats(parts[1]), Stats(loaded));
+	}
+
+	// J04: Delete asks about the chosen save; No keeps it, Yes removes that file alone; Escape closes the list.
+	[Fact]
+	public void DeleteAsksThenRemovesTheChosenSaveOnly()
+	{
+		string data = Saves(PlayerRun.NewDataFolder(), "Alpha", "save=SaveGameFacade\n", "Beta", "save=SaveGameFacade\n");
+		string[] screens = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Beta\nclick Delete\nscreen\nclick No\nscreen\n"
+			+ "click Delete\nclick Yes\nscreen\nkey escape\nscreen\n", null, data).Split("> screen");
+		Assert.Contains("window #786 \"This game will be removed\"", screens[1]);
+		Assert.Contains("label: Do you want to remove the game 'Beta'", screens[1]);
+		Assert.Contains("button: Alpha", screens[2]);
+		Assert.Contains("button: Beta", screens[2]);
+		Assert.DoesNotContain("window #786", screens[2]);
+		Assert.Contains("button: Alpha", screens[3]);
+		Assert.DoesNotContain("Beta", screens[3]);
+		Assert.False(File.Exists(Path.Combine(data, "Saves", "Beta.wolfquest")));
+		Assert.True(File.Exists(Path.Combine(data, "Saves", "Alpha.wolfquest")));
+		Assert.DoesNotContain("window #1", screens[4]);
+		Assert.Contains("button: Single Player", screens[4]);
+	}
+
+	// J02/J04: an episode-1 save with a mate opens Slough Creek, whose list holds only such saves; it loads into the
+	// second map with the wolf, its experience and stats, and turns the tutorials back on.
+	[Fact]
+	public void EpisodeOneSaveWithAMateLoadsIntoTheSecondMap()
+	{
+		string data = Saves(PlayerRun.NewDataFolder(), "Luna", MatedSave, "Alone", "save=SaveGameFacade\n");
+		string output = PlayerRun.Run(Menu + "screen\nclick Slough Creek\nscreen\nclick Load\nframes 10\nobjects WolfPlayer(Clone)\n"
+			+ "click OK\nkey space\nframes 5\nkey Options\nclick Pack Stats\nscreen\n", null, data);
+		string[] screens = output.Split("> screen");
+		Assert.DoesNotContain("(You must complete Amethyst Mountain", screens[1]);
+		Assert.Contains("button: Slough Creek\n", screens[1]);
+		Assert.Contains("button: Luna", screens[2]);
+		Assert.DoesNotContain("Alone", screens[2]);
+		Assert.Contains("Level was loaded: 2", screens[2]);
+		Assert.Equal("\"Luna\"", Field(screens[2], "creatureName"));
+		Assert.Equal("Female", Field(screens[2], "sex"));
+		Assert.Equal("70", Field(screens[2], "health"));
+		Assert.Equal("60", Field(screens[2], "energy"));
+		Assert.Contains("label: 250\n", screens[3]);
+		Assert.Contains("label: Times Died:\n    label: 2\n", screens[3]);
+		Assert.Contains("Show Tutorials", File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
+	}
+
+	// The episode-2 format reads back whole (wolf, mate, territory, pups, den, mission status, records, odd characters);
+	// each reader refuses the other format; the lists sort saves by name, skip unreadable files and put mated
+	// episode-1 saves in both; the second map is open while such a save is there.
+	[Fact]
+	public void FormatsReadBackWholeAndTheListsFollowTheRules()
+	{
+		SaveUtil.SavePath = Saves(PlayerRun.NewDataFolder(), "Alone", "save=SaveGameFacade\n", "Mated", MatedSave, "Broken", "save=SaveGameFacade\nsave.pcData=SaveGameFacade+PCData\nsave.pcData.experience=lots\n")
+			+ Path.DirectorySeparatorChar + "Saves" + Path.DirectorySeparatorChar;
+		SaveGameFacade2 save = SaveGameFacade2.NewSave(SaveUtil.SavePath + "Two.wolfquest");
+		save.episode = WQEpisode.WE_2;
+		save.pcData = new SaveGameFacade2.PCData();
+		save.pcData.wolf = new SaveGameFacade2.Wolf();
+		save.pcData.wolf.name = "Sky = 50%\nBlue";
+		save.pcData.wolf.health = 55.5f;
+		save.pcData.wolf.extraFood = 0.4f;
+		save.pcData.wolf.startFinalJourneyMissionOnHowl = true;
+		save.pcData.wolf.location = new Vector3(1.25f, 2, -3);
+		save.pcData.wolf.rotation = Quaternion.Euler(0, 90, 0);
+		save.pcData.wolf.color = new Color(0.1f, 0.2f, 0.3f, 1);
+		save.pcData.wolf.sex = Sex.Female;
+		save.pcData.experience = 1200;
+		save.pcData.stats = new RuntimeWolfStats();
+		save.pcData.stats.timeInGame = 61.5f;
+		save.pcData.mate = new SaveGameFacade2.MateData();
+		save.pcData.mate.wolf = new SaveGameFacade2.Wolf();
+		save.pcData.mate.wolf.name = "";
+		save.pcData.ep2Territory = new float[] { 0.25f, 1 };
+		SaveGameFacade2.StrangerStatistics met = new SaveGameFacade2.StrangerStatistics();
+		met.triggerName = "Pack A";
+		met.npcsMet = 3;
+		save.pcData.npcsMetData.Add(met);
+		SaveGameFacade2.Carcass carcass = new SaveGameFacade2.Carcass();
+		carcass.foodValue = 40;
+		save.carcasses = new ArrayList { carcass };
+		save.strangerWolves = new ArrayList();
+		SaveGameFacade2.Wolf pup = new SaveGameFacade2.Wolf();
+		pup.name = "Pip";
+		save.pups = new ArrayList { pup };
+		save.den = "North Den";
+		save.missionStatus = "TrainPups;1";
+		save.Persist();
+
+		SaveGameFacade2 read = SaveGameFacade2.ReadSave(SaveUtil.SavePath + "Two.wolfquest");
+		Assert.Equal(WQEpisode.WE_2, read.episode);
+		Assert.Equal("Sky = 50%\nBlue", read.pcData.wolf.name);
+		Assert.Equal(55.5f, read.pcData.wolf.health);
+		Assert.Equal(0.4f, read.pcData.wolf.extraFood);
+		Assert.True(read.pcData.wolf.startFinalJourneyMissionOnHowl);
+		Assert.Equal(save.pcData.wolf.location, read.pcData.wolf.location);
+		Assert.Equal(save.pcData.wolf.rotation, read.pcData.wolf.rotation);
+		Assert.Equal(save.pcData.wolf.color, read.pcData.wolf.color);
+		Assert.Equal(Sex.Female, read.pcData.wolf.sex);
+		Assert.Equal(1200, read.pcData.experience);
+		Assert.Equal(61.5f, read.pcData.stats.timeInGame);
+		Assert.Equal("", read.pcData.mate.wolf.name);
+		Assert.Equal(new float[] { 0.25f, 1 }, read.pcData.ep2Territory);
+		Assert.Equal(3, ((SaveGameFacade2.StrangerStatistics)read.pcData.npcsMetData[0]).npcsMet);
+		Assert.Equal(40f, ((SaveGameFacade2.Carcass)read.carcasses[0]).foodValue);
+		Assert.Empty(read.strangerWolves);
+		Assert.Equal("Pip", ((SaveGameFacade2.Wolf)read.pups[0]).name);
+		Assert.Equal("North Den", read.den);
+		Assert.Equal("TrainPups;1", read.missionStatus);
+		Assert.Null(SaveGameFacade.ReadSave(SaveUtil.SavePath + "Two.wolfquest"));
+		Assert.Null(SaveGameFacade2.ReadSave(SaveUtil.SavePath + "Mated.wolfquest"));
+		Assert.Null(SaveGameFacade.ReadSave(SaveUtil.SavePath + "Alone.wolfquest").pcData);
+
+		SaveDescriptor[] one = SaveUtil.Episode1Saves, two = SaveUtil.Episode2Saves;
+		Assert.Equal(new[] { "Alone", "Mated" }, System.Array.ConvertAll(one, d => d.PrettyName));
+		Assert.Equal(new[] { "Mated", "Two" }, System.Array.ConvertAll(two, d => d.PrettyName));
+		Assert.Equal(WQEpisode.WE_1, two[0].SaveFormat);
+		Assert.Equal(WQEpisode.WE_2, two[1].SaveFormat);
+		Assert.Equal(SaveUtil.SavePath + "Two.wolfquest", two[1].Path + two[1].SaveName);
+		Assert.True(SaveUtil.Episode2Available);
+		SaveUtil.Remove("Mated.wolfquest");
+		SaveUtil.Remove("Two.wolfquest");
+		Assert.False(SaveUtil.Episode2Available);
+		Assert.Single(SaveUtil.Episode1Saves);
+	}
+}
