@@ -5,7 +5,14 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 public class DeadState : MonoBehaviour {
+	private bool dying = false;
+
+	// Broadcast by the creature's physiology when its health runs out.
+	public virtual void Death () {
+		dying = true;
+	}
+
 	public virtual bool IsDying () {
-		throw new System.NotImplementedException();
+		return dying;
 	}
 }

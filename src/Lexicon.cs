@@ -21,7 +21,13 @@ public class Lexicon
 	{
 		public bool loaded = false;
 		public ArrayList badWords = new ArrayList();
+		// The words chat may use (none listed: any word that is not bad), and the names added at run time.
+		public ArrayList words = new ArrayList();
+		public ArrayList names = new ArrayList();
 	}
+
+	// Marks used to slip a word past the filter; a word holding one is rejected.
+	private static ArrayList killStrings = new ArrayList();
 
 	private static Bank CurrentBank(string bankName)
 	{
@@ -39,32 +45,49 @@ public class Lexicon
 		return CurrentBank(bankName).loaded;
 	}
 
+	// Adds each word of a list (parted by lines, commas or spaces; '#' starts a comment word) once, in lower case.
+	private static void Fill(ArrayList list, string text)
+	{
+		if (text == null) return;
+		foreach (string word in text.Split(new char[] {'\n', '\r', ',', ' ', '\t'}))
+			if (word != string.Empty && !word.StartsWith("#") && !list.Contains(word.ToLower()))
+				list.Add(word.ToLower());
+	}
+
 	public static void Populate(string text)
 	{
-		throw new System.NotImplementedException();
+		Fill(bank.words, text);
+		bank.loaded = true;
 	}
 
 	public static void PopulateBadWords(string text)
 	{
-		foreach (string word in text.Split(new char[] {'\n', '\r', ',', ' ', '\t'}))
-			if (word != string.Empty && !word.StartsWith("#") && !bank.badWords.Contains(word.ToLower()))
-				bank.badWords.Add(word.ToLower());
+		Fill(bank.badWords, text);
 		bank.loaded = true;
 	}
 
 	public static void PopulateKillStrings(string[] killStrings)
 	{
-		throw new System.NotImplementedException();
+		Lexicon.killStrings = new ArrayList(killStrings);
 	}
 
 	public static void AddEntry(string word)
 	{
-		throw new System.NotImplementedException();
+		Fill(bank.words, word);
 	}
 
 	public static void AddName(string name)
 	{
-		throw new System.NotImplementedException();
+		Fill(bank.names, name);
+	}
+
+	// Whether the list holds the word, or the word less one of the endings.
+	private static bool Holds(ArrayList list, string word, string[] endings)
+	{
+		if (list.Contains(word)) return true;
+		foreach (string ending in endings)
+			if (ending != string.Empty && word.EndsWith(ending) && list.Contains(word.Substring(0, word.Length - ending.Length))) return true;
+		return false;
 	}
 
 	public static string Filter(string text, string[] endings)
@@ -73,10 +96,11 @@ public class Lexicon
 		bool allRejected = true;
 		for (int i = 0; i < words.Length; i++) {
 			string stem = words[i].Trim(new char[] {'.', ',', '!', '?', ';', ':', '"', '\''}).ToLower();
-			bool rejected = bank.badWords.Contains(stem);
-			foreach (string ending in endings)
-				if (!rejected && ending != string.Empty && stem.EndsWith(ending))
-					rejected = bank.badWords.Contains(stem.Substring(0, stem.Length - ending.Length));
+			bool rejected = Holds(bank.badWords, stem, endings);
+			foreach (string kill in killStrings)
+				if (words[i].Contains(kill)) rejected = true;
+			if (stem != string.Empty && bank.words.Count > 0 && !Holds(bank.words, stem, endings) && !Holds(bank.names, stem, endings))
+				rejected = true;
 			if (rejected) words[i] = FilteredStr;
 			else if (words[i] != string.Empty) allRejected = false;
 		}
@@ -97,8 +121,9 @@ public class Lexicon
 		return result;
 	}
 
+	// A game name is one word with no bad word in it.
 	public static bool ValidGameName(string gameName)
 	{
-		throw new System.NotImplementedException();
+		return gameName != string.Empty && gameName.Split(new char[] {' ', '\t'}).Length == 1 && FilteredName(gameName) == gameName;
 	}
 }

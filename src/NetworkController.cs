@@ -68,7 +68,7 @@ public class NetworkController : MonoBehaviour {
 	public static object main ;
 
 	private MissionFSM 	mission ;
-	private string 		statsURL = "http://stats.example/getstats.php" ;
+	public string 		statsURL = "http://stats.example/getstats.php" ;
     private int 		playerCount; // Denotes number of connected players in current game session.
 	private NetworkConnectionError lastError ;
 

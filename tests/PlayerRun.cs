@@ -16,8 +16,22 @@ public static class PlayerRun
 		return dir;
 	}
 
-	// editor: as in the editor, where the game's debug keys work; graphicsCard: "vendor|device name" of another card.
-	public static string Run(string script, string level = null, string dataFolder = null, bool editor = false, string graphicsCard = null)
+	// editor: as in the editor, where the game's debug keys work; graphicsCard: "vendor|device name" of another card;
+	// env: more settings as "NAME=value".
+	public static string Run(string script, string level = null, string dataFolder = null, bool editor = false, string graphicsCard = null, params string[] env)
+	{
+		using (var p = Start(script, level, dataFolder, editor, graphicsCard, env))
+		{
+			var err = p.StandardError.ReadToEndAsync();
+			string output = p.StandardOutput.ReadToEnd();
+			if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException(output); }
+			File.Delete(p.StartInfo.ArgumentList[p.StartInfo.ArgumentList.Count - 1]);
+			return output + err.Result;
+		}
+	}
+
+	// Starts the player in the background (a second run beside it shares the machine's files, e.g. the master server's).
+	public static Process Start(string script, string level = null, string dataFolder = null, bool editor = false, string graphicsCard = null, params string[] env)
 	{
 		string dll = Path.Combine(AppContext.BaseDirectory, "Player.dll");
 		string scriptFile = Path.GetTempFileName();
@@ -32,13 +46,7 @@ public static class PlayerRun
 		info.Environment["STANDIN_SEED"] = "1";
 		if (editor) info.Environment["STANDIN_EDITOR"] = "1";
 		if (graphicsCard != null) info.Environment["STANDIN_GRAPHICS"] = graphicsCard;
-		using (var p = Process.Start(info))
-		{
-			var err = p.StandardError.ReadToEndAsync();
-			string output = p.StandardOutput.ReadToEnd();
-			if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException(output); }
-			File.Delete(scriptFile);
-			return output + err.Result;
-		}
+		foreach (string e in env) info.Environment[e.Substring(0, e.IndexOf('='))] = e.Substring(e.IndexOf('=') + 1);
+		return Process.Start(info);
 	}
 }

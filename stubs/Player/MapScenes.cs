@@ -109,6 +109,7 @@ public static partial class Scenes
 		options.AddComponent(typeof(UIKeyListener));
 		World(skin);
 		Windows(skin, options);
+		MultiplayerMap(skin);
 	}
 
 	// The player wolf as NetworkController.wolfGhost holds it: the walker, camera and body parts with the children the code finds by name.
@@ -118,7 +119,7 @@ public static partial class Scenes
 		wolf.tag = "Player";
 		wolf.AddComponent(typeof(CapsuleCollider));
 		System.Type[] parts = { typeof(Physiology), typeof(WolfFSM), typeof(Boid), typeof(PlayerControlState), typeof(GaitController),
-			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera), typeof(PlayerRest), typeof(AudioSource), typeof(NetworkView) };
+			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera), typeof(PlayerRest), typeof(AudioSource), typeof(NetworkView), typeof(DeadState) };
 		foreach (System.Type t in parts) wolf.AddComponent(t);
 		((Physiology)wolf.GetComponent(typeof(Physiology))).CreatureType = CreatureType.Wolf;
 		WolfWalker walker = (WolfWalker)wolf.GetComponent(typeof(WolfWalker));

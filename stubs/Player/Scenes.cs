@@ -91,9 +91,10 @@ public static partial class Scenes
 		splash.buildDate = "2009-06-01";
 		splash.builtinBadWords = Data("badwords.txt");
 		splash.skyboxes = new Material[] { new Material() };
-		logo.AddComponent(typeof(MultiplayerWindow));
 		((StartMultiplayerWindow)logo.AddComponent(typeof(StartMultiplayerWindow))).guiSkin = skin;
 		((JoinMultiplayerWindow)logo.AddComponent(typeof(JoinMultiplayerWindow))).guiSkin = skin;
+		// After the host and join windows, whose Start it would skip by disabling them first.
+		logo.AddComponent(typeof(MultiplayerWindow));
 
 		GameObject player = new GameObject("WolfPlayer");
 		CustomizeWolfWindow customize = (CustomizeWolfWindow)player.AddComponent(typeof(CustomizeWolfWindow));
@@ -118,6 +119,7 @@ public static partial class Scenes
 		new GameObject("ServerConnectionTester").AddComponent(typeof(ServerConnectionTester));
 		((NetworkController)new GameObject("NetworkController").AddComponent(typeof(NetworkController))).wolfGhost = WolfPrefab();
 		new GameObject("WantToSleepDialog").AddComponent(typeof(WantToSleepDialog));
+		MultiplayerMenu(splash, skin);
 	}
 
 	// The engine's GUI sample scripts on one object; Selector's toggles switch the others on.

@@ -83,6 +83,7 @@ namespace UnityEngine.StandIn
 
 		public static void Frame()
 		{
+			WWW.Pace();
 			Time.frameCount++;
 			double dt = 0.02 * Time.timeScale;
 			Time.t += dt;
@@ -108,6 +109,7 @@ namespace UnityEngine.StandIn
 			InputFeed.EndFrame();
 			foreach (Timed d in doomed.ToArray())
 				if (Time.t >= d.at - Eps) { doomed.Remove(d); Kill(d.target); }
+			Network.Deliver();
 			if (levelPending) { levelPending = false; Load(pendingLevel, pendingLevelName); }
 		}
 

@@ -133,26 +133,26 @@ namespace UnityEngine
 			set { password = value ?? ""; MasterServer.Rewrite(); }
 		}
 
-		// Network messages wait while the queue is stopped and are delivered when it runs again.
+		// Network messages arrive at the end of the frame, and wait while the queue is stopped.
 		public static bool isMessageQueueRunning
 		{
 			get { return queueRunning; }
-			set
-			{
-				queueRunning = value;
-				while (queueRunning && held.Count > 0)
-				{
-					object[] m = held[0];
-					held.RemoveAt(0);
-					Engine.BroadcastAll((string)m[0], (object[])m[1]);
-				}
-			}
+			set { queueRunning = value; }
 		}
 
 		static void Send(string message, params object[] args)
 		{
 			held.Add(new object[] { message, args });
-			isMessageQueueRunning = queueRunning;
+		}
+
+		internal static void Deliver()
+		{
+			while (queueRunning && held.Count > 0)
+			{
+				object[] m = held[0];
+				held.RemoveAt(0);
+				Engine.BroadcastAll((string)m[0], (object[])m[1]);
+			}
 		}
 
 		internal static NetworkMessageInfo Info(NetworkView view)

@@ -14,6 +14,9 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		static readonly object gate = new object();
+		static readonly System.Threading.ManualResetEventSlim settled = new System.Threading.ManualResetEventSlim(true);
+		static int inFlight;
 		readonly string address;
 		volatile bool done;
 		byte[] data;
@@ -26,10 +29,10 @@ namespace UnityEngine
 			address = url;
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) Finish(null, "Malformed URL: " + url);
-			else if (uri.IsFile) Task.Run(() => Fetch(() => Task.FromResult(File.ReadAllBytes(uri.LocalPath))));
+			else if (uri.IsFile) Begin(() => Task.FromResult(File.ReadAllBytes(uri.LocalPath)));
 			else if (uri.Scheme != "http" && uri.Scheme != "https") Finish(null, "Unsupported URL: " + url);
 			else if (!uri.IsLoopback) Finish(null, "Outside addresses are not reached here");
-			else Task.Run(() => Fetch(() => Get(uri)));
+			else Begin(() => Get(uri));
 		}
 
 		static async Task<byte[]> Get(Uri uri)
@@ -41,10 +44,20 @@ namespace UnityEngine
 			}
 		}
 
+		// While a download is in flight a frame lasts its 0.02 s of real time, so runs give downloads the time their frames stand for.
+		internal static void Pace() { if (inFlight > 0) settled.Wait(20); }
+
 		async Task Fetch(Func<Task<byte[]>> read)
 		{
 			try { Finish(await read(), null); }
 			catch (Exception e) { Finish(null, (e.InnerException ?? e).Message); }
+			finally { lock (gate) if (--inFlight == 0) settled.Set(); }
+		}
+
+		void Begin(Func<Task<byte[]>> read)
+		{
+			lock (gate) { inFlight++; settled.Reset(); }
+			Task.Run(() => Fetch(read));
 		}
 
 		void Finish(byte[] bytes, string error)
@@ -76,10 +89,11 @@ namespace UnityEngine
 		public void Dispose() { data = null; bundle = null; }
 	}
 
-	// A zip archive whose entries "<name>.txt" load as TextAsset "<name>"; anything else loads as null.
+	// A zip archive whose entries "<name>.txt" load as TextAsset "<name>" and "<name>.prefab" as prefab "<name>": lines
+	// "Component.field=value" give the object its components and their field values; anything else loads as null.
 	public class AssetBundle : Object
 	{
-		readonly Dictionary<string, TextAsset> assets = new Dictionary<string, TextAsset>();
+		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
 		internal static AssetBundle Open(byte[] data, string url)
 		{
@@ -89,12 +103,13 @@ namespace UnityEngine
 				using (ZipArchive zip = new ZipArchive(new MemoryStream(data), ZipArchiveMode.Read))
 					foreach (ZipArchiveEntry e in zip.Entries)
 					{
-						if (!e.Name.EndsWith(".txt", StringComparison.OrdinalIgnoreCase)) continue;
+						bool prefab = e.Name.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase);
+						if (!prefab && !e.Name.EndsWith(".txt", StringComparison.OrdinalIgnoreCase)) continue;
 						MemoryStream m = new MemoryStream();
 						using (Stream s = e.Open()) s.CopyTo(m);
 						TextAsset t = new TextAsset(m.ToArray());
-						t.name = Path.GetFileNameWithoutExtension(e.Name);
-						b.assets[t.name] = t;
+						string name = Path.GetFileNameWithoutExtension(e.Name);
+						b.assets[name] = prefab ? Prefab(name, t.text) : t;
 					}
 				return b;
 			}
@@ -105,11 +120,30 @@ namespace UnityEngine
 			}
 		}
 
+		static GameObject Prefab(string name, string text)
+		{
+			bool building = Engine.Building;
+			Engine.Building = true;
+			GameObject go = new GameObject(name);
+			foreach (string line in text.Split('\n'))
+			{
+				int eq = line.IndexOf('='), dot = eq < 0 ? -1 : line.LastIndexOf('.', eq);
+				if (dot < 0) continue;
+				string type = line.Substring(0, dot).Trim();
+				Component c = go.GetComponent(type) ?? go.AddComponent(type);
+				System.Reflection.FieldInfo f = c == null ? null : c.GetType().GetField(line.Substring(dot + 1, eq - dot - 1).Trim());
+				if (f != null) f.SetValue(c, Convert.ChangeType(line.Substring(eq + 1).Trim(), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
+			Engine.MakePrefab(go);
+			Engine.Building = building;
+			return go;
+		}
+
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type)
 		{
-			TextAsset t;
-			return assets.TryGetValue(name, out t) && type.IsAssignableFrom(typeof(TextAsset)) ? t : null;
+			Object o;
+			return assets.TryGetValue(name, out o) && type.IsInstanceOfType(o) ? o : null;
 		}
 
 		public void Unload(bool unloadAllLoadedObjects) { assets.Clear(); }
