@@ -29,7 +29,7 @@ public class ToolTests
 		string work = PlayerRun.NewDataFolder();
 		try
 		{
-			string output = PlayerRun.Run("frames 30\nobjects The Camera\nframes 2500\nobjects The Camera\nobjects Terrain\n", "Tree shadow tiles", null, false, null, null, work);
+			string output = PlayerRun.Run("frames 30\nobjects The Camera\nframes 2500\nobjects The Camera\nobjects Terrain\n", "Tree shadow tiles", null, false, null, work);
 			Assert.DoesNotContain("Exception", output);
 			Assert.Contains("The Camera (300.0, 1000.0, 100.0)", Object(output, "The Camera"));
 			Assert.Contains("The Camera (1900.0, 1000.0, 1900.0)", output.Substring(output.LastIndexOf("> objects The Camera")));
@@ -58,7 +58,7 @@ public class ToolTests
 	[InlineData("Error", "label: Unknown problem determining NAT capabilities.")]
 	public void NatTesterShowsTheTestsAnswerAndRetests(string status, string label)
 	{
-		string[] screens = Screens(PlayerRun.Run("frames 2\nscreen\nclick Retest connection\nscreen\n", "Network tester", null, false, null, status));
+		string[] screens = Screens(PlayerRun.Run("frames 2\nscreen\nclick Retest connection\nscreen\n", "Network tester", null, false, null, null, "STANDIN_NAT_STATUS=" + status));
 		Assert.Contains(label, screens[1]);
 		Assert.Contains("button: Retest connection", screens[1]);
 		Assert.Contains("Redoing connection test", screens[1]);

@@ -110,6 +110,7 @@ public static partial class Scenes
 		World(skin);
 		Windows(skin, options);
 		TeleportPoints();
+		MultiplayerMap(skin);
 	}
 
 	// The player wolf as NetworkController.wolfGhost holds it: the walker, camera and body parts with the children the code finds by name.
@@ -119,7 +120,7 @@ public static partial class Scenes
 		wolf.tag = "Player";
 		wolf.AddComponent(typeof(CapsuleCollider));
 		System.Type[] parts = { typeof(Physiology), typeof(WolfFSM), typeof(Boid), typeof(PlayerControlState), typeof(GaitController),
-			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera), typeof(PlayerRest), typeof(AudioSource), typeof(NetworkView) };
+			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera), typeof(PlayerRest), typeof(AudioSource), typeof(NetworkView), typeof(DeadState) };
 		foreach (System.Type t in parts) wolf.AddComponent(t);
 		((Physiology)wolf.GetComponent(typeof(Physiology))).CreatureType = CreatureType.Wolf;
 		WolfWalker walker = (WolfWalker)wolf.GetComponent(typeof(WolfWalker));
