@@ -8,25 +8,45 @@ public class ActionZoneBase : MonoBehaviour
 {
 	public string zoneName;
 	public bool canTakeDamage;
-	public bool Active;
+	public bool Active = true;
+	// What the player can do here: "Bite", "Pick up" or "Eat".
+	public string[] actions;
+	public Texture icon;
+	// How far above the zone the target arrow points.
+	public float hotpointHeight = 1;
 
 	public bool actionIsAvailable(string action)
 	{
-		throw new System.NotImplementedException();
+		if (!Active)
+			return false;
+		for (int i = 0; i < actions.Length; i++)
+			if (actions[i] == action)
+				return true;
+		return false;
 	}
 
 	public Texture getIcon()
 	{
-		throw new System.NotImplementedException();
+		return icon;
 	}
 
+	// A carcass shows the food left, a creature its health.
 	public float getLifebarValue()
 	{
-		throw new System.NotImplementedException();
+		CarcassBase carcass = (CarcassBase)GetComponent(typeof(CarcassBase));
+		if (carcass)
+			return carcass.foodPoints / carcass.maxFoodPoints;
+		for (Transform t = transform; t != null; t = t.parent)
+		{
+			PhysiologyBase phys = (PhysiologyBase)t.GetComponent(typeof(PhysiologyBase));
+			if (phys)
+				return phys.getHealthFraction();
+		}
+		return 0;
 	}
 
 	public Vector3 getUIHotpoint()
 	{
-		throw new System.NotImplementedException();
+		return transform.position + Vector3.up * hotpointHeight;
 	}
 }

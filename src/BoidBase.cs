@@ -28,6 +28,8 @@ public class BoidBase : MonoBehaviour {
 		turnInProgress = speed == 0 && turn != 0;
 		transform.rotation = transform.rotation * Quaternion.Euler(0, turn, 0);
 		transform.position = transform.position + transform.forward * speed * Time.deltaTime;
+		if(rigidbody)
+			rigidbody.velocity = transform.forward * speed;
 		if(constrainToGround && TerrainUtility.ActiveTerrain)
 			transform.position = TerrainUtility.GroundPoint(transform.position);
 		GaitController gaits = (GaitController)GetComponent(typeof(GaitController));

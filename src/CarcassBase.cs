@@ -5,9 +5,18 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 public class CarcassBase : MonoBehaviour {
-	public float foodPoints;
+	public float foodPoints = 100;
+	// The food of a whole carcass, for its life bar.
+	public float maxFoodPoints = 100;
 
+	private bool eatenFrom = false;
+
+	// The food stops at exactly 0; the first bite counts the carcass as one the player fed on.
 	public virtual void Eat (float amount) {
-		throw new System.NotImplementedException();
+		foodPoints = Mathf.Max(0, foodPoints - amount);
+		if(!eatenFrom){
+			eatenFrom = true;
+			GlobalStated.PlayerStats.carcassesFed++;
+		}
 	}
 }

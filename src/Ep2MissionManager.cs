@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// The episode 2 mission progression: the current mission, the chosen den and the saved mission state.
@@ -50,8 +51,14 @@ public static class Ep2MissionManager
 		throw new System.NotImplementedException();
 	}
 
+	// The elk hunt areas of the map, as each one starts; those of an earlier map are gone.
+	public static ArrayList ElkHuntingGrounds = new ArrayList();
+
 	public static void RegisterElkHuntingGrounds(Transform huntingGrounds)
 	{
-		throw new System.NotImplementedException();
+		for (int i = ElkHuntingGrounds.Count - 1; i >= 0; i--)
+			if (!(Transform)ElkHuntingGrounds[i])
+				ElkHuntingGrounds.RemoveAt(i);
+		ElkHuntingGrounds.Add(huntingGrounds);
 	}
 }

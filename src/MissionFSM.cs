@@ -15,15 +15,56 @@ public class MissionFSM : MonoBehaviour
 	private bool loadSaveLock = false;
 	private bool elkHuntStatus = false;
 
+	// The carcass that a load places; the coyotes and the grizzly that come to a carcass.
+	public GameObject carcassPrefab;
+	public GameObject coyoteFlockPrefab;
+	public GameObject grizzlyFlockPrefab;
+	public int coyotesAtCarcass = 3;
+	// They come out this far from the carcass, on the far side from the wolf.
+	public float competitorDistance = 20;
+	public int maxCoyotes = 8;
+	public int maxBears = 1;
+
+	private MissionState state = new MissionState();
+	private bool coyotePickup = false;
+	private bool harePickup = false;
+	private bool grizzlyPickup = false;
+	private GameObject competitors;
+	private float competitorDestroyDistance;
+
 	public void Awake()
 	{
 		main = this;
+		state.stateName = "Explore";
 	}
 
-	// The time in game counts while a map is played.
+	// The time in game counts while a map is played. The coyotes or grizzly at a carcass go once the wolf is
+	// destroyDistance away from them, or all are gone; that ends the carcass defence.
 	public void Update()
 	{
 		GlobalStated.PlayerStats.timeInGame += Time.deltaTime;
+		if (competitors && player && (competitors.transform.position - player.position).magnitude > competitorDestroyDistance)
+		{
+			((FlockBase)competitors.GetComponent(typeof(FlockBase))).DestroyMembers();
+			Destroy(competitors);
+		}
+		else if (!competitors && state.stateName == "DefendCarcass")
+			SetState("Explore");
+	}
+
+	private void SetState(string name)
+	{
+		Debug.Log("MissionFSM: " + state.stateName + " -> " + name);
+		state.stateName = name;
+	}
+
+	private static int CountOf(CreatureType type)
+	{
+		int count = 0;
+		foreach (Physiology phys in FindObjectsOfType(typeof(Physiology)))
+			if (phys.CreatureType == type)
+				count++;
+		return count;
 	}
 
 	/// <summary>
@@ -42,7 +83,8 @@ public class MissionFSM : MonoBehaviour
 
 	public static void PlaceCarcass(Vector3 location, float foodValue)
 	{
-		throw new System.NotImplementedException();
+		GameObject carcass = (GameObject)Instantiate(main.carcassPrefab, location, Quaternion.identity);
+		((Carcass)carcass.GetComponentInChildren(typeof(Carcass))).foodPoints = foodValue;
 	}
 
 	public static void ResetStats()
@@ -52,6 +94,7 @@ public class MissionFSM : MonoBehaviour
 
 	public void RegisterEvent(MissionEvent e)
 	{
+		Debug.Log("MissionFSM: event " + e + " in " + state.stateName);
 		switch (e) {
 			case MissionEvent.ITEM_GOT_SOCIAL_HELP: socialActive = true; break;
 			case MissionEvent.ITEM_FINISHED_SOCIAL_HELP: socialActive = false; break;
@@ -87,12 +130,12 @@ public class MissionFSM : MonoBehaviour
 
 	public bool TooManyCoyotesInTheWorld()
 	{
-		throw new System.NotImplementedException();
+		return CountOf(CreatureType.Coyote) >= maxCoyotes;
 	}
 
 	public bool TooManyBearsInTheWorld()
 	{
-		throw new System.NotImplementedException();
+		return CountOf(CreatureType.Grizzly) >= maxBears;
 	}
 
 	public GameObject InstantiateMate(Transform playerTransform, Vector3 position)
@@ -115,64 +158,88 @@ public class MissionFSM : MonoBehaviour
 		loadSaveLock = true;
 	}
 
+	// Coyotes or a grizzly come to the carcass the wolf found, and the wolf has it to defend.
 	public void RegisterStandaloneCarcass(Transform carcass, float destroyDistance, GameObject trigger, CreatureType spawn)
 	{
-		throw new System.NotImplementedException();
+		if (competitors || !player || (spawn == CreatureType.Coyote ? TooManyCoyotesInTheWorld() : TooManyBearsInTheWorld()))
+			return;
+		Vector3 away = carcass.position - player.position;
+		away.y = 0;
+		Vector3 position = TerrainUtility.GroundPoint(carcass.position + away.normalized * competitorDistance);
+		competitors = (GameObject)Instantiate(spawn == CreatureType.Coyote ? coyoteFlockPrefab : grizzlyFlockPrefab, position, Quaternion.identity);
+		competitors.SendMessage("SetFlockEnemy", player);
+		competitors.SendMessage("SetMemberCount", spawn == CreatureType.Coyote ? coyotesAtCarcass : 1);
+		competitors.SendMessage("SpawnFlock");
+		competitorDestroyDistance = destroyDistance;
+		trigger.SendMessage("RegisterCoyotes", competitors);
+		SetState("DefendCarcass");
 	}
 
 	public void OnCarcassAreaTrigger(GameObject trigger)
 	{
-		throw new System.NotImplementedException();
+		trigger.SendMessage("DoInstantiate", true);
 	}
 
 	public MissionState CurrentState()
 	{
-		throw new System.NotImplementedException();
+		return state;
 	}
 
 	public void CancelDefendCarcass()
 	{
-		throw new System.NotImplementedException();
+		SetState("Explore");
 	}
 
+	// One elk hunt at a time.
 	public void OnElkHuntAreaTrigger(GameObject trigger)
 	{
-		throw new System.NotImplementedException();
+		if (elkHuntStatus)
+			return;
+		elkHuntStatus = true;
+		GlobalStated.PlayerStats.elkHunts++;
+		SetState("ElkHunt");
+		trigger.SendMessage("DoInstantiate", true);
 	}
 
+	// One pickup of each kind at a time.
 	public void OnCoyoteAreaTrigger(GameObject trigger)
 	{
-		throw new System.NotImplementedException();
+		trigger.SendMessage("DoInstantiate", !coyotePickup);
+		coyotePickup = true;
 	}
 
 	public void OnHareAreaTrigger(GameObject trigger)
 	{
-		throw new System.NotImplementedException();
+		trigger.SendMessage("DoInstantiate", !harePickup);
+		harePickup = true;
 	}
 
 	public void OnGrizzlyAreaTrigger(GameObject trigger)
 	{
-		throw new System.NotImplementedException();
+		trigger.SendMessage("DoInstantiate", !grizzlyPickup);
+		grizzlyPickup = true;
 	}
 
 	public void CancelElkHunt()
 	{
-		throw new System.NotImplementedException();
+		elkHuntStatus = false;
+		if (state.stateName == "ElkHunt")
+			SetState("Explore");
 	}
 
 	public void CancelCoyotePickup()
 	{
-		throw new System.NotImplementedException();
+		coyotePickup = false;
 	}
 
 	public void CancelHarePickup()
 	{
-		throw new System.NotImplementedException();
+		harePickup = false;
 	}
 
 	public void CancelGrizzlyPickup()
 	{
-		throw new System.NotImplementedException();
+		grizzlyPickup = false;
 	}
 
 	public void OnStrangerWolfAreaTrigger(GameObject trigger)

@@ -79,16 +79,20 @@ public class PhysiologyBase : MonoBehaviour {
 		energy = Mathf.Clamp(energy + amount, 0, maxEnergy);
 	}
 
+	// The attacker spends the energy, the target takes the damage.
 	public virtual void DoAttack (float damage, float energyDrain, Physiology target) {
-		throw new System.NotImplementedException();
+		UseEnergy(energyDrain);
+		if(target)
+			target.Damage(damage);
 	}
 
+	// A tired creature strikes weaker, a hurt one defends weaker.
 	public virtual float AttackForce () {
-		throw new System.NotImplementedException();
+		return strength * getEnergyFraction();
 	}
 
 	public virtual float DefenseForce () {
-		throw new System.NotImplementedException();
+		return strength * getHealthFraction();
 	}
 
 	public virtual bool isAggressive () {
@@ -115,8 +119,9 @@ public class PhysiologyBase : MonoBehaviour {
 		return getHealthFraction() < veryLowHealthFraction;
 	}
 
+	// Too tired to hang on: the prey's multiplier raises the energy a bite needs.
 	public virtual bool isLowBiteEnergy (float multiplier) {
-		throw new System.NotImplementedException();
+		return getEnergyFraction() < lowEnergyFraction * multiplier;
 	}
 
 	// Damage taken this frame or the last, so a reader early in the frame still sees a hit from late in the one before.

@@ -1234,8 +1234,10 @@ public class WolfWalker : MonoBehaviour {
 		aaz = Cursor3D.singleton.activeActionZone;
 		// Don't initiate biting if the target area is too far away.
 		if(aaz)
-			if((aaz.transform.position - wolfBiteZone.position).magnitude > maxBiteRange)
+			if((aaz.transform.position - wolfBiteZone.position).magnitude > maxBiteRange){
+				isInBiteProcess = false;
 				yield break;
+			}
 		//trying to attack?
 		if(Cursor3D.hoverCreature && Cursor3D.hoverCreature.transform && aaz && aaz.transform.root == Cursor3D.hoverCreature.transform){
 			if(aaz.actionIsAvailable("Bite")){

@@ -108,6 +108,7 @@ public static partial class Scenes
 		help.creditRoll = Data("help.txt");
 		options.AddComponent(typeof(UIKeyListener));
 		World(skin);
+		Wildlife(skin);
 		Windows(skin, options);
 	}
 
@@ -152,6 +153,7 @@ public static partial class Scenes
 		Child(wolf, "CameraTarget");
 		Child(wolf, "CompassDirection");
 		Child(wolf, "POV");
+		PreyDetector(wolf);
 		WolfCamera camera = (WolfCamera)wolf.GetComponent(typeof(WolfCamera));
 		camera.cameraTarget = wolf.transform.Find("CameraTarget");
 		camera.POV = wolf.transform.Find("POV");

@@ -1,0 +1,110 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// J17, J18, J19, J20, J25, J29: the first map's mission zone, elk herd, hunting, carcasses and the scents animals leave.
+public class WildlifeTests
+{
+	const string Play = PlayerRun.Flyby + "click Close\n";
+	// Turned east towards the elk herd's grounds, or west towards the carcass site (5 degrees a frame).
+	const string East = Play + "hold Mouse X 1 18\nhold Vertical 1 350\n";
+	const string West = Play + "hold Mouse X -1 18\nhold Vertical 1 370\nframes 10\n";
+
+	static string Repeat(string line, int n)
+	{
+		return string.Concat(System.Linq.Enumerable.Repeat(line, n));
+	}
+
+	// The chase: galloping with the lock on an elk, biting whenever in reach.
+	static readonly string Chase = "key Always Run\n" + Repeat("hold Vertical 1 25 + Bite 1 1\n", 40);
+
+	static float Field(string part, string name)
+	{
+		int at = part.IndexOf("    " + name + " = ") + name.Length + 7;
+		return float.Parse(part.Substring(at, part.IndexOf('\n', at) - at), CultureInfo.InvariantCulture);
+	}
+
+	// J25, J29: walking north through the woods into the elk hunt zone shows its tutorial, moves its trigger to a random
+	// spot inside and lays the scent spokes to it, puts the zone's icon in the compass's middle in place of its landmark,
+	// and plays the start sound a few seconds later; the woods and the camera report to MissionFSM.
+	[Fact]
+	public void ElkHuntZoneShowsItsTutorialLaysScentAndLightsTheCompass()
+	{
+		string[] parts = PlayerRun.Run(Play + "objects Icon\nhold Vertical 1 360\nscreen\nobjects Icon\nobjects Elk Hunt Trigger\nframes 300\nobjects Elk Hunt\n")
+			.Split("> hold Vertical");
+		Assert.DoesNotContain("Exception", parts[0] + parts[1]);
+		Assert.Contains("MissionFSM: event NetworkWolfCamInitComplete in Explore", parts[0]);
+		Assert.Contains("Icon (0.0, 0.0, 0.0) tag Untagged layer 0 rotation (0.0, 315.0, 0.0)\n  Transform\n  Renderer\n    enabled = True", parts[0]);
+		Assert.DoesNotContain("Active Mission Icon", parts[0]);
+		Assert.Contains("MissionFSM: event WolfEnteredWoods in Explore", parts[1]);
+		Assert.Contains("MissionFSM: event WolfLeftWoods in Explore", parts[1]);
+		Assert.Contains("Player entered zone Elk Hunt of type ElkHunt", parts[1]);
+		Assert.Contains("numSpokes 3", parts[1]);
+		Assert.Contains("label: Elk Hunt\n", parts[1]);
+		Assert.Contains("Elk are near. Chase the herd and look for a weak elk to bite.", parts[1]);
+		Assert.Contains("guitexture Active Mission Icon", parts[1]);
+		Assert.Contains("Renderer\n    enabled = False", parts[1]);
+		Match trigger = Regex.Match(parts[1], @"Elk Hunt Trigger \(([\d.]+), ([\d.]+), ([\d.]+)\)");
+		float x = float.Parse(trigger.Groups[1].Value, CultureInfo.InvariantCulture), z = float.Parse(trigger.Groups[3].Value, CultureInfo.InvariantCulture);
+		Assert.True((x - 500) * (x - 500) + (z - 540) * (z - 540) <= 144);
+		Assert.NotEqual("500.0, 0.0, 540.0", trigger.Groups[1].Value + ", " + trigger.Groups[2].Value + ", " + trigger.Groups[3].Value);
+		Assert.Contains("lastOneShot = <elk hunt>\n    oneShotCount = 1", parts[1].Split("> frames 300")[1]);
+	}
+
+	// J18, J19: the herd comes when the wolf walks into its grounds; its autopilot zone locks the wolf on an elk with the
+	// bite icon, name and arrow; the chase bites it (it kicks back) until it dies and leaves its carcass; Bite then eats.
+	[Fact]
+	public void WolfLocksOnAnElkBitesItToDeathAndEatsTheCarcass()
+	{
+		string[] parts = PlayerRun.Run(East + "hold Vertical 1 100\nobjects\nscreen\n" + Chase + "frames 150\nobjects WolfPlayer(Clone)\nscreen\nkey Bite\nframes 60\nobjects WolfPlayer(Clone)\n")
+			.Split("> key Always Run");
+		string[] after = parts[1].Split("> key Bite\n");
+		Assert.DoesNotContain("Exception", parts[0] + parts[1]);
+		Assert.Contains("MissionFSM: Explore -> ElkHunt", parts[0]);
+		Assert.Equal(5, Regex.Matches(parts[0], @"\nElk\(Clone\) \(").Count);
+		Assert.Contains("MissionFSM: event AimElk in ElkHunt", parts[0]);
+		Assert.Contains("guitexture Cursor: bite icon", parts[0]);
+		Assert.Contains("guitext Prey Name: Elk\n", parts[0]);
+		Assert.Contains("guitexture Current Target Arrow", parts[0]);
+		Assert.Contains("MissionFSM: event AimCarcass in ElkHunt", parts[1]);
+		Assert.Contains("guitexture Cursor: eat icon", after[0]);
+		Assert.Contains("guitext Prey Name: Elk Carcass", after[0]);
+		// Kicked while biting; four bites drain the energy; eating brings both back.
+		float health = Field(after[0], "health"), energy = Field(after[0], "energy");
+		Assert.InRange(health, 50f, 99f);
+		Assert.InRange(energy, 50f, 90f);
+		Assert.Equal("Eat", Regex.Match(after[1], @"currentAction = (\w+)").Groups[1].Value);
+		Assert.True(Field(after[1], "health") > health && Field(after[1], "energy") > energy);
+	}
+
+	// J20: walking into the carcass site lays a carcass; Bite eats 20 a time, and a full wolf stores the food as extra
+	// food until that is full too: then "You're Full!" with its sound. Later coyotes or a grizzly come for the carcass.
+	[Fact]
+	public void CarcassFeedsAFullWolfsExtraFoodUntilFullThenCompetitorsCome()
+	{
+		string[] parts = PlayerRun.Run(West + "objects Carcass\n" + Repeat("key Bite\nframes 230\n", 3) + "objects WolfPlayer(Clone)\nobjects Carcass\nkey Bite\nframes 5\nscreen\nobjects Wolf Displays\nframes 1000\nobjects\n")
+			.Split("> objects WolfPlayer(Clone)");
+		Assert.DoesNotContain("Exception", parts[0] + parts[1]);
+		Assert.Contains("spawning pickup carcass", parts[0]);
+		Assert.Contains("MissionFSM: event AimCarcass in Explore", parts[0]);
+		Assert.Contains("Carcass (470.0, 0.0, 500.0) tag Untagged layer 13", parts[0]);
+		Assert.Equal(1f, Field(parts[1], "ExtraFood"));
+		Assert.Equal(100f, Field(parts[1], "health"));
+		Assert.InRange(Field(parts[1].Substring(parts[1].IndexOf("> objects Carcass")), "foodPoints"), 140f, 145f);
+		Assert.Contains("box: You're Full!", parts[1]);
+		Assert.Contains("clip = <full>", parts[1]);
+		Assert.Contains("MissionFSM: Explore -> DefendCarcass", parts[1]);
+		Assert.True(parts[1].Contains("\nCoyote(Clone) (") || parts[1].Contains("\nGrizzly(Clone) ("));
+	}
+
+	// J17: the elk lay scent trails as they run; in the scent view, turning the wolf over them names the scent.
+	[Fact]
+	public void ScentViewNamesTheElksScent()
+	{
+		string output = PlayerRun.Run(East + "key Always Run\n" + Repeat("hold Vertical 1 25 + Bite 1 1\n", 8) + "key Scent Toggle\n"
+			+ Repeat("hold Mouse X 1 3\nscreen\n", 30));
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("box: Female Elk", output.Substring(output.IndexOf("> key Scent Toggle")));
+	}
+}
