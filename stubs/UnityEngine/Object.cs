@@ -14,6 +14,9 @@ namespace UnityEngine
 
 		public virtual string name { get { return _name; } set { _name = value; } }
 		public int GetInstanceID() { return _id; }
+		// As the engine's: the instance id, so that hash tables keyed by objects keep one order from run to run.
+		public override int GetHashCode() { return _id; }
+		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		static bool IsNull(Object o) { return (object)o == null || o._dead; }

@@ -266,10 +266,11 @@ namespace UnityEngine.StandIn
 			public Collider a, b;
 			public bool Equals(Pair o) { return (ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b)) || (ReferenceEquals(a, o.b) && ReferenceEquals(b, o.a)); }
 			public override bool Equals(object o) { return o is Pair && Equals((Pair)o); }
-			public override int GetHashCode() { return RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b); }
+			public override int GetHashCode() { return a.GetHashCode() ^ b.GetHashCode(); }
 		}
 
 		static HashSet<Pair> touching = new HashSet<Pair>();
+		static List<Pair> touchingInOrder = new List<Pair>();
 
 		public static void Step()
 		{
@@ -278,6 +279,7 @@ namespace UnityEngine.StandIn
 			foreach (Collider c in WorldQuery.All<Collider>())
 				if (c.Counts()) { cols.Add(c); boxes.Add(c.bounds); }
 			HashSet<Pair> now = new HashSet<Pair>();
+			List<Pair> nowInOrder = new List<Pair>();
 			List<Pair> entered = new List<Pair>(), stayed = new List<Pair>(), exited = new List<Pair>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
@@ -290,11 +292,13 @@ namespace UnityEngine.StandIn
 					if (!boxes[i].Intersects(boxes[j])) continue;
 					Pair p = new Pair { a = a, b = b };
 					now.Add(p);
+					nowInOrder.Add(p);
 					(touching.Contains(p) ? stayed : entered).Add(p);
 				}
-			foreach (Pair p in touching)
+			foreach (Pair p in touchingInOrder)
 				if (!now.Contains(p)) exited.Add(p);
 			touching = now;
+			touchingInOrder = nowInOrder;
 			foreach (Pair p in entered) Send(p, "OnTriggerEnter");
 			foreach (Pair p in stayed) Send(p, "OnTriggerStay");
 			foreach (Pair p in exited) Send(p, "OnTriggerExit");
