@@ -103,7 +103,7 @@ public class WolfTests
 	public void IdleWolfIsOfferedRestThatAdvancesTheTimeOfDay()
 	{
 		string[] parts = PlayerRun.Run(Play + "key Leap\nframes 1100\nscreen\nclick Cancel\nframes 100\nscreen\nhold Vertical 1 2\nframes 1100\nscreen\n"
-			+ "click Dusk\nframes 100\nscreen\nframes 200\nscreen\n" + Wolf + "hold Vertical 1 2\nframes 1100\nscreen\n").Split("> screen");
+			+ "click Dusk\nframes 100\nscreen\nframes 200\nscreen\nobjects Sun\n" + Wolf + "hold Vertical 1 2\nframes 1100\nscreen\n").Split("> screen");
 		Assert.DoesNotContain("Exception", string.Join("", parts));
 		Assert.Contains("label: Do you want to rest?", parts[1]);
 		Assert.Contains("label: Sleep Until:", parts[1]);
@@ -115,6 +115,9 @@ public class WolfTests
 		Assert.Contains("label: Resting...", countdown[0]);
 		Assert.DoesNotContain("theDayTime = dusk", countdown[0]);
 		Assert.Contains("theDayTime = dusk", countdown[1]);
+		// The sun is on its way to dusk, no longer at the afternoon's place.
+		Assert.Contains("\nSun (", parts[5]);
+		Assert.DoesNotContain("rotation (50.0, 155.0, 0.0)", parts[5].Substring(parts[5].IndexOf("\nSun (")));
 		Assert.DoesNotContain("Resting...", parts[5]);
 		Assert.Equal("100", Field(parts[5], "energy"));
 		Assert.Contains("button: Day\n", parts[6]);
