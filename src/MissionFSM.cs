@@ -14,6 +14,8 @@ public class MissionFSM : MonoBehaviour
 	private bool respawnStatus = false;
 	private bool loadSaveLock = false;
 	private bool elkHuntStatus = false;
+	// The stranger-wolf trigger whose mission runs; one at a time.
+	private GameObject strangerTrigger;
 
 	public void Awake()
 	{
@@ -54,7 +56,8 @@ public class MissionFSM : MonoBehaviour
 	{
 		switch (e) {
 			case MissionEvent.ITEM_GOT_SOCIAL_HELP: socialActive = true; break;
-			case MissionEvent.ITEM_FINISHED_SOCIAL_HELP: socialActive = false; break;
+			case MissionEvent.ITEM_FINISHED_SOCIAL_HELP: socialActive = false; GlobalStated.PlayerStats.strangerWolfSurvivals++; break;
+			case MissionEvent.MaritalStatusExtended: GlobalStated.PlayerStats.dispersalMateEncounters++; break;
 			case MissionEvent.RECRUITED_MATE: maritalStatus = true; break;
 			case MissionEvent.Dead: socialActive = false; respawnStatus = false; GlobalStated.PlayerStats.deaths++; break;
 		}
@@ -95,9 +98,13 @@ public class MissionFSM : MonoBehaviour
 		throw new System.NotImplementedException();
 	}
 
+	// The mate from NetworkController's prefab, paired with the player by SetMate.
 	public GameObject InstantiateMate(Transform playerTransform, Vector3 position)
 	{
-		throw new System.NotImplementedException();
+		GameObject mate = NetworkController.CreateWolfMate(position, playerTransform.rotation);
+		maritalStatus = true;
+		mate.BroadcastMessage("SetMate", playerTransform);
+		return mate;
 	}
 
 	public void SetPlayerTransform(Transform playerTransform)
@@ -175,13 +182,18 @@ public class MissionFSM : MonoBehaviour
 		throw new System.NotImplementedException();
 	}
 
+	// The trigger spawns its stranger at once, unless another trigger's stranger mission still runs.
 	public void OnStrangerWolfAreaTrigger(GameObject trigger)
 	{
-		throw new System.NotImplementedException();
+		if (strangerTrigger)
+			return;
+		strangerTrigger = trigger;
+		((StrangerWolfTrigger)trigger.GetComponent(typeof(StrangerWolfTrigger))).DoInstantiate(true);
 	}
 
 	public void CancelStrangerWolfMission(GameObject trigger)
 	{
-		throw new System.NotImplementedException();
+		if (strangerTrigger == trigger)
+			strangerTrigger = null;
 	}
 }

@@ -31,6 +31,7 @@ public class PhysiologyBase : MonoBehaviour {
 	private int damagedFrame = -2;
 	private float sentHealth = -1;
 	private float sentEnergy = -1;
+	private GameObject swTrigger;
 
 	public virtual void Main () {
 	}
@@ -49,8 +50,9 @@ public class PhysiologyBase : MonoBehaviour {
 		}
 	}
 
+	// The creature's own name, else the name of its kind.
 	public virtual string ProperName {
-		get { throw new System.NotImplementedException(); }
+		get { return creatureName != null && creatureName != string.Empty ? creatureName : CreatureType.ToString(); }
 	}
 
 	public static void SubscribeToAggressors (AggressorCallback cb, CreatureType victimType) {
@@ -79,20 +81,26 @@ public class PhysiologyBase : MonoBehaviour {
 		energy = Mathf.Clamp(energy + amount, 0, maxEnergy);
 	}
 
+	// The attacker spends the energy and the target takes the damage.
 	public virtual void DoAttack (float damage, float energyDrain, Physiology target) {
-		throw new System.NotImplementedException();
+		UseEnergy(energyDrain);
+		if(target)
+			target.Damage(damage);
 	}
 
+	// Strength put into an attack, less as energy runs out.
 	public virtual float AttackForce () {
-		throw new System.NotImplementedException();
+		return strength * getEnergyFraction();
 	}
 
+	// Strength that holds off an attack, less as wounds add up.
 	public virtual float DefenseForce () {
-		throw new System.NotImplementedException();
+		return strength * getHealthFraction();
 	}
 
+	// Aggressiveness is the chance that the creature answers with aggression.
 	public virtual bool isAggressive () {
-		throw new System.NotImplementedException();
+		return Random.value < aggressiveness;
 	}
 
 	public virtual bool isElk () {
@@ -133,18 +141,27 @@ public class PhysiologyBase : MonoBehaviour {
 	}
 
 	public virtual string GetSocialStats () {
-		throw new System.NotImplementedException();
+		return creatureName + " (" + packName + ", " + sex + ")\nHealth: " + health.ToString("0") + " / " + maxHealth.ToString("0")
+			+ "\nAttack: " + AttackForce().ToString("0.0") + "  Defense: " + DefenseForce().ToString("0.0")
+			+ "\nAggressiveness: " + aggressiveness.ToString("0.00") + " (natural " + naturalAggressiveness.ToString("0.00") + ")\nHome: " + isHome;
 	}
 
+	// The partner's mate: its kind and pack, the other sex, and the name, health and energy given (kept as given).
 	public virtual void SetupMate (Physiology partner, string name, float health, float energy) {
-		throw new System.NotImplementedException();
+		CreatureType = partner.CreatureType;
+		packName = partner.packName;
+		sex = partner.sex == Sex.Male ? Sex.Female : Sex.Male;
+		creatureName = name;
+		this.health = health;
+		this.energy = energy;
 	}
 
+	// The stranger-wolf trigger that spawned this wolf; a bite on it starts that trigger's encounter.
 	public virtual void SetSWTrigger (GameObject trigger) {
-		throw new System.NotImplementedException();
+		swTrigger = trigger;
 	}
 
 	public virtual GameObject GetSWTrigger () {
-		throw new System.NotImplementedException();
+		return swTrigger;
 	}
 }

@@ -1439,8 +1439,8 @@ public class SocialController : MonoBehaviour
         if ( playerWolf.health == 0 )
         {
             playerResults = "You died";
-            state         = SocialState.Dead;
             yield return new WaitForSeconds ( 4f );
+            state         = SocialState.Dead;
             yield break;
         }
         else if ( GetLastPlayerAction () == SocialAction.Run )

@@ -86,6 +86,8 @@ public partial class WolfCamera : MonoBehaviour
         if (!GlobalState.DoNetworking || (GlobalState.DoNetworking && networkView.isMine))
         {
             ToggleScentView(false);
+            // The rig follows the wolf unparented; one left under the wolf this one replaces would go with it.
+            ToggleCameraParent(false);
 
             if (cameraTarget)
             {

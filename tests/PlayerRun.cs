@@ -16,8 +16,8 @@ public static class PlayerRun
 		return dir;
 	}
 
-	// editor: as in the editor, where the game's debug keys work; graphicsCard: "vendor|device name" of another card.
-	public static string Run(string script, string level = null, string dataFolder = null, bool editor = false, string graphicsCard = null)
+	// editor: as in the editor, where the game's debug keys work; graphicsCard: "vendor|device name" of another card; seed: Random's.
+	public static string Run(string script, string level = null, string dataFolder = null, bool editor = false, string graphicsCard = null, int seed = 1)
 	{
 		string dll = Path.Combine(AppContext.BaseDirectory, "Player.dll");
 		string scriptFile = Path.GetTempFileName();
@@ -29,7 +29,7 @@ public static class PlayerRun
 		info.RedirectStandardOutput = true;
 		info.RedirectStandardError = true;
 		info.Environment["STANDIN_DATA"] = dataFolder ?? NewDataFolder();
-		info.Environment["STANDIN_SEED"] = "1";
+		info.Environment["STANDIN_SEED"] = seed.ToString();
 		if (editor) info.Environment["STANDIN_EDITOR"] = "1";
 		if (graphicsCard != null) info.Environment["STANDIN_GRAPHICS"] = graphicsCard;
 		using (var p = Process.Start(info))

@@ -109,6 +109,7 @@ public static partial class Scenes
 		options.AddComponent(typeof(UIKeyListener));
 		World(skin);
 		Windows(skin, options);
+		Strangers(skin);
 	}
 
 	// The player wolf as NetworkController.wolfGhost holds it: the walker, camera and body parts with the children the code finds by name.
@@ -121,6 +122,7 @@ public static partial class Scenes
 			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera), typeof(PlayerRest), typeof(AudioSource), typeof(NetworkView) };
 		foreach (System.Type t in parts) wolf.AddComponent(t);
 		((Physiology)wolf.GetComponent(typeof(Physiology))).CreatureType = CreatureType.Wolf;
+		((Physiology)wolf.GetComponent(typeof(Physiology))).strength = 5;
 		WolfWalker walker = (WolfWalker)wolf.GetComponent(typeof(WolfWalker));
 		walker.howlSound = new AudioClip();
 		walker.howlSound.name = "howl";

@@ -116,7 +116,9 @@ public static partial class Scenes
 		new GameObject("rules").AddComponent(typeof(RulesGUI));
 		Alerts(skin);
 		new GameObject("ServerConnectionTester").AddComponent(typeof(ServerConnectionTester));
-		((NetworkController)new GameObject("NetworkController").AddComponent(typeof(NetworkController))).wolfGhost = WolfPrefab();
+		NetworkController network = (NetworkController)new GameObject("NetworkController").AddComponent(typeof(NetworkController));
+		network.wolfGhost = WolfPrefab();
+		network.wolfMate = MatePrefab();
 		new GameObject("WantToSleepDialog").AddComponent(typeof(WantToSleepDialog));
 	}
 

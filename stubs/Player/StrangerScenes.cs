@@ -1,0 +1,149 @@
+// The player's stand-in scenes: the stranger wolves' area east of the spawn (trigger, social arena, the resident and
+// the dispersal pack, the stranger wolf prefab) and the mate prefab that NetworkController.wolfMate holds.
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static partial class Scenes
+{
+	// Per level 0-4: aggressive, neutral, submissive, affiliative and run texts on the incline and on the decline, then
+	// the stranger's neutral label.
+	static readonly string[] SocialTexts = {
+		"Approach|Approach|Watch|Watch|Look away|Look away|Turn away|Turn away|Walk away|Walk away|The wolf ignores you",
+		"Stand tall|Stand over|Hold still|Hold still|Look away|Look away|Wag tail|Wag tail|Back off|Walk off|The wolf watches you",
+		"Raise hackles|Stand over|Stand firm|Stand firm|Lower head|Lower head|Sniff noses|Sniff noses|Back away|Walk off|The wolf eyes you",
+		"Snarl|Pin down|Hold ground|Hold ground|Crouch|Crouch|Play bow|Play bow|Retreat|Walk off|The wolf bristles",
+		"Attack|Pin down|Stand ground|Stand ground|Roll over|Roll over|Beg food|Beg food|Flee|Walk off|The wolf bares its teeth"
+	};
+
+	static AudioClip Sound(string name)
+	{
+		AudioClip clip = new AudioClip();
+		clip.name = name;
+		return clip;
+	}
+
+	static Transform Spot(GameObject parent, string name, float x, float z, float heading)
+	{
+		Transform t = Child(parent, name).transform;
+		t.position = TerrainUtility.GroundPoint(new Vector3(x, 0, z));
+		t.rotation = Quaternion.Euler(0, heading, 0);
+		return t;
+	}
+
+	static BoxCollider Zone(GameObject go, Vector3 size)
+	{
+		BoxCollider box = (BoxCollider)go.AddComponent(typeof(BoxCollider));
+		box.isTrigger = true;
+		box.size = size;
+		return box;
+	}
+
+	// The stranger area: entering spawns a stranger at the arena's NPCPos, 4 ahead of PlayerPos; crossing the arena
+	// trigger starts the encounter. Strangers leave east, the player's wolf west out of the area.
+	static void Strangers(GUISkin skin)
+	{
+		GameObject area = new GameObject("Stranger Wolf Area");
+		area.transform.position = new Vector3(530, 0, 500);
+		Zone(area, new Vector3(30, 40, 30));
+		GameObject arena = Child(area, "SocialArena");
+		Spot(arena, "PlayerPos", 528, 500, 90);
+		Spot(arena, "NPCPos", 532, 500, 270);
+		Transform cam = Spot(arena, "CamTarget", 526, 494, 0);
+		cam.position += Vector3.up * 2;
+		cam.LookAt(TerrainUtility.GroundPoint(new Vector3(530, 0, 500)));
+		GameObject enter = Child(arena, "Arena Trigger");
+		enter.transform.position = new Vector3(524, 0, 500);
+		Zone(enter, new Vector3(2, 40, 20));
+		enter.AddComponent(typeof(SocialArenaTrigger));
+
+		SocialController social = (SocialController)arena.AddComponent(typeof(SocialController));
+		social.guiSkin = skin;
+		social.isPlayerHome = false;
+		social.mateName = "";
+		for (int i = 0; i < SocialTexts.Length; i++)
+		{
+			string[] t = SocialTexts[i].Split('|');
+			SocialWolfBehavior b = social.behaviorStates[i] = new SocialWolfBehavior();
+			b.aggressiveOnIncline = t[0]; b.aggressiveOnDecline = t[1];
+			b.neutralOnIncline = t[2]; b.neutralOnDecline = t[3];
+			b.submissiveOnIncline = t[4]; b.submissiveOnDecline = t[5];
+			b.affiliativeOnIncline = t[6]; b.affiliativeOnDecline = t[7];
+			b.runOnIncline = t[8]; b.runOnDecline = t[9];
+			b.neutralLabel = t[10];
+		}
+		social.growlSound = Sound("growl");
+		social.biteSound = Sound("bite");
+		social.whineSound = Sound("whine");
+		social.grinSound = Sound("grin");
+		social.sniffNosesSound = Sound("sniff");
+		social.foodBegSound = Sound("food beg");
+		social.heartSound = Sound("heart");
+		social.loseHeartSound = Sound("lose heart");
+		social.mateSound = Sound("mate");
+
+		StrangerWolfTrigger trigger = (StrangerWolfTrigger)area.AddComponent(typeof(StrangerWolfTrigger));
+		trigger.npcExitTarget = Spot(area, "Stranger Exit", 552, 500, 90);
+		trigger.pcExitTarget = Spot(area, "Player Exit", 505, 500, 270);
+		GameObject stranger = WolfBody("Stranger Wolf", typeof(Boid), typeof(GaitController));
+		stranger.tag = "SocialWolf";
+		((ActionZone)Child(stranger, "Bite Zone").AddComponent(typeof(ActionZone))).zoneName = "Wolf";
+		Engine.MakePrefab(stranger);
+		trigger.npcPackPrefab = Pack("Ridge Pack", stranger, "Ash|0|1|0.3|0.9|8", "Sage|1|0|0.6|0.5|5", "Flint|0|3|0.5|1|3");
+		trigger.dispersalPackPrefab = Pack("Dispersal", stranger, "Willow|1|2|0.8|0.2|5", "Rowan|0|4|0.2|0.3|5");
+		// The HUD heart that shows the mate's health.
+		WolfMeters meters = (WolfMeters)GameObject.Find("Wolf Displays").GetComponent(typeof(WolfMeters));
+		meters.heartTex = new Texture2D(1, 1);
+		meters.heartTex.name = "heart";
+	}
+
+	// A pack prefab; each member "name|sex|pelt|gray|aggressiveness|strength".
+	static NPCPackDefinition Pack(string name, GameObject wolf, params string[] members)
+	{
+		NPCPackDefinition pack = Add<NPCPackDefinition>(name);
+		pack.packMembers = new NPCWolfDefinition[members.Length];
+		for (int i = 0; i < members.Length; i++)
+		{
+			string[] m = members[i].Split('|');
+			NPCWolfDefinition member = pack.packMembers[i] = (NPCWolfDefinition)Child(pack.gameObject, m[0]).AddComponent(typeof(NPCWolfDefinition));
+			member.npcWolfPrefab = wolf;
+			member.sex = (Sex)int.Parse(m[1]);
+			member.peltIndex = int.Parse(m[2]);
+			float gray = float.Parse(m[3], System.Globalization.CultureInfo.InvariantCulture);
+			member.peltColor = new Color(gray, gray, gray, 1);
+			member.aggressiveness = float.Parse(m[4], System.Globalization.CultureInfo.InvariantCulture);
+			member.strength = float.Parse(m[5], System.Globalization.CultureInfo.InvariantCulture);
+		}
+		Engine.MakePrefab(pack.gameObject);
+		return pack;
+	}
+
+	// A wolf's root with its physiology and the given parts, and its model with animation and pelts.
+	static GameObject WolfBody(string name, params System.Type[] parts)
+	{
+		GameObject wolf = new GameObject(name);
+		Physiology phys = (Physiology)wolf.AddComponent(typeof(Physiology));
+		phys.CreatureType = CreatureType.Wolf;
+		phys.strength = 5;
+		foreach (System.Type t in parts) wolf.AddComponent(t);
+		wolf.AddComponent(typeof(AudioSource));
+		GameObject model = Child(wolf, "Wolf");
+		model.AddComponent(typeof(SkinnedMeshRenderer));
+		model.AddComponent(typeof(Animation));
+		WolfPelts pelts = (WolfPelts)model.AddComponent(typeof(WolfPelts));
+		pelts.peltTextures = new Texture2D[5];
+		for (int i = 0; i < 5; i++) pelts.peltTextures[i] = new Texture2D(1, 1);
+		return wolf;
+	}
+
+	// The mate: follows the player's wolf, shows its health on the HUD heart, carries a name tag.
+	public static GameObject MatePrefab()
+	{
+		GameObject mate = WolfBody("WolfMate", typeof(MateFSM), typeof(Boid), typeof(GaitController), typeof(PlayerNameDisplay),
+			typeof(MateHealthUpdate), typeof(NetworkView));
+		((MateFSM)mate.GetComponent(typeof(MateFSM))).howlSound = Sound("mate howl");
+		((PlayerNameDisplay)mate.GetComponent(typeof(PlayerNameDisplay))).guiSkin = Skin();
+		Child(mate, "POV");
+		Engine.MakePrefab(mate);
+		return mate;
+	}
+}
