@@ -1,5 +1,6 @@
 using System.Collections;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -8,13 +9,15 @@ public class SaveLoadTests
 {
 	const string Menu = "frames 3\nclick Single Player\n";
 
-	// An episode-1 save as the game writes it, with a mate: it can go on in the second map.
-	const string MatedSave = "save=SaveGameFacade\nsave.pcData=SaveGameFacade+PCData\nsave.pcData.wolf=SaveGameFacade+Wolf\n"
-		+ "save.pcData.wolf.rotation=UnityEngine.Quaternion\nsave.pcData.wolf.rotation.w=1\nsave.pcData.wolf.sex=Female\n"
-		+ "save.pcData.wolf.name=Luna\nsave.pcData.wolf.health=70\nsave.pcData.wolf.energy=60\nsave.pcData.wolf.speed=0.5\n"
-		+ "save.pcData.wolf.strength=0.5\nsave.pcData.wolf.stamina=0.5\nsave.pcData.wolf.size=1\nsave.pcData.experience=250\n"
-		+ "save.pcData.stats=RuntimeWolfStats\nsave.pcData.stats.deaths=2\nsave.pcData.mate=SaveGameFacade+MateData\n"
-		+ "save.pcData.mate.wolf=SaveGameFacade+Wolf\nsave.pcData.mate.wolf.name=Sky\nsave.carcasses=0\nsave.strangerWolves=0\n";
+	// Made once for the tests below: a wolf that won its mate (PlayerRun.Mated) and saved the game as "Den" in the first map;
+	// the run's output, data folder and save.
+	static readonly System.Lazy<(string output, string data, string save)> MatedGame = new System.Lazy<(string, string, string)>(() =>
+	{
+		string data = PlayerRun.NewDataFolder();
+		string output = PlayerRun.Run(PlayerRun.Mated + "click OK\nkey Options\nclick Pack Stats\nscreen\nclick Done\nclick Save Game\ntype Den\n"
+			+ "key return\nobjects WolfMate(Clone)\n", null, data);
+		return (output, data, File.ReadAllText(Path.Combine(data, "Saves", "Den.wolfquest")));
+	});
 
 	static string Saves(string data, params string[] namesAndTexts)
 	{
@@ -94,27 +97,66 @@ public class SaveLoadTests
 		Assert.Contains("button: Single Player", screens[4]);
 	}
 
-	// J02/J04: an episode-1 save with a mate opens Slough Creek, whose list holds only such saves; it loads into the
-	// second map with the wolf, its experience and stats, and turns the tutorials back on.
+	// J38, J04, J23: the wolf that won a mate and saved in the first map is back after a restart of the player: the wolf, its
+	// stats, its mate (name, health, following it), and the strangers met and dead (the game marks no stranger dead itself,
+	// so the save gets Flint dead by hand); a second save holds them as the first did.
 	[Fact]
-	public void EpisodeOneSaveWithAMateLoadsIntoTheSecondMap()
+	public void MatedWolfComesBackWithItsMateAndTheStrangersAfterARestart()
 	{
-		string data = Saves(PlayerRun.NewDataFolder(), "Luna", MatedSave, "Alone", "save=SaveGameFacade\n");
+		var (saved, data, save) = MatedGame.Value;
+		string path = Path.Combine(data, "Saves", "Den.wolfquest");
+		File.WriteAllText(path, save.Replace("name=Flint\nsave.strangerWolves.2.isAlive=True", "name=Flint\nsave.strangerWolves.2.isAlive=False"));
+		string loaded = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Load\nframes 10\nclick OK\nkey space\nframes 5\nclick Close\n"
+			+ "hold Vertical 1 100\nobjects WolfMate(Clone)\nobjects WolfPlayer(Clone)\nkey Options\nclick Pack Stats\nscreen\nclick Done\n"
+			+ "click Save Game\ntype Later\nkey return\n", null, data);
+		Assert.DoesNotContain("Exception", loaded);
+		Assert.Contains("Loaded mate: Luna", loaded);
+		string mate = loaded.Split("> objects WolfMate(Clone)")[1], player = loaded.Split("> objects WolfPlayer(Clone)")[1];
+		Assert.Equal("<WolfPlayer(Clone)>", Field(mate, "Mate"));
+		Assert.Equal("<WolfMate(Clone)>", Field(player, "Mate"));
+		Assert.Contains("WolfMate(Clone) (500.0, 0.0, 498.2)", mate);
+		Assert.Contains("WolfPlayer(Clone) (500.0, 0.1, 502.2)", player);
+		Assert.Equal(Stats(saved), Stats(loaded));
+		Assert.Contains("label: Mate\n  label: Name\n  label: Health\n  field #1: \"Luna\"\n  label: 100", loaded);
+		// All else as the first save had it: the wolf, its mate's name, health, energy and pelt, the strangers met and dead.
+		string den = File.ReadAllText(path), kept = @".*(location|rotation|timeInGame).*\n";
+		Assert.Contains("isAlive=False", den);
+		Assert.Equal(Regex.Replace(den, kept, ""), Regex.Replace(File.ReadAllText(Path.Combine(data, "Saves", "Later.wolfquest")), kept, ""));
+	}
+
+	// J02/J04/J38: the mated episode-1 save opens Slough Creek, whose list holds only such saves; it loads into the second
+	// map with the wolf, its stats and its mate and turns the tutorials back on. Saved there it is an episode-2 save, and
+	// loading that brings the wolf and the mate back where they were.
+	[Fact]
+	public void MatedSaveGoesOnInTheSecondMapAndSavesThereAsEpisodeTwo()
+	{
+		string data = Saves(PlayerRun.NewDataFolder(), "Den", MatedGame.Value.save, "Alone", "save=SaveGameFacade\n");
 		string output = PlayerRun.Run(Menu + "screen\nclick Slough Creek\nscreen\nclick Load\nframes 10\nobjects WolfPlayer(Clone)\n"
-			+ "click OK\nkey space\nframes 5\nkey Options\nclick Pack Stats\nscreen\n", null, data);
+			+ "click OK\nkey space\nframes 5\nkey Options\nclick Pack Stats\nscreen\nclick Done\nclick Resume Game\nhold Vertical 1 100\n"
+			+ "objects WolfPlayer(Clone)\nkey Options\nclick Save Game\ntype Two\nkey return\nclick Load Game\nscreen\nclick Two\nclick Load\n"
+			+ "frames 10\nobjects WolfMate(Clone)\nobjects WolfPlayer(Clone)\n", null, data);
 		string[] screens = output.Split("> screen");
+		Assert.DoesNotContain("Exception in OptionsMenu", output);
 		Assert.DoesNotContain("(You must complete Amethyst Mountain", screens[1]);
 		Assert.Contains("button: Slough Creek\n", screens[1]);
-		Assert.Contains("button: Luna", screens[2]);
+		Assert.Contains("button: Den", screens[2]);
 		Assert.DoesNotContain("Alone", screens[2]);
 		Assert.Contains("Level was loaded: 2", screens[2]);
-		Assert.Equal("\"Luna\"", Field(screens[2], "creatureName"));
-		Assert.Equal("Female", Field(screens[2], "sex"));
-		Assert.Equal("70", Field(screens[2], "health"));
-		Assert.Equal("60", Field(screens[2], "energy"));
-		Assert.Contains("label: 250\n", screens[3]);
-		Assert.Contains("label: Times Died:\n    label: 2\n", screens[3]);
+		Assert.Equal("\"Grey\"", Field(screens[2], "creatureName"));
+		Assert.Equal(Stats(MatedGame.Value.output), Stats(screens[3]));
 		Assert.Contains("Show Tutorials", File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
+		string two = File.ReadAllText(Path.Combine(data, "Saves", "Two.wolfquest"));
+		Assert.StartsWith("save=SaveGameFacade2\nsave.episode=WE_2\n", two);
+		Assert.Contains("save.pcData.mate.wolf.name=Luna\n", two);
+		Assert.Contains("button: Den", screens[4]);
+		Assert.Contains("button: Two", screens[4]);
+		string[] players = output.Split("> objects WolfPlayer(Clone)");
+		string mate = output.Substring(output.LastIndexOf("> objects WolfMate(Clone)"));
+		Assert.Contains("Load ep2 Two.wolfquest", players[2]);
+		Assert.Equal(Place(players[2]), Place(players[3]));
+		Assert.Contains(Place(players[2]).Replace("WolfPlayer", "WolfMate"), mate);
+		Assert.Equal("\"Luna\"", Field(mate, "creatureName"));
+		Assert.Equal("<WolfPlayer(Clone)>", Field(mate, "Mate"));
 	}
 
 	// The episode-2 format reads back whole (wolf, mate, territory, pups, den, mission status, records, odd characters);
@@ -123,7 +165,7 @@ public class SaveLoadTests
 	[Fact]
 	public void FormatsReadBackWholeAndTheListsFollowTheRules()
 	{
-		SaveUtil.SavePath = Saves(PlayerRun.NewDataFolder(), "Alone", "save=SaveGameFacade\n", "Mated", MatedSave, "Broken", "save=SaveGameFacade\nsave.pcData=SaveGameFacade+PCData\nsave.pcData.experience=lots\n")
+		SaveUtil.SavePath = Saves(PlayerRun.NewDataFolder(), "Alone", "save=SaveGameFacade\n", "Mated", MatedGame.Value.save, "Broken", "save=SaveGameFacade\nsave.pcData=SaveGameFacade+PCData\nsave.pcData.experience=lots\n")
 			+ Path.DirectorySeparatorChar + "Saves" + Path.DirectorySeparatorChar;
 		SaveGameFacade2 save = SaveGameFacade2.NewSave(SaveUtil.SavePath + "Two.wolfquest");
 		save.episode = WQEpisode.WE_2;

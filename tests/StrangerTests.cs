@@ -7,17 +7,6 @@ using Xunit;
 // weak hothead), seed 7 Sage. Random also moves with the frame count, so the waits are part of each fight's course.
 public class StrangerTests
 {
-	const string Play = PlayerRun.Flyby + "click Close\n";
-	const string Meet = Play + "hold Mouse X 1 36\nhold Vertical 1 350\n";
-	// After running off the wolf trots out of the area to the north; turned south it walks back into the next encounter.
-	const string Again = "frames 350\nhold Mouse X 1 35\nhold Vertical 1 250\n";
-	// Two meetings with Ash, the hint that follows them, Rowan, and then Willow, a dispersal female, offering courtship.
-	const string Courting = Meet + "click Flee\n" + Again + "click Flee\nframes 350\nclick OK\nhold Mouse X 1 35\nhold Vertical 1 250\n"
-		+ "click Back away\n" + Again;
-	// Courted to a mate, named Luna, and the arena left; the wolf then trots back north with the mate behind it.
-	const string Mated = Courting + "click Wag tail\nframes 500\nclick Sniff noses\nframes 500\nclick Play bow\nframes 500\nclick Beg food\n"
-		+ "frames 500\nclick Beg food\nframes 500\nscreen\ntype Luna\nclick Leave Arena\nhold Mouse X 1 36\nhold Vertical 1 300\n";
-
 	static string Run(string script, int seed = 1, bool editor = false)
 	{
 		string output = PlayerRun.Run(script, null, null, editor, null, null, "STANDIN_SEED=" + seed);
@@ -40,7 +29,7 @@ public class StrangerTests
 	[Fact]
 	public void RunningFromAStrangerLeavesItsAreaAndTheSecondMeetingBringsTheMateHint()
 	{
-		string output = Run(Meet + "objects Stranger Wolf(Clone)\nscreen\nobjects WolfPlayer(Clone)\nclick Flee\nframes 350\nobjects WolfPlayer(Clone)\n"
+		string output = Run(PlayerRun.Meet + "objects Stranger Wolf(Clone)\nscreen\nobjects WolfPlayer(Clone)\nclick Flee\nframes 350\nobjects WolfPlayer(Clone)\n"
 			+ "objects Stranger Wolf(Clone)\nhold Mouse X 1 35\nhold Vertical 1 250\nclick Flee\nframes 350\nscreen\n");
 		string[] screens = output.Split("> screen");
 		Assert.Contains("Stranger Wolf(Clone) (500.0, 0.0, 468.0) tag SocialWolf", Object(output, "Stranger Wolf(Clone)"));
@@ -62,7 +51,7 @@ public class StrangerTests
 	[Fact]
 	public void CourtingADispersalWolfWinsAMateThatFollowsAndAnswersAHowl()
 	{
-		string output = Run(Mated + "objects WolfMate(Clone)\nobjects WolfPlayer(Clone)\nscreen\nclick OK\nobjects Mate Locator Camera\n"
+		string output = Run(PlayerRun.Mated + "objects WolfMate(Clone)\nobjects WolfPlayer(Clone)\nscreen\nclick OK\nobjects Mate Locator Camera\n"
 			+ "key Howl\nframes 60\nobjects WolfMate(Clone)\n");
 		string[] screens = output.Split("> screen");
 		Assert.Contains("field #1 (NameText): \"\"\n  button: Leave Arena\n  box: \n  box: \n  box: \n  box: \n  box: \n  label: This wolf becomes your mate", screens[1]);
@@ -89,7 +78,7 @@ public class StrangerTests
 	[Fact]
 	public void StatsWindowRenamesTheMateFilteredAndTheMateStaysWithTheRespawnedWolf()
 	{
-		string output = Run(Mated + "click OK\nkey Options\nclick Pack Stats\nscreen\ntype Shitface\nclick Done\nscreen\nclick Done\n"
+		string output = Run(PlayerRun.Mated + "click OK\nkey Options\nclick Pack Stats\nscreen\ntype Shitface\nclick Done\nscreen\nclick Done\n"
 			+ "objects WolfMate(Clone)\nclick Resume Game\nkey [4]\nframes 900\nobjects WolfMate(Clone)\nobjects WolfPlayer(Clone)\n", 1, true);
 		string[] screens = output.Split("> screen");
 		Assert.Contains("window #16 \"Your Pack Stats\"", screens[2]);
@@ -113,7 +102,7 @@ public class StrangerTests
 	[Fact]
 	public void FightingTheStrongStrangerEndsInDeathAndHeLeaves()
 	{
-		string output = Run(Meet + "click Attack\nframes 250\nobjects WolfPlayer(Clone)\n" + Repeat("click Attack\nframes 250\n", 6)
+		string output = Run(PlayerRun.Meet + "click Attack\nframes 250\nobjects WolfPlayer(Clone)\n" + Repeat("click Attack\nframes 250\n", 6)
 			+ "click Attack\nframes 250\nscreen\nframes 500\nobjects Stranger Wolf(Clone)\nframes 500\nobjects WolfPlayer(Clone)\n");
 		Assert.Contains("health = 89\n", Object(output, "WolfPlayer(Clone)"));
 		Assert.Contains("label: You died", output.Split("> screen")[1]);
@@ -128,7 +117,7 @@ public class StrangerTests
 	[Fact]
 	public void FightingTheWeakHotheadKillsHim()
 	{
-		string output = Run(Meet + "click Attack\nframes 300\nobjects Stranger Wolf(Clone)\n" + Repeat("click Attack\nframes 300\n", 12) + "screen\n", 2);
+		string output = Run(PlayerRun.Meet + "click Attack\nframes 300\nobjects Stranger Wolf(Clone)\n" + Repeat("click Attack\nframes 300\n", 12) + "screen\n", 2);
 		string flint = Object(output, "Stranger Wolf(Clone)");
 		Assert.Contains("creatureName = \"Flint\"", flint);
 		Assert.Contains("health = 93\n", flint);
@@ -140,7 +129,7 @@ public class StrangerTests
 	[Fact]
 	public void ThreatenedTwiceTheMildStrangerSubmitsThenRunsAway()
 	{
-		string output = Run(Meet + "click Raise hackles\nframes 250\nscreen\nclick Stand over\nframes 310\n" + Repeat("frames 1\nscreen\n", 20)
+		string output = Run(PlayerRun.Meet + "click Raise hackles\nframes 250\nscreen\nclick Stand over\nframes 310\n" + Repeat("frames 1\nscreen\n", 20)
 			+ "frames 300\nobjects Stranger Wolf(Clone)\n", 7);
 		string[] screens = output.Split("> screen");
 		Assert.Contains("button: Stand over\n  button: Hold still\n  button: Look away\n  label: Crouch", screens[1]);
@@ -153,7 +142,7 @@ public class StrangerTests
 	[Fact]
 	public void SubmittingTwiceBringsAFullForceAttack()
 	{
-		string output = Run(Meet + "click Roll over\nframes 250\nscreen\nobjects WolfPlayer(Clone)\nclick Crouch\nframes 250\nobjects WolfPlayer(Clone)\n");
+		string output = Run(PlayerRun.Meet + "click Roll over\nframes 250\nscreen\nobjects WolfPlayer(Clone)\nclick Crouch\nframes 250\nobjects WolfPlayer(Clone)\n");
 		Assert.Contains("button: Crouch\n  label: Hold ground", output.Split("> screen")[1]);
 		Assert.Contains("health = 100\n", Object(output, "WolfPlayer(Clone)"));
 		Assert.Contains("health = 92\n", Object(output, "WolfPlayer(Clone)", 2));
@@ -164,7 +153,7 @@ public class StrangerTests
 	[Fact]
 	public void TheDecoyWinsNoHeartAndAThreatEndsTheCourtship()
 	{
-		string output = Run(Courting + "screen\nclick Beg food\nframes 400\nscreen\nclick Stand tall\nframes 195\n" + Repeat("frames 1\nscreen\n", 20)
+		string output = Run(PlayerRun.Courting + "screen\nclick Beg food\nframes 400\nscreen\nclick Stand tall\nframes 195\n" + Repeat("frames 1\nscreen\n", 20)
 			+ "objects Stranger Wolf(Clone)\nframes 400\nobjects Stranger Wolf(Clone)\n");
 		string[] screens = output.Split("> screen");
 		Assert.Contains("button: Back off\n  button: Stand tall\n  button: Wag tail\n  button: Beg food\n  label: The wolf watches you", screens[1]);
