@@ -11,16 +11,32 @@ public class DenTerritory
 	public float Radius;
 	public float[] WedgeQualities;
 
-	// The marking of the registered den's territory as a save holds it.
-	public static float[] SaveData;
-
-	public float TotalTerritoryQualityPercentage
+	// The marking of the registered den's territory, as a save holds it; a load sets it after the den.
+	public static float[] SaveData
 	{
-		get { throw new System.NotImplementedException(); }
+		get { return PuppyManager.Den ? (float[])PuppyManager.Den.Territory.WedgeQualities.Clone() : null; }
+		set {
+			if (PuppyManager.Den && value != null)
+				System.Array.Copy(value, PuppyManager.Den.Territory.WedgeQualities, Mathf.Min(value.Length, PuppyManager.Den.Territory.WedgeQualities.Length));
+		}
 	}
 
+	// The wedges' mean quality in percent.
+	public float TotalTerritoryQualityPercentage
+	{
+		get {
+			float sum = 0;
+			foreach (float q in WedgeQualities)
+				sum += q;
+			return WedgeQualities.Length == 0 ? 0 : sum * 100 / WedgeQualities.Length;
+		}
+	}
+
+	// 0 at the center, 1 on the border, more outside.
 	public float DistanceRatioFromCenter(Vector3 position)
 	{
-		throw new System.NotImplementedException();
+		Vector3 offset = position - Center;
+		offset.y = 0;
+		return offset.magnitude / Radius;
 	}
 }

@@ -1,3 +1,7 @@
+/// <summary>
+/// The first mission of episode 2: find a den and choose it (ChooseDenDialog registers it through
+/// Ep2MissionManager.RegisteredDen).
+/// </summary>
 [System.Serializable]
 public class FindDenMission : Ep2Mission
 {
@@ -7,5 +11,11 @@ public class FindDenMission : Ep2Mission
 	public override string ToString()
 	{
 		return "Find Den";
+	}
+
+	public override void MissionUpdate()
+	{
+		if (DenSelected)
+			Complete();
 	}
 }

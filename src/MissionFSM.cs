@@ -38,6 +38,9 @@ public class MissionFSM : MonoBehaviour
 	{
 		main = this;
 		state.stateName = "Explore";
+		// An episode 1 save brings no episode 2 state: the progression starts clean.
+		if (LoadSaveGame.saveDescriptor != null && LoadSaveGame.saveDescriptor.SaveFormat == WQEpisode.WE_1)
+			Ep2MissionManager.Shutdown();
 	}
 
 	// The time in game counts while a map is played. The coyotes or grizzly at a carcass go once the wolf is
@@ -45,6 +48,7 @@ public class MissionFSM : MonoBehaviour
 	public void Update()
 	{
 		GlobalStated.PlayerStats.timeInGame += Time.deltaTime;
+		Ep2MissionManager.Update();
 		if (competitors && player && (competitors.transform.position - player.position).magnitude > competitorDestroyDistance)
 		{
 			((FlockBase)competitors.GetComponent(typeof(FlockBase))).DestroyMembers();

@@ -55,8 +55,22 @@ public class PhysiologyBase : MonoBehaviour {
 		get { return creatureName != null && creatureName != string.Empty ? creatureName : CreatureType.ToString(); }
 	}
 
+	// Callbacks told of every attack on a creature of their victim type, with that type: { callback, type }.
+	private static System.Collections.ArrayList aggressorWatch = new System.Collections.ArrayList();
+
 	public static void SubscribeToAggressors (AggressorCallback cb, CreatureType victimType) {
-		throw new System.NotImplementedException();
+		aggressorWatch.Add(new object[] { cb, victimType });
+	}
+
+	// Those whose component is gone are dropped.
+	private void TellAggressorWatch (PhysiologyBase victim) {
+		foreach (object[] watch in aggressorWatch.ToArray()) {
+			AggressorCallback cb = (AggressorCallback)watch[0];
+			if (cb.Target is Object && !(Object)cb.Target)
+				aggressorWatch.Remove(watch);
+			else if ((CreatureType)watch[1] == victim.CreatureType)
+				cb(transform, victim.transform);
+		}
 	}
 
 	// Health stops at exactly 0, and the creature dies on the hit that brings it there.
@@ -84,8 +98,10 @@ public class PhysiologyBase : MonoBehaviour {
 	// The attacker spends the energy, the target takes the damage.
 	public virtual void DoAttack (float damage, float energyDrain, Physiology target) {
 		UseEnergy(energyDrain);
-		if(target)
+		if(target){
+			TellAggressorWatch(target);
 			target.Damage(damage);
+		}
 	}
 
 	// A tired creature strikes weaker, a hurt one defends weaker.

@@ -8,6 +8,17 @@ public static class PlayerRun
 	// From the main menu a new game into the first map, up to its opening dialog; then past the dialog and the flyby.
 	public const string NewGame = "frames 3\nclick Single Player\nclick New Game\ntype Grey\nkey return\nframes 10\n";
 	public const string Flyby = NewGame + "click OK\nkey space\nframes 200\n";
+	// With seed 1 (StrangerTests): past the legend, turned south into the stranger area and met by Ash at the arena.
+	public const string Play = Flyby + "click Close\n";
+	public const string Meet = Play + "hold Mouse X 1 36\nhold Vertical 1 350\n";
+	// After running off the wolf trots out of the area to the north; turned south it walks back into the next encounter.
+	public const string Again = "frames 350\nhold Mouse X 1 35\nhold Vertical 1 250\n";
+	// Two meetings with Ash, the hint that follows them, Rowan, and then Willow, a dispersal female, offering courtship.
+	public const string Courting = Meet + "click Flee\n" + Again + "click Flee\nframes 350\nclick OK\nhold Mouse X 1 35\nhold Vertical 1 250\n"
+		+ "click Back away\n" + Again;
+	// Courted to a mate, named Luna, and the arena left; the wolf then trots back north with the mate behind it.
+	public const string Mated = Courting + "click Wag tail\nframes 500\nclick Sniff noses\nframes 500\nclick Play bow\nframes 500\nclick Beg food\n"
+		+ "frames 500\nclick Beg food\nframes 500\nscreen\ntype Luna\nclick Leave Arena\nhold Mouse X 1 36\nhold Vertical 1 300\n";
 
 	public static string NewDataFolder()
 	{

@@ -101,7 +101,7 @@ public class SaveLoadTests
 	{
 		string data = Saves(PlayerRun.NewDataFolder(), "Luna", MatedSave, "Alone", "save=SaveGameFacade\n");
 		string output = PlayerRun.Run(Menu + "screen\nclick Slough Creek\nscreen\nclick Load\nframes 10\nobjects WolfPlayer(Clone)\n"
-			+ "click OK\nkey space\nframes 5\nkey Options\nclick Pack Stats\nscreen\n", null, data);
+			+ "click OK\nkey space\nframes 5\nclick OK\nclick Done\nkey Options\nclick Pack Stats\nscreen\n", null, data);
 		string[] screens = output.Split("> screen");
 		Assert.DoesNotContain("(You must complete Amethyst Mountain", screens[1]);
 		Assert.Contains("button: Slough Creek\n", screens[1]);
