@@ -132,7 +132,7 @@ public class SaveLoadTests
 	{
 		string data = Saves(PlayerRun.NewDataFolder(), "Den", MatedGame.Value.save, "Alone", "save=SaveGameFacade\n");
 		string output = PlayerRun.Run(Menu + "screen\nclick Slough Creek\nscreen\nclick Load\nframes 10\nobjects WolfPlayer(Clone)\n"
-			+ "click OK\nkey space\nframes 5\nkey Options\nclick Pack Stats\nscreen\nclick Done\nclick Resume Game\nhold Vertical 1 100\n"
+			+ "click OK\nkey space\nframes 5\nclick OK\nclick Done\nkey Options\nclick Pack Stats\nscreen\nclick Done\nclick Resume Game\nhold Vertical 1 100\n"
 			+ "objects WolfPlayer(Clone)\nkey Options\nclick Save Game\ntype Two\nkey return\nclick Load Game\nscreen\nclick Two\nclick Load\n"
 			+ "frames 10\nobjects WolfMate(Clone)\nobjects WolfPlayer(Clone)\n", null, data);
 		string[] screens = output.Split("> screen");
