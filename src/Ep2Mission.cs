@@ -21,6 +21,15 @@ public abstract class Ep2Mission
 		return mission != null;
 	}
 
+	// Starts the mission: it becomes the current one, unlocked and active, and shows its intro.
+	public virtual void Begin()
+	{
+		Ep2MissionManager.CurrentMission = this;
+		MissionIsUnlocked = true;
+		MissionIsActive = true;
+		MissionInitFunction(IntroDialogText, this);
+	}
+
 	public void InitGUIFinished(bool finished)
 	{
 		throw new System.NotImplementedException();

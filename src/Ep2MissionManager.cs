@@ -40,9 +40,12 @@ public static class Ep2MissionManager
 		throw new System.NotImplementedException();
 	}
 
+	// After all pups died the pack starts over with a new litter.
 	public static void ResetToTrainPups()
 	{
-		throw new System.NotImplementedException();
+		CurrentMission.MissionIsActive = false;
+		PuppyManager.PackAffinity = 0;
+		TrainPupsMission.Main.Begin();
 	}
 
 	public static void GameCompleted()

@@ -86,8 +86,10 @@ public class MateFSM : WolfFSM {
 		boid.SuspendMovementAnimation(false);
 	}
 
+	// The pack's own pups are no prey.
 	public virtual void HelpWith (Transform prey) {
-		helpTarget = prey;
+		if(((Physiology)prey.GetComponent(typeof(Physiology))).CreatureType != CreatureType.Pup)
+			helpTarget = prey;
 	}
 
 	// The partner to follow, after a load or the partner's respawn; a mate that had died comes back beside it.

@@ -55,8 +55,18 @@ public class PhysiologyBase : MonoBehaviour {
 		get { return creatureName != null && creatureName != string.Empty ? creatureName : CreatureType.ToString(); }
 	}
 
+	// Of CreatureType to AggressorCallback: who is told when a creature of that kind is attacked.
+	private static System.Collections.Hashtable aggressorWatchers = new System.Collections.Hashtable();
+
 	public static void SubscribeToAggressors (AggressorCallback cb, CreatureType victimType) {
-		throw new System.NotImplementedException();
+		aggressorWatchers[victimType] = (AggressorCallback)aggressorWatchers[victimType] + cb;
+	}
+
+	// An attacker's "Attack" on its victim tells those who watch the victim's kind.
+	public virtual void Attack (Transform victim) {
+		PhysiologyBase v = victim ? (PhysiologyBase)victim.GetComponent(typeof(PhysiologyBase)) : null;
+		if(v && aggressorWatchers[v.CreatureType] != null)
+			((AggressorCallback)aggressorWatchers[v.CreatureType])(transform, victim);
 	}
 
 	// Health stops at exactly 0, and the creature dies on the hit that brings it there.

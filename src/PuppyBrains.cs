@@ -14,4 +14,5 @@ public class PuppyBrains
 	public float Health;
 	public float Weight;			// pounds
 	public bool howling = false;
+	public PuppyFSM pup;
 }

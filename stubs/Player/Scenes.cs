@@ -124,6 +124,7 @@ public static partial class Scenes
 		NetworkController network = (NetworkController)new GameObject("NetworkController").AddComponent(typeof(NetworkController));
 		network.wolfGhost = WolfPrefab();
 		network.wolfMate = MatePrefab();
+		network.wolfPup = PupPrefab(network.wolfGhost);
 		new GameObject("WantToSleepDialog").AddComponent(typeof(WantToSleepDialog));
 		MultiplayerMenu(splash, skin);
 	}

@@ -184,11 +184,8 @@ namespace UnityEngine
 				s.time += dt * s.speed;
 				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
 				float len = s.length;
-				if (mode == WrapMode.Loop)
-				{
-					if (len > 0f) { s.time %= len; if (s.time < 0f) s.time += len; }
-				}
-				else if (mode == WrapMode.Once || mode == WrapMode.Default)
+				// A looping state's time runs on past its length (and below 0 played backwards), as the engine keeps it.
+				if (mode == WrapMode.Once || mode == WrapMode.Default)
 				{
 					// Once stops at the end and rewinds.
 					if (s.time >= len || s.time < 0f) s.Stop();
