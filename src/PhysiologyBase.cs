@@ -55,22 +55,18 @@ public class PhysiologyBase : MonoBehaviour {
 		get { return creatureName != null && creatureName != string.Empty ? creatureName : CreatureType.ToString(); }
 	}
 
-	// Callbacks told of every attack on a creature of their victim type, with that type: { callback, type }.
-	private static System.Collections.ArrayList aggressorWatch = new System.Collections.ArrayList();
+	// Of CreatureType to AggressorCallback: who is told when a creature of that kind is attacked.
+	private static System.Collections.Hashtable aggressorWatchers = new System.Collections.Hashtable();
 
 	public static void SubscribeToAggressors (AggressorCallback cb, CreatureType victimType) {
-		aggressorWatch.Add(new object[] { cb, victimType });
+		aggressorWatchers[victimType] = (AggressorCallback)aggressorWatchers[victimType] + cb;
 	}
 
-	// Those whose component is gone are dropped.
-	private void TellAggressorWatch (PhysiologyBase victim) {
-		foreach (object[] watch in aggressorWatch.ToArray()) {
-			AggressorCallback cb = (AggressorCallback)watch[0];
-			if (cb.Target is Object && !(Object)cb.Target)
-				aggressorWatch.Remove(watch);
-			else if ((CreatureType)watch[1] == victim.CreatureType)
-				cb(transform, victim.transform);
-		}
+	// An attacker's "Attack" on its victim tells those who watch the victim's kind.
+	public virtual void Attack (Transform victim) {
+		PhysiologyBase v = victim ? (PhysiologyBase)victim.GetComponent(typeof(PhysiologyBase)) : null;
+		if(v && aggressorWatchers[v.CreatureType] != null)
+			((AggressorCallback)aggressorWatchers[v.CreatureType])(transform, victim);
 	}
 
 	// Health stops at exactly 0, and the creature dies on the hit that brings it there.
@@ -98,10 +94,8 @@ public class PhysiologyBase : MonoBehaviour {
 	// The attacker spends the energy, the target takes the damage.
 	public virtual void DoAttack (float damage, float energyDrain, Physiology target) {
 		UseEnergy(energyDrain);
-		if(target){
-			TellAggressorWatch(target);
+		if(target)
 			target.Damage(damage);
-		}
 	}
 
 	// A tired creature strikes weaker, a hurt one defends weaker.

@@ -8,6 +8,23 @@ public static partial class Scenes
 	{
 		MissionDialogs(skin);
 		Dens();
+		TerritoryMinimap();
+	}
+
+	// The territory minimap (its border, camera, per-cent text, the player's marker and the dens' six wedges), which the
+	// train-pups dialog hides.
+	static void TerritoryMinimap()
+	{
+		TerritoryWedges wedges = Add<TerritoryWedges>("Territory Wedges");
+		wedges.wedges = new GameObject[6];
+		for (int i = 0; i < 6; i++)
+			(wedges.wedges[i] = Child(wedges.gameObject, "Wedge " + (i + 1))).AddComponent(typeof(Renderer));
+		TerritoryQuality quality = Add<TerritoryQuality>("Territory Minimap");
+		quality.mapBorder = Hud("Territory Map Border");
+		quality.mapCam = Add<Camera>("Territory Map Camera");
+		quality.mapCamGO = quality.mapCam.gameObject;
+		quality.qualityDisplay = Add<GUIText>("Territory Quality");
+		Child(Child(quality.gameObject, "TerritoryMinimapMarker"), "Marker Icon").AddComponent(typeof(Renderer));
 	}
 
 	// The mission dialogs: blocks parted by a blank line, "name|heading|button|cancel" then the body lines, or

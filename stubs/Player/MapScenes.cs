@@ -113,7 +113,10 @@ public static partial class Scenes
 		TeleportPoints();
 		MultiplayerMap(skin);
 		Strangers(skin);
-		if (Application.loadedLevel != 1) Episode2(skin);
+		if (Application.loadedLevel != 1) {
+			Episode2(skin);
+			Pups(skin);
+		}
 	}
 
 	// The player wolf as NetworkController.wolfGhost holds it: the walker, camera and body parts with the children the code finds by name.
