@@ -8,7 +8,14 @@ using System.Collections;
 public class CattleRanchBase : MonoBehaviour {
 	public static CattleRanchBase Main;
 
+	public virtual void Awake () {
+		Main = this;
+	}
+
+	// Back to Slough Creek: the map loads the save made at the ranch's gate, and the exit dialog goes.
 	public virtual IEnumerator ReloadPlayerSave () {
-		throw new System.NotImplementedException();
+		Loader.LoadLevel(LoadSaveGame.loadTarget, CattleRanchMission.Main.PlayerSave);
+		Destroy(GameObject.Find("Cattle Ranch Exit"));
+		yield break;
 	}
 }

@@ -13,5 +13,6 @@ public enum CreatureType
 	Wolf = 3,
 	Grizzly = 4,
 	Pup = 5,
+	Cattle = 6,
 	Moose = Elk
 }

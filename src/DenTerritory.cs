@@ -16,11 +16,26 @@ public class DenTerritory
 
 	public float TotalTerritoryQualityPercentage
 	{
-		get { throw new System.NotImplementedException(); }
+		get {
+			float sum = 0;
+			foreach (float quality in WedgeQualities) sum += quality;
+			return WedgeQualities.Length == 0 ? 0 : sum / WedgeQualities.Length * 100;
+		}
 	}
 
+	// On the ground: 0 at the centre, 1 on the border.
 	public float DistanceRatioFromCenter(Vector3 position)
 	{
-		throw new System.NotImplementedException();
+		Vector3 d = position - Center;
+		d.y = 0;
+		return d.magnitude / Radius;
+	}
+
+	// The wedges go clockwise from the left border.
+	public int WedgeAt(Vector3 position)
+	{
+		float angle = (Mathf.Atan2(position.x - Center.x, position.z - Center.z) - Mathf.Atan2(LeftBorderVector.x, LeftBorderVector.z)) * Mathf.Rad2Deg;
+		angle = Mathf.Repeat(angle, 360);
+		return Mathf.Min((int)(angle / (360f / WedgeQualities.Length)), WedgeQualities.Length - 1);
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -21,18 +22,48 @@ public abstract class Ep2Mission
 		return mission != null;
 	}
 
-	public void InitGUIFinished(bool finished)
+	// Behaviours and the coroutine each runs when the mission sets up its part of the world (RunBehaviours).
+	private ArrayList behaviours = new ArrayList();
+
+	// The mission's dialog is done: it starts, once.
+	public virtual void InitGUIFinished(bool finished)
 	{
-		throw new System.NotImplementedException();
+		if (!finished || MissionIsActive) return;
+		MissionIsActive = true;
+		FirstRun = false;
 	}
 
-	public void MissionExit()
+	public virtual void MissionExit()
 	{
-		throw new System.NotImplementedException();
+	}
+
+	// The mission becomes current and its dialog opens; a save's status brings it here too.
+	public virtual void Begin()
+	{
+		Ep2MissionManager.CurrentMission = this;
+		MissionInitFunction(IntroDialogText, this);
+	}
+
+	// After a level load with the mission reached (EncodedMissionStatus), it sets up its part of the new level.
+	public virtual void Resume()
+	{
 	}
 
 	public void RegisterBehaviour(MonoBehaviour behaviour, string method)
 	{
-		throw new System.NotImplementedException();
+		for (int i = behaviours.Count - 2; i >= 0; i -= 2)
+			if (!(MonoBehaviour)behaviours[i]) behaviours.RemoveRange(i, 2);
+		behaviours.Add(behaviour);
+		behaviours.Add(method);
+	}
+
+	protected void RunBehaviours()
+	{
+		for (int i = 0; i < behaviours.Count; i += 2) {
+			MonoBehaviour behaviour = (MonoBehaviour)behaviours[i];
+			if (!behaviour) continue;
+			behaviour.enabled = true;
+			behaviour.StartCoroutine((string)behaviours[i + 1]);
+		}
 	}
 }

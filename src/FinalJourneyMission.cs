@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 [System.Serializable]
@@ -22,18 +23,68 @@ public class FinalJourneyMission : PlayerApproachMission
 	public string TriumphDialogText;
 	public bool JourneyComplete = false;
 
+	// The stranger territories warned of on this journey.
+	private ArrayList warnedZones = new ArrayList();
+
+	public override string ToString()
+	{
+		return "Final Journey";
+	}
+
+	// From the map: the pack gathers as on the howl, and the journey starts.
 	public static void StartJourney()
 	{
-		throw new System.NotImplementedException();
+		PuppyManager.PackAffinity = 1.0f;
+		Main.InitGUIFinished(true);
 	}
 
+	public override void InitGUIFinished(bool finished)
+	{
+		if (!finished || MissionIsActive || !MissionIsUnlocked || JourneyComplete) return;
+		Ep2MissionManager.CurrentMission = this;
+		base.InitGUIFinished(finished);
+		WolfWalker.singleton.startFinalJourneyMissionOnHowl = false;
+		warnedZones.Clear();
+		Resume();
+	}
+
+	// While the journey runs the water is fast and the compass shows the rendezvous sites alone.
+	public override void Resume()
+	{
+		if (!MissionIsActive) return;
+		SetFastWater(true);
+		foreach (GameObject zone in ((Missions)Object.FindObjectOfType(typeof(Missions))).fixedMissions) {
+			if (zone.GetComponent(typeof(Rendezvous)))
+				ShowLandmark(LandmarkForMission(zone));
+			else
+				HideLandmark(LandmarkForMission(zone));
+		}
+	}
+
+	// The pack has come to a rendezvous site: the pup carried is set down, and the triumph follows.
 	public static void RendezvousTriggered()
 	{
-		throw new System.NotImplementedException();
+		if (!Main.MissionIsActive) return;
+		Main.MissionIsActive = false;
+		Main.JourneyComplete = true;
+		SetFastWater(false);
+		DropPup();
+		float nearest = Mathf.Infinity;
+		foreach (Rendezvous site in Object.FindObjectsOfType(typeof(Rendezvous))) {
+			float distance = (site.transform.position - WolfWalker.singleton.transform.position).magnitude;
+			if (distance < nearest) {
+				nearest = distance;
+				Main.approachZone = (SphereCollider)site.GetComponentInChildren(typeof(SphereCollider));
+			}
+		}
+		Main.MissionTriumphFunction.DynamicInvoke(Main.TriumphDialogText, Main);
 	}
 
+	// Each stranger territory entered on the journey brings its warning once.
 	public static void SWZoneBreached(Transform zoneParent)
 	{
-		throw new System.NotImplementedException();
+		if (Main.warnedZones.Contains(zoneParent)) return;
+		Main.warnedZones.Add(zoneParent);
+		StrangerWarningDialog();
 	}
 }

@@ -9,14 +9,52 @@ public class MarkTerritoryMission : Ep2Mission
 	public static DenTerritory Territory;
 
 	public VoidFunction CompletedCallback;
+	// How much a howl marks the wedge of the territory it is heard in, and the marking of the whole that completes the mission.
+	public float howlMarkQuality = 0.5f;
+	public float completedPercentage = 100;
 
-	public void RegisterHowl(Transform player)
+	public override string ToString()
 	{
-		throw new System.NotImplementedException();
+		return "Mark Territory";
 	}
 
+	public override void InitGUIFinished(bool finished)
+	{
+		bool starting = finished && !MissionIsActive;
+		base.InitGUIFinished(finished);
+		if (starting) Resume();
+	}
+
+	// The den's territory, with the marking a save holds, is the one marked; the map is set up over it.
+	public override void Resume()
+	{
+		if (!FindDenMission.DenSelected) return;
+		Territory = PuppyManager.Den.Territory;
+		if (DenTerritory.SaveData != null && DenTerritory.SaveData.Length == Territory.WedgeQualities.Length)
+			Territory.WedgeQualities = DenTerritory.SaveData;
+		DenTerritory.SaveData = Territory.WedgeQualities;
+		RunBehaviours();
+	}
+
+	// A howl inside the territory marks its wedge; the map shows the marking for a while.
+	public void RegisterHowl(Transform player)
+	{
+		if (Territory == null) return;
+		if (Territory.DistanceRatioFromCenter(player.position) <= 1) {
+			int wedge = Territory.WedgeAt(player.position);
+			Territory.WedgeQualities[wedge] = Mathf.Min(1, Territory.WedgeQualities[wedge] + howlMarkQuality);
+		}
+		Display(false);
+		if (MissionIsActive && Territory.TotalTerritoryQualityPercentage >= completedPercentage) {
+			MissionIsActive = false;
+			CompletedCallback();
+		}
+	}
+
+	// Spring comes: the next mission is reached and the map loads again from a save of the game.
 	public void ToSpring()
 	{
-		throw new System.NotImplementedException();
+		Ep2MissionManager.NextMission(this);
+		Loader.LoadLevel(LoadSaveGame.loadTarget, Ep2MissionManager.SaveGame("Spring"));
 	}
 }

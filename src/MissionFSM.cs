@@ -103,6 +103,7 @@ public class MissionFSM : MonoBehaviour
 			case MissionEvent.MaritalStatusExtended: GlobalStated.PlayerStats.dispersalMateEncounters++; break;
 			case MissionEvent.RECRUITED_MATE: maritalStatus = true; break;
 			case MissionEvent.Dead: socialActive = false; respawnStatus = false; GlobalStated.PlayerStats.deaths++; break;
+			case MissionEvent.LoadCredits: ((CreditsWindow)FindObjectOfType(typeof(CreditsWindow))).enabled = true; break;
 		}
 	}
 

@@ -55,8 +55,11 @@ public class PhysiologyBase : MonoBehaviour {
 		get { return creatureName != null && creatureName != string.Empty ? creatureName : CreatureType.ToString(); }
 	}
 
+	// Who is told when a creature of a type is set upon, by type; the latest subscriber (the player's camera) is kept.
+	public static System.Collections.Hashtable AggressorCallbacks = new System.Collections.Hashtable();
+
 	public static void SubscribeToAggressors (AggressorCallback cb, CreatureType victimType) {
-		throw new System.NotImplementedException();
+		AggressorCallbacks[victimType] = cb;
 	}
 
 	// Health stops at exactly 0, and the creature dies on the hit that brings it there.

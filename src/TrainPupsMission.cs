@@ -6,8 +6,8 @@ public class TrainPupsMission : Ep2Mission
 	public DialogFunction PupsHungryFunction;
 	public string PupsHungryText;
 
+	// The pups hear the howl through their own state machines.
 	public static void RegisterHowl()
 	{
-		throw new System.NotImplementedException();
 	}
 }

@@ -113,6 +113,7 @@ public static partial class Scenes
 		TeleportPoints();
 		MultiplayerMap(skin);
 		Strangers(skin);
+		Territory(skin);
 	}
 
 	// The player wolf as NetworkController.wolfGhost holds it: the walker, camera and body parts with the children the code finds by name.

@@ -5,7 +5,8 @@ public static partial class Scenes
 {
 	public static readonly string[] LevelNames = {
 		"Splash", "AmethystMtn", "SloughCreek", "SloughCreekSnow", "GUI samples",
-		"Tree shadow tiles", "Network tester", "AmethystMtn_terrain_work", "SloughCreek_terrain_work", "SloughCreekSnow_terrain_work"
+		"Tree shadow tiles", "Network tester", "AmethystMtn_terrain_work", "SloughCreek_terrain_work", "SloughCreekSnow_terrain_work",
+		"CattleRanch"
 	};
 
 	// Called by the engine inside its building block; returns whether the level has a scene.
@@ -19,6 +20,7 @@ public static partial class Scenes
 			case "Network tester": NatTester(); return true;
 			case "AmethystMtn_terrain_work": case "SloughCreek_terrain_work": case "SloughCreekSnow_terrain_work": TerrainWork(); return true;
 			case "AmethystMtn": case "SloughCreek": case "SloughCreekSnow": Map(); return true;
+			case "CattleRanch": Ranch(); return true;
 			default: return index >= 0 && index < LevelNames.Length;
 		}
 	}

@@ -34,7 +34,8 @@ public static partial class Scenes
 		// Time of day: the sun, the four times, colour correction on the main camera, one lightmap slot.
 		TimeOfDayManager time = Add<TimeOfDayManager>("TimeOfDayManager");
 		time.gameObject.AddComponent(typeof(AudioSource));
-		time.levelLocation = (Location)System.Enum.Parse(typeof(Location), Application.loadedLevelName.Replace("_terrain_work", ""));
+		// The cattle ranch lies in Slough Creek.
+		time.levelLocation = (Location)System.Enum.Parse(typeof(Location), Application.loadedLevelName.Replace("_terrain_work", "").Replace("CattleRanch", "SloughCreek"));
 		time.sun = sun.transform;
 		time.sunLite = sunLight;
 		time.dayTimes = new TimesOfDay();
