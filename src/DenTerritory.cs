@@ -39,4 +39,12 @@ public class DenTerritory
 		offset.y = 0;
 		return offset.magnitude / Radius;
 	}
+
+	// The wedges go clockwise from the left border.
+	public int WedgeAt(Vector3 position)
+	{
+		float angle = (Mathf.Atan2(position.x - Center.x, position.z - Center.z) - Mathf.Atan2(LeftBorderVector.x, LeftBorderVector.z)) * Mathf.Rad2Deg;
+		angle = Mathf.Repeat(angle, 360);
+		return Mathf.Min((int)(angle / (360f / WedgeQualities.Length)), WedgeQualities.Length - 1);
+	}
 }

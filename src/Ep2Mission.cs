@@ -15,7 +15,7 @@ public abstract class Ep2Mission
 
 	public DialogFunction MissionInitFunction;
 	public string IntroDialogText;
-	// False when the mission was restored from a save; its dialogs are then skipped.
+	// While true the mission's dialogs show; a mission restored from a save shows them too.
 	public bool FirstRun = true;
 	public bool MissionIsActive = false;
 	public bool MissionIsUnlocked = false;
@@ -76,7 +76,7 @@ public abstract class Ep2Mission
 	}
 
 	// Called when the mission's dialog closes, and by anything that ends a dialog shown meanwhile; only the first call counts.
-	public void InitGUIFinished(bool finished)
+	public virtual void InitGUIFinished(bool finished)
 	{
 		if (!finished || !MissionIsActive || running)
 			return;

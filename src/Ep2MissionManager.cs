@@ -67,7 +67,7 @@ public static class Ep2MissionManager
 			storyMission = story < 0 ? null : all[story];
 			LoadedFinalJourney = current == IndexOf(FinalJourneyMission.Main);
 			if (current >= 0)
-				Begin(all[current], false);
+				Begin(all[current], true);
 		}
 	}
 
@@ -84,6 +84,18 @@ public static class Ep2MissionManager
 		storyMission = null;
 		LoadedFinalJourney = false;
 		FinalJourneyMission.Main.JourneyComplete = false;
+	}
+
+	// Saves the game in a folder of the save folder that the save lists leave out, for a level to load again.
+	public static SaveDescriptor SaveGame(string name)
+	{
+		SaveDescriptor sd = new SaveDescriptor();
+		sd.Path = SaveUtil.SavePath + "Missions" + System.IO.Path.DirectorySeparatorChar;
+		sd.SaveName = sd.PrettyName = name;
+		sd.SaveFormat = sd.Episode = WQEpisode.WE_2;
+		System.IO.Directory.CreateDirectory(sd.Path);
+		SaveUtil.saveCallback("Missions" + System.IO.Path.DirectorySeparatorChar + name);
+		return sd;
 	}
 
 	// Clears the episode 2 progression before a new game or an episode 2 save.

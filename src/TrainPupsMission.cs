@@ -28,7 +28,7 @@ public class TrainPupsMission : Ep2Mission
 	// A mission restored from a save keeps the pups the save brought back.
 	protected override void Begin()
 	{
-		if (FirstRun)
+		if (PuppyBrains.PuppyRegistry.Count == 0)
 			PuppyManager.BirthLitter();
 	}
 

@@ -49,18 +49,19 @@ public class DenTests
 		Assert.Contains("label: Defend Your Den\n", screens[7]);
 	}
 
-	// J33: the den and the mission reached come back with an episode-2 save: after the load no Find Den dialog opens,
-	// the den no longer offers itself, and saving again writes the same den and mission status.
+	// J33: the den and the mission reached come back with an episode-2 save: after the load Defend Den's dialog opens again
+	// (no Find Den), the den no longer offers itself, and saving again writes the same den and mission status.
 	[Fact]
 	public void TheChosenDenAndTheMissionComeBackFromASave()
 	{
 		string data = MatedGame();
 		Run(Second + "click OK\nclick Done\n" + ToDen + "click OK\nhold Vertical 1 100\nclick Make this my den\nframes 2\nclick OK\nclick OK\n"
 			+ "click Done\nkey Options\nclick Save Game\ntype Den\nclick Save\nframes 3\n", data);
-		string output = Run(Second + "frames 100\nscreen\nhold Mouse X 1 36\nhold Vertical 1 100\nhold Mouse X 1 36\nhold Vertical 1 100\nscreen\n"
+		string output = Run(Second + "frames 100\nscreen\nclick OK\nclick Done\nhold Mouse X 1 36\nhold Vertical 1 100\nhold Mouse X 1 36\nhold Vertical 1 100\nscreen\n"
 			+ "key Options\nclick Save Game\ntype Again\nclick Save\nframes 3\n", data);
 		string[] screens = output.Split("> screen");
-		Assert.DoesNotContain("window #20", screens[1]);
+		Assert.Contains("window #20 \"\"\n  label: Defend Your Den\n", screens[1]);
+		Assert.DoesNotContain("Find a Den", screens[1]);
 		Assert.Contains("...den already selected", output);
 		Assert.DoesNotContain("Choose Den", screens[2]);
 		string saved = File.ReadAllText(Path.Combine(data, "Saves", "Den.wolfquest")), again = File.ReadAllText(Path.Combine(data, "Saves", "Again.wolfquest"));

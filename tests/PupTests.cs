@@ -6,7 +6,9 @@ using Xunit;
 // hungry, 6 units ahead of the wolf, and Max further north-east; the wolf has a full extra-food reserve and a mate.
 public class PupTests
 {
-	const string Menu = "frames 3\nclick Single Player\nclick Slough Creek\nclick Pups\nclick Load\nframes 10\nclick OK\nkey space\nframes 5\n";
+	// The loaded mission shows its dialogs again: the litter's names, then (Dot being hungry) Hungry Pups.
+	const string Dialogs = "click Name Pups\nclick OK\n";
+	const string Menu = "frames 3\nclick Single Player\nclick Slough Creek\nclick Pups\nclick Load\nframes 10\nclick OK\nkey space\nframes 5\n" + Dialogs;
 	// Up to Dot, close enough to pick her up and feed her.
 	const string ToDot = Menu + "hold Vertical 1 58\nframes 2\n";
 
@@ -99,7 +101,7 @@ public class PupTests
 		Assert.Contains("save.pups.1.sex=Male\n", saved);
 
 		string loaded = Run("frames 3\nclick Single Player\nclick Slough Creek\nclick Named\nclick Load\nframes 10\nclick OK\nkey space\nframes 5\n"
-			+ "key Options\nclick Pack Stats\nscreen\nobjects Wolf Pup(Clone)\n", data);
+			+ Dialogs + "key Options\nclick Pack Stats\nscreen\nobjects Wolf Pup(Clone)\n", data);
 		Assert.Contains("field #2: \"****face\"\n  label: 80\n  label: 2\n  field #3: \"Rex\"\n  label: 100\n  label: 3\n", loaded);
 		Assert.Contains("creatureName = \"****face\"", Object(loaded, "Wolf Pup(Clone)"));
 	}
