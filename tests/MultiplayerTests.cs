@@ -13,7 +13,7 @@ public class MultiplayerTests
 	// A new open game on Amethyst Mountain with lexicon chat, the form filled by a known account.
 	const string Settings = Lobby + "click New Open Game\n";
 	const string HostForm = Settings + "click Lexicon Chat\nclick Amethyst Mountain\ntype 2 Wolfden\n";
-	const string Host = HostForm + "type 3 Ranger\ntype 4 howl2009\nclick Start Game\nframes 100\n";
+	public const string Host = HostForm + "type 3 Ranger\ntype 4 howl2009\nclick Start Game\nframes 100\n";
 
 	static string MasterServer() { return "STANDIN_MASTER_SERVER=" + Path.Combine(PlayerRun.NewDataFolder(), "masterserver.txt"); }
 

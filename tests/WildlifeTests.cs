@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 // J17, J18, J19, J20, J25, J29: the first map's mission zone, elk herd, hunting, carcasses and the scents animals leave.
@@ -96,6 +97,92 @@ public class WildlifeTests
 		Assert.Contains("clip = <full>", parts[1]);
 		Assert.Contains("MissionFSM: Explore -> DefendCarcass", parts[1]);
 		Assert.True(parts[1].Contains("\nCoyote(Clone) (") || parts[1].Contains("\nGrizzly(Clone) ("));
+	}
+
+	// J19, J25: one elk hunt at a time: while the herd's hunt runs, the hunt zone neither shows its tutorial nor moves its
+	// trigger, and the trigger brings no second herd; once the herd is left behind the hunt is called off, and walking into
+	// the trigger again starts the next.
+	[Fact]
+	public void ElkHuntRunsOneAtATimeAndTheNextStartsOnceTheFirstIsCalledOff()
+	{
+		string[] parts = PlayerRun.Run(East + "hold Mouse X -1 36\nhold Vertical 1 100\nhold Mouse X 1 13\nhold Vertical 1 530\nobjects\nframes 500\n"
+			+ "hold Vertical 1 150\nhold Mouse X 1 36\nhold Vertical 1 100\nobjects\n").Split("> frames 500");
+		Assert.DoesNotContain("Exception", parts[0] + parts[1]);
+		Assert.Single(Regex.Matches(parts[0], "Explore -> ElkHunt"));
+		Assert.Contains("Player entered zone Elk Hunt of type ElkHunt", parts[0]);
+		Assert.DoesNotContain("Elk are near", parts[0]);
+		Assert.Contains("\nElk Hunt Trigger (500.0, 1.0, 540.0)", parts[0]);
+		Assert.Matches(@"\nWolfPlayer\(Clone\) \((49[5-9]|50[0-4])\.\d, [\d.]+, 5(3[5-9]|4[0-4])\.", parts[0]);
+		Assert.Equal(5, Regex.Matches(parts[0], @"\nElk\(Clone\) \(").Count);
+		Assert.Matches("ElkHunt -> Explore(.|\n)*Explore -> ElkHunt", parts[1]);
+		Assert.Equal(5, Regex.Matches(parts[1], @"\nElk\(Clone\) \(").Count);
+	}
+
+	// J19: Bite with the lock on an elk out of reach does nothing, and later bites in reach still land; a bite holds on only
+	// while forward is held.
+	[Fact]
+	public void BiteOutOfReachDoesNothingAndABiteEndsWhenForwardIsLetGo()
+	{
+		string[] parts = PlayerRun.Run(East + "hold Vertical 1 100\nkey Bite\nframes 10\nobjects WolfPlayer(Clone)\nkey Always Run\n"
+			+ Repeat("hold Vertical 1 25 + Bite 1 1\n", 5) + "objects WolfPlayer(Clone)\nframes 25\nobjects WolfPlayer(Clone)\n").Split("> objects WolfPlayer(Clone)");
+		Assert.DoesNotContain("Exception", string.Concat(parts));
+		Assert.Contains("MissionFSM: event AimElk in ElkHunt", parts[0]);
+		Assert.Equal(100f, Field(parts[1], "energy"));
+		Assert.Equal(100f, Field(parts[1], "health"));
+		float energy = Field(parts[2], "energy");
+		Assert.InRange(energy, 50f, 99f);
+		Assert.Equal(energy, Field(parts[3], "energy"));
+	}
+
+	// J20 in multiplayer (hosting): Bite while walking on does not start eating, and walking on stops it; a full wolf's
+	// food is stored as extra food only in single player, so here it eats on with no "You're Full!".
+	[Fact]
+	public void EatingWantsTheWolfStillAndStoresNoExtraFoodInMultiplayer()
+	{
+		string[] parts = PlayerRun.Run(MultiplayerTests.Host + "click OK\nclick Close\nhold Mouse X -1 18\nhold Vertical 1 370\nframes 10\n"
+			+ "hold Vertical 1 5\nhold Vertical 1 3 + Bite 1 1\nframes 5\nobjects Carcass\nkey Bite\nframes 50\nhold Vertical 1 3\nframes 130\nobjects Carcass\n"
+			+ Repeat("key Bite\nframes 230\n", 4) + "screen\nobjects WolfPlayer (Server)\nobjects Carcass\n").Split("> objects Carcass");
+		Assert.DoesNotContain("Exception", string.Concat(parts));
+		Assert.Contains("spawning pickup carcass", parts[0]);
+		Assert.Equal(200f, Field(parts[1], "foodPoints"));
+		Assert.InRange(Field(parts[2], "foodPoints"), 188f, 192f);
+		Assert.Equal(0f, Field(parts[2], "ExtraFood"));
+		Assert.Equal(100f, Field(parts[2], "health"));
+		Assert.DoesNotContain("You're Full!", parts[2]);
+		Assert.InRange(Field(parts[3], "foodPoints"), 105f, 115f);
+	}
+
+	// The population caps: a coyote area brings its flock while fewer than maxCoyotes coyotes live and none once they
+	// do; no grizzly comes to a carcass while the one grizzly allowed lives.
+	[Fact]
+	public void PopulationCapsStopCoyoteAndGrizzlySpawns()
+	{
+		MissionFSM missions = (MissionFSM)new GameObject("Caps Mission Manager").AddComponent(typeof(MissionFSM));
+		missions.maxCoyotes = 2;
+		GameObject wolf = new GameObject("Caps Wolf"), flock = new GameObject("Caps Flock");
+		missions.SetPlayerTransform(wolf.transform);
+		flock.AddComponent(typeof(FlockBase));
+		UnityEngine.StandIn.Engine.MakePrefab(flock);
+		Animal(CreatureType.Coyote);
+		Animal(CreatureType.Grizzly);
+		for (int i = 0; i < 2; i++)
+		{
+			CreatureTrigger area = (CreatureTrigger)new GameObject("Caps Coyote Area").AddComponent(typeof(CreatureTrigger));
+			area.creatureType = CreatureType.Coyote;
+			area.creatureFlockPrefab = flock;
+			area.creatureCount = 0;
+			area.SetTriggerCreature(wolf);
+			area.InstantiateCreature(true);
+			Animal(CreatureType.Coyote);
+		}
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(FlockBase)));
+		missions.RegisterStandaloneCarcass(new GameObject("Caps Carcass").transform, 50, new GameObject("Caps Carcass Site"), CreatureType.Grizzly);
+		Assert.Equal("Explore", missions.CurrentState().StateName());
+	}
+
+	static void Animal(CreatureType type)
+	{
+		((Physiology)new GameObject("Caps " + type).AddComponent(typeof(Physiology))).CreatureType = type;
 	}
 
 	// J17: the elk lay scent trails as they run; in the scent view, turning the wolf over them names the scent.
