@@ -36,6 +36,7 @@ public static partial class Scenes
 		GameObject scent = new GameObject("Mission Scent");
 		scent.AddComponent(typeof(ParticleEmitter));
 		scent.AddComponent(typeof(ParticleRenderer));
+		scent.AddComponent(typeof(NetworkView));
 		((LayDownScentTrail)scent.AddComponent(typeof(LayDownScentTrail))).autoStart = false;
 		((ParticleEmitter)scent.GetComponent(typeof(ParticleEmitter))).maxEnergy = 60;
 		Engine.MakePrefab(scent);
