@@ -63,4 +63,20 @@ public static class PlayerRun
 		foreach (string e in env) info.Environment[e.Substring(0, e.IndexOf('='))] = e.Substring(e.IndexOf('=') + 1);
 		return Process.Start(info);
 	}
+
+	// What "objects NAME" printed for the n-th such command.
+	public static string Object(string output, string name, int n = 1)
+	{
+		int at = -1;
+		for (int i = 0; i < n; i++) at = output.IndexOf("> objects " + name + "\n", at + 1);
+		int end = output.IndexOf("\n> ", at + 1);
+		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
+	}
+
+	// The value of "name = value" in the first object print after at.
+	public static string Field(string output, string name, int at = 0)
+	{
+		int start = output.IndexOf("    " + name + " = ", at) + name.Length + 7;
+		return output.Substring(start, output.IndexOf('\n', start) - start).Trim();
+	}
 }

@@ -1,5 +1,6 @@
 using System.IO;
 using Xunit;
+using static PlayerRun;
 
 // J21, J33: the pups in the second map. A litter is born at the den when Train Pups begins, after Mark Territory;
 // these runs take the pups from an episode-2 save as the game writes it, in Train Pups at the Cottonwood Den: Dot,
@@ -40,15 +41,6 @@ public class PupTests
 		string output = PlayerRun.Run(script, null, data, true);
 		Assert.DoesNotContain("Exception", output);
 		return output;
-	}
-
-	// What "objects NAME" printed for the n-th such command.
-	static string Object(string output, string name, int n = 1)
-	{
-		int at = -1;
-		for (int i = 0; i < n; i++) at = output.IndexOf("> objects " + name + "\n", at + 1);
-		int end = output.IndexOf("\n> ", at + 1);
-		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
 	}
 
 	// J21: Bite on the pup lifts it into the wolf's mouth and it goes where the wolf goes; Bite again puts it down on the

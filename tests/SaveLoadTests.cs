@@ -3,6 +3,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 // J38 save, J04 load and delete, the second map opened by an episode-1 save; the two save formats and the save lists.
 public class SaveLoadTests
@@ -25,13 +26,6 @@ public class SaveLoadTests
 		for (int i = 0; i < namesAndTexts.Length; i += 2)
 			File.WriteAllText(Path.Combine(data, "Saves", namesAndTexts[i] + ".wolfquest"), namesAndTexts[i + 1]);
 		return data;
-	}
-
-	// The value of "name = value" in the first object print after at.
-	static string Field(string output, string name, int at = 0)
-	{
-		int start = output.IndexOf("    " + name + " = ", at) + name.Length + 7;
-		return output.Substring(start, output.IndexOf('\n', start) - start);
 	}
 
 	static string Place(string output, int at = 0)

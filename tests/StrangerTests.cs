@@ -1,5 +1,6 @@
 using System;
 using Xunit;
+using static PlayerRun;
 
 // J22, J23: the stranger wolves' area south of the spawn in the first map, reached from the menu's new game, and the mate
 // won there. Walking in spawns a stranger at the arena; crossing the arena trigger starts the encounter. With seed 1 the
@@ -12,15 +13,6 @@ public class StrangerTests
 		string output = PlayerRun.Run(script, null, null, editor, null, null, "STANDIN_SEED=" + seed);
 		Assert.DoesNotContain("Exception", output);
 		return output;
-	}
-
-	// What "objects NAME" printed for the n-th such command.
-	static string Object(string output, string name, int n = 1)
-	{
-		int at = -1;
-		for (int i = 0; i < n; i++) at = output.IndexOf("> objects " + name + "\n", at + 1);
-		int end = output.IndexOf("\n> ", at + 1);
-		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
 	}
 
 	// J22: the stranger waits at the arena; the encounter pins the wolf there and offers run, threaten, hold and submit at

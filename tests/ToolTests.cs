@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 // T1-T6: the developer tools in their scenes, started as their user starts them.
 public class ToolTests
@@ -12,14 +13,6 @@ public class ToolTests
 	{
 		Assert.DoesNotContain("Exception", output);
 		return output.Split("> screen");
-	}
-
-	// The part of an "objects NAME" print that belongs to that object.
-	static string Object(string output, string name)
-	{
-		int at = output.IndexOf("> objects " + name + "\n");
-		int end = output.IndexOf("\n> ", at + 1);
-		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
 	}
 
 	// T1: the camera steps over the 10 x 10 grid, half a second a cell, and each cell's screenshot lands in its row's folder.

@@ -1,5 +1,6 @@
 using System;
 using Xunit;
+using static PlayerRun;
 
 // J29, J30, J33, J37, J39, J42: the in-game windows of the first map, reached from the menu as a user reaches them.
 public class WindowsTests
@@ -13,14 +14,6 @@ public class WindowsTests
 		string output = PlayerRun.Run(script, null, dataFolder);
 		Assert.DoesNotContain("Exception", output);
 		return output.Split("> screen");
-	}
-
-	// The part of an "objects NAME" print that belongs to that object.
-	static string Object(string output, string name)
-	{
-		int at = output.IndexOf("> objects " + name + "\n");
-		int end = output.IndexOf("\n> ", at + 1);
-		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
 	}
 
 	// J37: Options hides the HUD and compass cameras behind the menu; Resume Game brings them back.

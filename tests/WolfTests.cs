@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 // J14, J15, J35, J36: the player's wolf in the first map, driven from the menu's new game: moving, signals, resting, death.
 public class WolfTests
@@ -23,13 +24,6 @@ public class WolfTests
 		at = part.IndexOf("rotation (", at) + 10;
 		string[] r = part.Substring(at, part.IndexOf(')', at) - at).Split(',');
 		return new float[] { Number(p[0]), Number(p[1]), Number(p[2]), Number(r[1]) };
-	}
-
-	// The first value of a public field that a part of the output printed.
-	static string Field(string part, string name)
-	{
-		int at = part.IndexOf("    " + name + " = ") + name.Length + 7;
-		return part.Substring(at, part.IndexOf('\n', at) - at).Trim();
 	}
 
 	// J14: Vertical trots forward and backs up, Shift stalks, Always Run gallops, the turn keys and the mouse turn in place
