@@ -17,6 +17,22 @@ public static partial class Scenes
 		return go;
 	}
 
+	static AudioClip Clip(string name)
+	{
+		AudioClip clip = new AudioClip();
+		clip.name = name;
+		return clip;
+	}
+
+	// A trigger box on the object.
+	static BoxCollider Zone(GameObject go, Vector3 size)
+	{
+		BoxCollider box = (BoxCollider)go.AddComponent(typeof(BoxCollider));
+		box.isTrigger = true;
+		box.size = size;
+		return box;
+	}
+
 	static GUITexture Hud(string name)
 	{
 		GUITexture t = Add<GUITexture>(name);
@@ -131,12 +147,9 @@ public static partial class Scenes
 		((Physiology)wolf.GetComponent(typeof(Physiology))).CreatureType = CreatureType.Wolf;
 		((Physiology)wolf.GetComponent(typeof(Physiology))).strength = 5;
 		WolfWalker walker = (WolfWalker)wolf.GetComponent(typeof(WolfWalker));
-		walker.howlSound = new AudioClip();
-		walker.howlSound.name = "howl";
-		walker.bowWhineSound = new AudioClip();
-		walker.bowWhineSound.name = "bow whine";
-		walker.fallSound = new AudioClip();
-		walker.fallSound.name = "fall";
+		walker.howlSound = Clip("howl");
+		walker.bowWhineSound = Clip("bow whine");
+		walker.fallSound = Clip("fall");
 		// Where the camera watches the wolf die from.
 		GameObject observer = Child(wolf, "Death Camera");
 		observer.transform.localPosition = new Vector3(0, 6, -10);

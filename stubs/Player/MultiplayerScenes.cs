@@ -47,8 +47,7 @@ public static partial class Scenes
 		ChatWindow window = (ChatWindow)chat.AddComponent(typeof(ChatWindow));
 		window.guiSkin = skin;
 		window.endings = new string[] { "s", "es", "ed", "ing", "'s" };
-		window.sendSound = new AudioClip();
-		window.sendSound.name = "chat send";
+		window.sendSound = Clip("chat send");
 		GameObject phrases = new GameObject("Phrase Chat");
 		PhraseChat phraseChat = (PhraseChat)phrases.AddComponent(typeof(PhraseChat));
 		phraseChat.guiSkin = skin;

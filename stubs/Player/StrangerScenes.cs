@@ -15,27 +15,12 @@ public static partial class Scenes
 		"Attack|Pin down|Stand ground|Stand ground|Roll over|Roll over|Beg food|Beg food|Flee|Walk off|The wolf bares its teeth"
 	};
 
-	static AudioClip Sound(string name)
-	{
-		AudioClip clip = new AudioClip();
-		clip.name = name;
-		return clip;
-	}
-
 	static Transform Spot(GameObject parent, string name, float x, float z, float heading)
 	{
 		Transform t = Child(parent, name).transform;
 		t.position = TerrainUtility.GroundPoint(new Vector3(x, 0, z));
 		t.rotation = Quaternion.Euler(0, heading, 0);
 		return t;
-	}
-
-	static BoxCollider Zone(GameObject go, Vector3 size)
-	{
-		BoxCollider box = (BoxCollider)go.AddComponent(typeof(BoxCollider));
-		box.isTrigger = true;
-		box.size = size;
-		return box;
 	}
 
 	// The stranger area: entering spawns a stranger at the arena's NPCPos, 4 ahead of PlayerPos; crossing the arena
@@ -71,15 +56,15 @@ public static partial class Scenes
 			b.runOnIncline = t[8]; b.runOnDecline = t[9];
 			b.neutralLabel = t[10];
 		}
-		social.growlSound = Sound("growl");
-		social.biteSound = Sound("bite");
-		social.whineSound = Sound("whine");
-		social.grinSound = Sound("grin");
-		social.sniffNosesSound = Sound("sniff");
-		social.foodBegSound = Sound("food beg");
-		social.heartSound = Sound("heart");
-		social.loseHeartSound = Sound("lose heart");
-		social.mateSound = Sound("mate");
+		social.growlSound = Clip("growl");
+		social.biteSound = Clip("bite");
+		social.whineSound = Clip("whine");
+		social.grinSound = Clip("grin");
+		social.sniffNosesSound = Clip("sniff");
+		social.foodBegSound = Clip("food beg");
+		social.heartSound = Clip("heart");
+		social.loseHeartSound = Clip("lose heart");
+		social.mateSound = Clip("mate");
 
 		StrangerWolfTrigger trigger = (StrangerWolfTrigger)area.AddComponent(typeof(StrangerWolfTrigger));
 		trigger.npcExitTarget = Spot(area, "Stranger Exit", 500, 448, 180);
@@ -140,7 +125,7 @@ public static partial class Scenes
 	{
 		GameObject mate = WolfBody("WolfMate", typeof(MateFSM), typeof(Boid), typeof(GaitController), typeof(PlayerNameDisplay),
 			typeof(MateHealthUpdate), typeof(NetworkView));
-		((MateFSM)mate.GetComponent(typeof(MateFSM))).howlSound = Sound("mate howl");
+		((MateFSM)mate.GetComponent(typeof(MateFSM))).howlSound = Clip("mate howl");
 		((PlayerNameDisplay)mate.GetComponent(typeof(PlayerNameDisplay))).guiSkin = Skin();
 		Child(mate, "POV");
 		Engine.MakePrefab(mate);

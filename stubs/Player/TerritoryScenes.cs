@@ -83,9 +83,7 @@ public static partial class Scenes
 		}
 		GameObject exit = new GameObject("Ranch Gate");
 		exit.transform.position = new Vector3(650, 0, 322);
-		BoxCollider box = (BoxCollider)exit.AddComponent(typeof(BoxCollider));
-		box.isTrigger = true;
-		box.size = new Vector3(20, 6, 2);
+		Zone(exit, new Vector3(20, 6, 2));
 		((LoadSplashOnTrigger)exit.AddComponent(typeof(LoadSplashOnTrigger))).skin = Skin();
 	}
 }

@@ -67,18 +67,8 @@ public static partial class Scenes
 	static void PreyDetector(GameObject wolf)
 	{
 		GameObject detector = Child(wolf, "Prey Detection");
-		BoxCollider box = (BoxCollider)detector.AddComponent(typeof(BoxCollider));
-		box.isTrigger = true;
-		box.size = new Vector3(10, 4, 20);
-		box.center = new Vector3(0, 1, 10);
+		Zone(detector, new Vector3(10, 4, 20)).center = new Vector3(0, 1, 10);
 		detector.AddComponent(typeof(PreyDetection));
-	}
-
-	static AudioClip Clip(string name)
-	{
-		AudioClip clip = new AudioClip();
-		clip.name = name;
-		return clip;
 	}
 
 	// A compass landmark: an icon that the compass turns towards its mission.
@@ -115,9 +105,7 @@ public static partial class Scenes
 	{
 		GameObject go = Child(parent, name);
 		go.layer = Layers.actionZones;
-		BoxCollider box = (BoxCollider)go.AddComponent(typeof(BoxCollider));
-		box.isTrigger = true;
-		box.size = size;
+		Zone(go, size);
 		ActionZone zone = (ActionZone)go.AddComponent(typeof(ActionZone));
 		zone.zoneName = zoneName;
 		zone.actions = new string[] { action };
@@ -216,9 +204,7 @@ public static partial class Scenes
 		fsm.attackDistance = attack;
 		GameObject jaws = Child(animal, "Attack Zone");
 		jaws.transform.localPosition = new Vector3(0, 0.5f, attack * 0.5f);
-		BoxCollider box = (BoxCollider)jaws.AddComponent(typeof(BoxCollider));
-		box.isTrigger = true;
-		box.size = Vector3.one * attack;
+		Zone(jaws, Vector3.one * attack);
 		fsm.attackZone = (AttackZone)jaws.AddComponent(typeof(AttackZone));
 		fsm.attackZone.damagePerSecond = damage;
 		((GenericAnimationController)animal.GetComponent(typeof(GenericAnimationController))).attackSpot = fsm.attackZone;

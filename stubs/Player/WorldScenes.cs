@@ -99,9 +99,7 @@ public static partial class Scenes
 	{
 		GameObject area = new GameObject(name);
 		area.transform.position = position;
-		BoxCollider box = (BoxCollider)area.AddComponent(typeof(BoxCollider));
-		box.isTrigger = true;
-		box.size = size;
+		Zone(area, size);
 		return area;
 	}
 
