@@ -13,7 +13,7 @@ public class PupTests
 	// Up to Dot, close enough to pick her up and feed her.
 	const string ToDot = Menu + "hold Vertical 1 58\nframes 2\n";
 
-	static string Save(string dotHealth, string dotFood) => "save=SaveGameFacade2\nsave.episode=WE_2\nsave.pcData=SaveGameFacade2+PCData\n"
+	internal static string Save(string dotHealth, string dotFood) => "save=SaveGameFacade2\nsave.episode=WE_2\nsave.pcData=SaveGameFacade2+PCData\n"
 		+ "save.pcData.wolf=SaveGameFacade2+Wolf\nsave.pcData.wolf.extraFood=1\nsave.pcData.wolf.location=UnityEngine.Vector3\n"
 		+ "save.pcData.wolf.location.x=500\nsave.pcData.wolf.location.z=500\nsave.pcData.wolf.rotation=UnityEngine.Quaternion\n"
 		+ "save.pcData.wolf.rotation.w=1\nsave.pcData.wolf.name=Luna\nsave.pcData.wolf.health=100\nsave.pcData.wolf.energy=100\n"

@@ -69,6 +69,8 @@ public static partial class Scenes
 		StrangerWolfTrigger trigger = (StrangerWolfTrigger)area.AddComponent(typeof(StrangerWolfTrigger));
 		trigger.npcExitTarget = Spot(area, "Stranger Exit", 500, 448, 180);
 		trigger.pcExitTarget = Spot(area, "Player Exit", 500, 495, 0);
+		// In the episode-2 maps the trigger is re-armed by its controller.
+		if (Application.loadedLevel != 1) area.AddComponent(typeof(StrangerWolfController));
 		GameObject stranger = WolfBody("Stranger Wolf", typeof(Boid), typeof(GaitController));
 		stranger.tag = "SocialWolf";
 		((ActionZone)Child(stranger, "Bite Zone").AddComponent(typeof(ActionZone))).zoneName = "Wolf";
