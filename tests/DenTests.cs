@@ -83,24 +83,16 @@ public class DenTests
 		const string Load = "frames 3\nclick Single Player\nclick Slough Creek\nclick Den\nclick Load\nframes 10\nclick OK\nkey space\nframes 5\n"
 			+ "click OK\nclick Done\nhold Mouse X 1 36\nhold Vertical 1 350\n";
 		string save = PupTests.Save("100", "30").Replace("save.pups=2", "save.pups=0");
-		string output = Run(Load + "objects Stranger Wolf(Clone)\n", SaveAt(save.Replace("3%7C3%7C1%7C1%7C1%7C1", "0%7C0%7C1%7C0%7C0%7C0")
-			.Replace("Cottonwood%20Den", "")));
+		string output = Run(Load + "objects Stranger Wolf(Clone)\n",
+			Saves(PlayerRun.NewDataFolder(), "Den", save.Replace("3%7C3%7C1%7C1%7C1%7C1", "0%7C0%7C1%7C0%7C0%7C0").Replace("Cottonwood%20Den", "")));
 		Assert.Contains("no object named \"Stranger Wolf(Clone)\"", output);
 		output = Run(Load + "click Back away\nframes 350\nscreen\nclick OK\nhold Mouse X 1 35\nhold Vertical 1 250\nobjects Stranger Wolf(Clone)\n"
-			+ "click Raise hackles\nframes 300\nclick Stand over\nframes 600\nscreen\n", SaveAt(save.Replace("3%7C3%7C1%7C1%7C1%7C1", "1%7C1%7C1%7C1%7C0%7C0")));
+			+ "click Raise hackles\nframes 300\nclick Stand over\nframes 600\nscreen\n",
+			Saves(PlayerRun.NewDataFolder(), "Den", save.Replace("3%7C3%7C1%7C1%7C1%7C1", "1%7C1%7C1%7C1%7C0%7C0")));
 		string[] screens = output.Split("> screen");
 		Assert.Contains("label: A Stranger Wolf\n", screens[1]);
 		Assert.DoesNotContain("Mission Completed!", screens[1]);
 		Assert.Contains("Stranger Wolf(Clone) (500.0, 0.0, 468.0) tag SocialWolf", Object(output, "Stranger Wolf(Clone)"));
 		Assert.Contains("label: Mission Completed!\n  label: The stranger has backed down.", screens[2]);
-	}
-
-	// A data folder holding the save as "Den".
-	static string SaveAt(string save)
-	{
-		string data = PlayerRun.NewDataFolder();
-		Directory.CreateDirectory(Path.Combine(data, "Saves"));
-		File.WriteAllText(Path.Combine(data, "Saves", "Den.wolfquest"), save);
-		return data;
 	}
 }

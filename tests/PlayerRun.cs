@@ -64,6 +64,15 @@ public static class PlayerRun
 		return Process.Start(info);
 	}
 
+	// The data folder with these saves in it, each "name", "text".
+	public static string Saves(string data, params string[] namesAndTexts)
+	{
+		Directory.CreateDirectory(Path.Combine(data, "Saves"));
+		for (int i = 0; i < namesAndTexts.Length; i += 2)
+			File.WriteAllText(Path.Combine(data, "Saves", namesAndTexts[i] + ".wolfquest"), namesAndTexts[i + 1]);
+		return data;
+	}
+
 	// What "objects NAME" printed for the n-th such command.
 	public static string Object(string output, string name, int n = 1)
 	{

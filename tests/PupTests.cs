@@ -33,11 +33,7 @@ public class PupTests
 	static string Run(string script, string data = null, string save = null)
 	{
 		if (data == null)
-		{
-			data = PlayerRun.NewDataFolder();
-			Directory.CreateDirectory(Path.Combine(data, "Saves"));
-			File.WriteAllText(Path.Combine(data, "Saves", "Pups.wolfquest"), save ?? Save("80", "5"));
-		}
+			data = Saves(PlayerRun.NewDataFolder(), "Pups", save ?? Save("80", "5"));
 		string output = PlayerRun.Run(script, null, data, true);
 		Assert.DoesNotContain("Exception", output);
 		return output;
@@ -76,9 +72,7 @@ public class PupTests
 	[Fact]
 	public void StatsListThePupsAndTheirNamesGoIntoTheNextSave()
 	{
-		string data = PlayerRun.NewDataFolder();
-		Directory.CreateDirectory(Path.Combine(data, "Saves"));
-		File.WriteAllText(Path.Combine(data, "Saves", "Pups.wolfquest"), Save("80", "5"));
+		string data = Saves(PlayerRun.NewDataFolder(), "Pups", Save("80", "5"));
 		string output = Run(Menu + "hold Vertical 1 5\nframes 5\nkey Howl\nframes 20\nobjects Wolf Pup(Clone)\nframes 150\nkey Options\nclick Pack Stats\nscreen\n"
 			+ "type 2 Shitface\ntype 3 Rex\nclick Done\nscreen\nclick Done\nclick Save Game\ntype Named\nkey return\nframes 2\n", data);
 		string[] screens = output.Split("> screen");

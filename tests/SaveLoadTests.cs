@@ -20,14 +20,6 @@ public class SaveLoadTests
 		return (output, data, File.ReadAllText(Path.Combine(data, "Saves", "Den.wolfquest")));
 	});
 
-	static string Saves(string data, params string[] namesAndTexts)
-	{
-		Directory.CreateDirectory(Path.Combine(data, "Saves"));
-		for (int i = 0; i < namesAndTexts.Length; i += 2)
-			File.WriteAllText(Path.Combine(data, "Saves", namesAndTexts[i] + ".wolfquest"), namesAndTexts[i + 1]);
-		return data;
-	}
-
 	static string Place(string output, int at = 0)
 	{
 		int start = output.IndexOf("WolfPlayer(Clone) (", at);
