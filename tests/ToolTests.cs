@@ -82,8 +82,8 @@ public class ToolTests
 		Assert.Contains("toolbar: Fastest Fast Simple [Good] Beautiful Fantastic", screens[5]);
 	}
 
-	// T4: Weather and the day-time toolbar set the sun, light and rain of the location; the location toolbar loads each of
-	// the three terrain work scenes, whose time of day starts in the afternoon for their own location.
+	// T4: Weather and the day-time toolbar set the sun, light and rain of the location; the location toolbar marks the
+	// loaded one and loads each of the three terrain work scenes, whose time of day starts in the afternoon for their own location.
 	[Fact]
 	public void TimeOfDayDemoSetsTimeAndWeatherAndLoadsTheLocations()
 	{
@@ -91,12 +91,12 @@ public class ToolTests
 			+ "click SloughCreek\nframes 200\nscreen\nobjects Sun\nobjects TimeOfDayManager\nclick SloughCreekSnow\nobjects TimeOfDayManager\n"
 			+ "click AmethystMtn\nobjects TimeOfDayManager\n", TerrainWork);
 		string[] screens = Screens(output);
-		Assert.Contains("toggle [ ] Weather\ntoolbar: dawn [afternoon] dusk midnight\ntoolbar: AmethystMtn SloughCreek SloughCreekSnow", screens[1]);
+		Assert.Contains("toggle [ ] Weather\ntoolbar: dawn [afternoon] dusk midnight\ntoolbar: [AmethystMtn] SloughCreek SloughCreekSnow", screens[1]);
 		Assert.Contains("toggle [x] Weather\ntoolbar: dawn afternoon [dusk] midnight", screens[2]);
 		Assert.Contains("Sun (0.0, 0.0, 0.0) tag Untagged layer 0 rotation (10.0, 225.0, 0.0)", screens[2]);
 		Assert.Contains("intensity = 0.25", screens[2]);
 		Assert.Contains("emit = True", screens[2]);
-		Assert.Contains("toggle [ ] Weather\ntoolbar: dawn [afternoon] dusk midnight", screens[3]);
+		Assert.Contains("toggle [ ] Weather\ntoolbar: dawn [afternoon] dusk midnight\ntoolbar: AmethystMtn [SloughCreek] SloughCreekSnow", screens[3]);
 		Assert.Contains("rotation (50.0, 20.0, 0.0)", screens[3]);
 		Assert.Contains("intensity = 0.5\n", screens[3]);
 		MatchCollection locations = Regex.Matches(screens[3], "levelLocation = (\\w+)");
@@ -104,6 +104,25 @@ public class ToolTests
 		Assert.Equal("SloughCreek", locations[0].Groups[1].Value);
 		Assert.Equal("SloughCreekSnow", locations[1].Groups[1].Value);
 		Assert.Equal("AmethystMtn", locations[2].Groups[1].Value);
+	}
+
+	// J39, standalone: Escape opens Game Settings; the draw distance slider reaches the camera and the trees, Good offers the
+	// shadows toggle, which casts the sun's shadows and is saved on Done.
+	[Fact]
+	public void GameSettingsWindowSetsDrawDistanceAndSavesShadows()
+	{
+		string data = PlayerRun.NewDataFolder();
+		string output = PlayerRun.Run("frames 3\nkey escape\nscreen\nclick Good\nslide 1 700\nclick Enable Shadows\nobjects Terrain\nobjects Main Camera\nobjects Sun\n"
+			+ "click Done\nscreen\n", TerrainWork, data);
+		string[] screens = Screens(output);
+		Assert.DoesNotContain("toggle [ ] Enable Shadows", screens[1]);
+		Assert.Contains("window #6 \"Game Settings\"\n  toolbar: [Fastest]", screens[1]);
+		Assert.Contains("treeDistance = 700\n", screens[1]);
+		Assert.Contains("castShadows = True", screens[1]);
+		Assert.Contains("farClipPlane = 700\n", screens[1]);
+		Assert.Contains("shadows = Soft", screens[1]);
+		Assert.DoesNotContain("Game Settings", screens[2]);
+		Assert.Contains("s\tEnable Shadows\tTrue", File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
 	}
 
 	// T5: the counter shows nothing until its first half second is up, then the averaged rate and the fixed step.

@@ -20,11 +20,15 @@ public static class Program
 		for (int i = 0; i < args.Length; i++)
 			if (args[i] == "--level" && i + 1 < args.Length) level = args[++i];
 			else script = args[i];
-		Engine.LevelNames = Scenes.LevelNames;
-		Engine.SceneBuilder = Scenes.Build;
 		int index;
+		bool numbered = int.TryParse(level, out index);
+		string name = numbered && index >= 0 && index < Scenes.LevelNames.Length ? Scenes.LevelNames[index] : level;
+		// A terrain work scene plays in the tool's own build, whose levels 0-2 are the three locations' work scenes.
+		Engine.LevelNames = name != null && name.EndsWith("_terrain_work") ? Scenes.TerrainWorkBuild : Scenes.LevelNames;
+		Engine.SceneBuilder = Scenes.Build;
 		if (level == null) Engine.LoadLevelNow(0);
-		else if (int.TryParse(level, out index)) Engine.LoadLevelNow(index);
+		else if (Engine.LevelNames == Scenes.TerrainWorkBuild) Engine.LoadLevelNow(name);
+		else if (numbered) Engine.LoadLevelNow(index);
 		else Engine.LoadLevelNow(level);
 		Engine.Frame();
 		TextReader input = script != null ? new StreamReader(script) : Console.In;

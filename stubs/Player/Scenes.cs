@@ -8,6 +8,7 @@ public static partial class Scenes
 		"Tree shadow tiles", "Network tester", "AmethystMtn_terrain_work", "SloughCreek_terrain_work", "SloughCreekSnow_terrain_work",
 		"CattleRanch"
 	};
+	public static readonly string[] TerrainWorkBuild = { "AmethystMtn_terrain_work", "SloughCreek_terrain_work", "SloughCreekSnow_terrain_work" };
 
 	// Called by the engine inside its building block; returns whether the level has a scene.
 	public static bool Build(int index, string name)

@@ -1,5 +1,5 @@
 // The player's stand-in scenes of the developer tools: the tree-shadow tile renderer, the NAT tester, the terrain work
-// scenes with the time-of-day, landscape-quality and framerate demos; the editor's teleport points in the maps.
+// scenes with the time-of-day, landscape-quality and framerate demos and the Game Settings window; the editor's teleport points in the maps.
 using UnityEngine;
 
 public static partial class Scenes
@@ -27,6 +27,10 @@ public static partial class Scenes
 		new GameObject("NetworkController");
 		Presets(new AssemblyUnityScript.QualityMenu());
 		GUISkin skin = Skin();
+		// The standalone Game Settings window (Escape), acting on the terrain and the sun.
+		AssemblyUnityScript.QualityMenuSimple settings = Add<AssemblyUnityScript.QualityMenuSimple>("Game Settings");
+		settings.guiSkin = skin;
+		settings.sunLight = GameObject.Find("Sun");
 		GameObject demos = new GameObject("Demos");
 		TimeOfDayDemo time = (TimeOfDayDemo)demos.AddComponent(typeof(TimeOfDayDemo));
 		time.guiSkin = skin;
