@@ -50,6 +50,16 @@ public class MultiplayerTests
 		Assert.DoesNotContain("window #9", screens[4]);
 	}
 
+	// J06: the rules window in front takes the mouse; the lobby behind it answers only once the rules are accepted.
+	[Fact]
+	public void RulesInFrontMustBeAnsweredBeforeTheLobby()
+	{
+		string[] screens = PlayerRun.Run("frames 3\nclick Multiplayer\nclick Join Game\nclick New Open Game\nscreen\nclick Accept\nclick New Open Game\nscreen\n").Split("> screen");
+		Assert.Contains("nothing took the click on \"New Open Game\"", screens[0]);
+		Assert.Contains("window #12 \"Multiplayer Rules\"", screens[1]);
+		Assert.Contains("label: Choose a location in Yellowstone to play in", screens[2]);
+	}
+
 	// J05: a bundle that cannot be had, one still coming, and one that names its chat type.
 	[Fact]
 	public void LexiconMissingLoadingOrLockingTheChatType()

@@ -38,13 +38,16 @@ namespace UnityEngine
 			{
 				GuiRecorder.Add("window #" + id + " \"" + text + "\"", false);
 				GuiRecorder.Push(clientRect, true);
+				GuiRecorder.drawn[id] = clientRect;
+				GuiRecorder.window = id;
 				func(id);
+				GuiRecorder.window = -1;
 				GuiRecorder.Pop();
 			});
 			return clientRect;
 		}
 
-		public static void BringWindowToFront(int windowID) { }
+		public static void BringWindowToFront(int windowID) { GuiRecorder.front = windowID; }
 		public static void FocusWindow(int windowID) { }
 		public static void SetNextControlName(string name) { GuiRecorder.nextName = name; }
 		public static void FocusControl(string name) { GuiRecorder.focused = name; }
@@ -161,12 +164,18 @@ namespace UnityEngine.StandIn
 		public static bool LastClickTaken, LastTypeTaken, LastSlideTaken;
 		internal static string nextName, focused;
 		internal static readonly List<Action> windows = new List<Action>();
+		// The window brought to front takes the mouse where it covers other windows and controls (its place as last drawn).
+		internal static int window = -1, front = -1;
+		internal static Dictionary<int, Rect> drawn = new Dictionary<int, Rect>();
+		static Dictionary<int, Rect> lastDrawn = new Dictionary<int, Rect>();
+		static Rect placed;
+		static bool hasPlace;
 		static string click, typed;
 		static int typeN, slideN, fields, sliders, focusedField;
 		static float slideValue;
 		static bool slidePending;
 		static List<string> lines = new List<string>();
-		struct Frame { public string indent; public float x, y; }
+		struct Frame { public string indent; public float x, y, w, h; }
 		static Frame top;
 		static readonly Stack<Frame> frames = new Stack<Frame>();
 		static readonly Dictionary<Type, bool> hasOnGUI = new Dictionary<Type, bool>();
@@ -209,6 +218,8 @@ namespace UnityEngine.StandIn
 		{
 			lines = new List<string>();
 			fields = sliders = 0;
+			lastDrawn = drawn;
+			drawn = new Dictionary<int, Rect>();
 			foreach (MonoBehaviour b in Engine.Behaviours())
 			{
 				if (!b || !b.enabled || !b.gameObject.active) continue;
@@ -242,6 +253,7 @@ namespace UnityEngine.StandIn
 		internal static void Add(string text, bool control)
 		{
 			nextName = null;
+			hasPlace = false;
 			lines.Add(top.indent + Escape(text) + (control && !GUI.enabled ? " [disabled]" : ""));
 		}
 
@@ -250,6 +262,7 @@ namespace UnityEngine.StandIn
 			frames.Push(top);
 			top.x += r.x;
 			top.y += r.y;
+			if (r.width > 0) { top.w = r.width; top.h = r.height; }
 			if (indent) top.indent += "  ";
 		}
 
@@ -260,15 +273,25 @@ namespace UnityEngine.StandIn
 		{
 			Vector3 m = Input.mousePosition;
 			float x = m.x - top.x, y = Screen.height - m.y - top.y;
+			placed = new Rect(top.x + r.x, top.y + r.y, r.width, r.height);
+			hasPlace = true;
 			if (x >= r.x && x < r.x + r.width && y >= r.y && y < r.y + r.height) GUI.tooltip = content == null ? "" : content.tooltip;
 		}
 
 		static bool Takes(string text)
 		{
-			if (click == null || !GUI.enabled || click != text) return false;
+			if (click == null || !GUI.enabled || click != text || Covered()) return false;
 			click = null;
 			LastClickTaken = GUI.changed = true;
 			return true;
+		}
+
+		// A control lies under the front window when its place (its own rect, or else its window's or area's) is inside it.
+		static bool Covered()
+		{
+			Rect f, at = hasPlace ? placed : new Rect(top.x, top.y, top.w, top.h);
+			if (window == front || at.width <= 0 || !lastDrawn.TryGetValue(front, out f)) return false;
+			return at.x >= f.x && at.y >= f.y && at.x + at.width <= f.x + f.width && at.y + at.height <= f.y + f.height;
 		}
 
 		internal static bool Press(string kind, string text)
