@@ -81,7 +81,9 @@ namespace UnityEngine
 					lines.Add(string.Join("\t", f));
 				}
 				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-				File.WriteAllLines(path, lines);
+				// Written beside and moved over, so that a reader never sees it half-written.
+				File.WriteAllLines(path + "." + self, lines);
+				File.Move(path + "." + self, path, true);
 			}
 			return hosts;
 		}
