@@ -657,6 +657,7 @@ public class LoadSaveGame : UnityEngine.MonoBehaviour
 		}
 		else
 			UnityEngine.MonoBehaviour.print ("NO EPISODE");
+		((WolfMeters)UnityEngine.Object.FindObjectOfType (typeof(WolfMeters))).SetExp ();
 	}
 	
 	/*    Save out an ep1 game    */

@@ -33,11 +33,20 @@ public static class SaveUtil
 	{
 		SavePath = Application.persistentDataPath + Path.DirectorySeparatorChar + "Saves" + Path.DirectorySeparatorChar;
 		Directory.CreateDirectory(SavePath);
+		KeepChoice();
 	}
 
 	public static void Remove(string fileName)
 	{
 		if (File.Exists(SavePath + fileName)) File.Delete(SavePath + fileName);
+		KeepChoice();
+	}
+
+	// The load window's choice stays on a save of its list, or at -1 (none) while the list is empty.
+	private static void KeepChoice()
+	{
+		int count = (LoadSaveGame.loadTarget == WQEpisode.WE_1 ? Episode1Saves : Episode2Saves).Length;
+		LoadSaveGame.fileChoice = Mathf.Min(Mathf.Max(LoadSaveGame.fileChoice, 0), count - 1);
 	}
 
 	// Lists are read from the folder each time, so added or removed files show at once. A file

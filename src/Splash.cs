@@ -220,9 +220,9 @@ public class Splash : MonoBehaviour
 		TextAsset onlineLexicon = null;	
 		// The bundle address is the base URL plus the lexicon basename, the bundle name and
 		// ".unity3d".
-		lexiconURL = lexiconURL + Lexicon.Basename + NetworkController.lexiconBundleName + ".unity3d" ;		
-		if (Application.isEditor)  Debug.Log("Download lexicon from: " + lexiconURL + " " + transform.name);
-		WWW download = new WWW(lexiconURL);
+		string url = lexiconURL + Lexicon.Basename + NetworkController.lexiconBundleName + ".unity3d" ;		
+		if (Application.isEditor)  Debug.Log("Download lexicon from: " + url + " " + transform.name);
+		WWW download = new WWW(url);
 		// Raised only while waiting for the download. It goes back to Normal once data has
 		// arrived.
 		download.threadPriority = ThreadPriority.High;

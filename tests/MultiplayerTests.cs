@@ -76,6 +76,41 @@ public class MultiplayerTests
 		Assert.DoesNotContain("button: Lexicon Chat [disabled]", locked);
 	}
 
+	// J05: a failed download leaves the bundle's address as it was, so the next Multiplayer click loads the bundle. The
+	// host refuses the first request and then serves the bundle that the player packed into its data folder.
+	[Fact]
+	public void LexiconLoadsOnTheTryAfterAFailure()
+	{
+		string data = PlayerRun.NewDataFolder();
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		var server = new System.Net.HttpListener();
+		server.Prefixes.Add(url);
+		server.Start();
+		new Thread(() => { for (int n = 0; ; n++) { var c = server.GetContext(); string file = data + "/lexicon-host" + c.Request.Url.AbsolutePath;
+			if (n > 0 && File.Exists(file)) c.Response.OutputStream.Write(File.ReadAllBytes(file)); else c.Response.StatusCode = 404; c.Response.Close(); } }) { IsBackground = true }.Start();
+		string output = PlayerRun.Run(Lobby + "click Back to Start Menu\nclick Multiplayer\nframes 10\nclick Join Game\nclick Accept\nclick New Open Game\nscreen\n",
+			null, data, false, null, null, "STANDIN_LEXICON_URL=" + url);
+		Assert.Contains("Can't start MP game: 404", output);
+		Assert.Contains("button: Slough Creek with Snowpack", output);
+	}
+
+	// J07, J08: hosting on either Slough Creek map sets its skybox and loads its level.
+	[Fact]
+	public void HostingOnTheSloughCreekMapsLoadsTheirLevels()
+	{
+		string[] maps = { "Slough Creek", "Slough Creek with Snowpack" };
+		for (int i = 0; i < maps.Length; i++)
+		{
+			string output = PlayerRun.Run(Host.Replace("Amethyst Mountain", maps[i]));
+			Assert.DoesNotContain("Exception", output);
+			Assert.Contains("encoded params: T:1;name:Ranger;CM:lexicon;loc:" + (i + 2) + "\n", output);
+			Assert.Contains("Level was loaded: " + (i + 2), output);
+		}
+	}
+
 	// J08, J10: a failed connection test offers a retest; the game name must be one clean word; an unknown login shows
 	// dialog 9 and the form again, a sign-in service that cannot answer dialog 12.
 	[Fact]

@@ -43,7 +43,7 @@ public class SaveLoadTests
 			+ "click Close\nkey Leap\nframes 60\nhold Vertical 1 50\nframes 5\n";
 		string stats = "key Options\nclick Pack Stats\nscreen\n";
 		string saved = PlayerRun.Run(play + "key Options\nclick Save Game\nscreen\ntype Luna/den\nkey return\nobjects WolfPlayer(Clone)\n"
-			+ "click Pack Stats\nscreen\nclick Done\nclick Resume Game\nhold Vertical 1 50\n" + "key Options\nclick Load Game\nscreen\nkey return\nframes 10\n"
+			+ "click Pack Stats\nscreen\nclick Done\nclick Resume Game\nhold Vertical 1 50\n" + "key Options\nclick Load Game\nscreen\nclick Luna_den\nkey return\nframes 10\n"
 			+ "objects WolfPlayer(Clone)\n", null, data);
 		Assert.Contains("window #1 \"Save Game\"\n  scrollview\n  field #1 (SaveText): \"\"", saved);
 		Assert.True(File.Exists(Path.Combine(data, "Saves", "Luna_den.wolfquest")));
@@ -81,6 +81,30 @@ public class SaveLoadTests
 		Assert.True(File.Exists(Path.Combine(data, "Saves", "Alpha.wolfquest")));
 		Assert.DoesNotContain("window #1", screens[4]);
 		Assert.Contains("button: Single Player", screens[4]);
+	}
+
+	// J04: with no save in the list Load and Delete do nothing; once the last save of the list is removed the choice moves
+	// to the one now last, whose removal is asked with Yes and No.
+	[Fact]
+	public void LoadWindowKeepsItsChoiceOnASave()
+	{
+		string empty = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Load\nclick Delete\nscreen\n");
+		Assert.DoesNotContain("Exception", empty);
+		Assert.DoesNotContain("window #786", empty);
+		string data = Saves(PlayerRun.NewDataFolder(), "Alpha", "save=SaveGameFacade\n", "Beta", "save=SaveGameFacade\n");
+		string removed = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Beta\nclick Delete\nclick Yes\nclick Delete\nscreen\n", null, data);
+		Assert.DoesNotContain("Exception", removed);
+		Assert.Contains("label: Do you want to remove the game 'Alpha'\n  button: Yes\n  button: No", removed);
+	}
+
+	// J31, J04: the HUD shows the experience of the loaded save.
+	[Fact]
+	public void LoadedSaveShowsItsExperienceOnTheHud()
+	{
+		string data = Saves(PlayerRun.NewDataFolder(), "Pack", "save=SaveGameFacade\nsave.pcData=SaveGameFacade+PCData\nsave.pcData.wolf=SaveGameFacade+Wolf\n"
+			+ "save.pcData.wolf.name=Grey\nsave.pcData.experience=35\nsave.pcData.stats=RuntimeWolfStats\nsave.carcasses=0\nsave.strangerWolves=0\n");
+		string output = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Load\nframes 10\nscreen\n", null, data);
+		Assert.Contains("guitext Experience: 35", output);
 	}
 
 	// J38, J04, J23: the wolf that won a mate and saved in the first map is back after a restart of the player: the wolf, its

@@ -96,7 +96,7 @@ public static partial class Scenes
 		splash.publicVersionString = "2.5";
 		splash.buildDate = "2009-06-01";
 		splash.builtinBadWords = Data("badwords.txt");
-		splash.skyboxes = new Material[] { new Material() };
+		splash.skyboxes = new Material[] { new Material(), new Material() };
 		((StartMultiplayerWindow)logo.AddComponent(typeof(StartMultiplayerWindow))).guiSkin = skin;
 		((JoinMultiplayerWindow)logo.AddComponent(typeof(JoinMultiplayerWindow))).guiSkin = skin;
 		// After the host and join windows, whose Start it would skip by disabling them first.
