@@ -99,8 +99,8 @@ public class MultiplayerTests
 		var server = new System.Net.HttpListener();
 		server.Prefixes.Add(url);
 		server.Start();
-		new Thread(() => { for (int n = 0; ; n++) { var c = server.GetContext(); string file = data + "/lexicon-host" + c.Request.Url.AbsolutePath;
-			if (n > 0 && File.Exists(file)) c.Response.OutputStream.Write(File.ReadAllBytes(file)); else c.Response.StatusCode = 404; c.Response.Close(); } }) { IsBackground = true }.Start();
+		new Thread(() => { for (int n = 0; n < 2; n++) { var c = server.GetContext(); string file = data + "/lexicon-host" + c.Request.Url.AbsolutePath;
+			if (n > 0 && File.Exists(file)) c.Response.OutputStream.Write(File.ReadAllBytes(file)); else c.Response.StatusCode = 404; c.Response.Close(); } server.Close(); }) { IsBackground = true }.Start();
 		string output = PlayerRun.Run(Lobby + "click Back to Start Menu\nclick Multiplayer\nframes 10\nclick Join Game\nclick Accept\nclick New Open Game\nscreen\n",
 			null, data, false, null, null, "STANDIN_LEXICON_URL=" + url);
 		Assert.Contains("Can't start MP game: 404", output);
