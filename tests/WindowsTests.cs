@@ -147,6 +147,18 @@ public class WindowsTests
 		Assert.DoesNotContain("[disabled]", Object(parts[1], "Compass Camera"));
 	}
 
+	// J30: in Slough Creek the map has its own title and the legend of the fixed missions it holds.
+	[Fact]
+	public void SloughCreekMapHasItsOwnTitleAndLegend()
+	{
+		string[] screens = Screens("frames 3\nclick Single Player\nclick Slough Creek\nclick Pups\nclick Load\nframes 10\nclick OK\nkey space\nframes 5\n"
+			+ "click Name Pups\nclick OK\nkey Map Toggle\nscreen\n", Saves(NewDataFolder(), "Pups", PupTests.Save("80", "5")));
+		Assert.Contains("label: Slough\\nCreek\n", screens[1]);
+		Assert.Contains("label: Pack Pair:\n", screens[1]);
+		foreach (string mission in new string[] { "Elk Hunt", "Territory Challenge", "Den Defense", "Rendezvous", "Cattle Ranch" })
+			Assert.Contains("label: " + mission + ":\n", screens[1]);
+	}
+
 	// J33: Pack Stats shows the wolf's stats, the ten counters and the time in game, which counts play time; Done
 	// returns to the menu.
 	[Fact]

@@ -20,18 +20,24 @@ public static partial class Scenes
 
 		Presets(settings);
 
-		// The world map's legend: the player's marker, the pack pair shown once mated, then the map's fixed missions.
+		// The world map's title and legend: the player's marker, the pack pair shown once mated, then the map's fixed missions.
 		WorldMap map = (WorldMap)Object.FindObjectOfType(typeof(WorldMap));
 		map.legendStrings = new string[] { "Wolf", "Pack Pair", "Elk Hunt", "Territory Challenge" };
-		map.legendColors = new Material[4];
-		map.markerTextures = new Texture[4];
-		map.markerIcons = new Texture[4];
-		for (int i = 0; i < 4; i++)
+		if (Application.loadedLevel != 1)
+		{
+			map.mapTitle = "Slough\nCreek";
+			map.legendStrings = new string[] { "Wolf", "Pack Pair", "Elk Hunt", "Territory Challenge", "Den Defense", "Rendezvous", "Cattle Ranch" };
+		}
+		int n = map.legendStrings.Length;
+		map.legendColors = new Material[n];
+		map.markerTextures = new Texture[n];
+		map.markerIcons = new Texture[n];
+		for (int i = 0; i < n; i++)
 		{
 			map.legendColors[i] = new Material();
 			map.markerTextures[i] = map.markerIcons[i] = new Texture2D(1, 1);
 		}
-		map.colorsNoAlpha = new Color[4];
+		map.colorsNoAlpha = new Color[n];
 		map.locatorMapTexture = map.distanceTexture = new Texture2D(1, 1);
 	}
 
