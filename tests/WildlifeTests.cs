@@ -99,6 +99,17 @@ public class WildlifeTests
 		Assert.True(parts[1].Contains("\nCoyote(Clone) (") || parts[1].Contains("\nGrizzly(Clone) ("));
 	}
 
+	// J20: the coyotes that come for the carcass (seed 4: turned 110 degrees left, later north to them) attack the wolf and
+	// not each other, so the wolf, which never bites, has killed none.
+	[Fact]
+	public void CarcassCoyotesFightTheWolfNotEachOther()
+	{
+		string output = PlayerRun.Run(Play + "hold Mouse X -1 22\nhold Vertical 1 370\nframes 1500\nclick Cancel\nhold Mouse X 1 22\n"
+			+ "hold Vertical 1 100\nframes 500\nkey Options\nclick Pack Stats\nscreen\n", null, null, false, null, null, "STANDIN_SEED=4");
+		Assert.Contains("MissionFSM: Explore -> DefendCarcass", output);
+		Assert.Contains("label: Coyotes Killed:\n    label: 0\n", output);
+	}
+
 	// J19, J25: one elk hunt at a time: while the herd's hunt runs, the hunt zone neither shows its tutorial nor moves its
 	// trigger, and the trigger brings no second herd; once the herd is left behind the hunt is called off, and walking into
 	// the trigger again starts the next.

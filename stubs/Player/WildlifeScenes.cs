@@ -7,6 +7,8 @@ public static partial class Scenes
 {
 	static void Wildlife(GUISkin skin)
 	{
+		// The project's physics settings: creatures (their attack zones on their layer too) pass through one another.
+		Physics.IgnoreLayerCollision(Layers.npcCreatures, Layers.npcCreatures, true);
 		MissionFSM missions = (MissionFSM)GameObject.Find("MissionManager").GetComponent(typeof(MissionFSM));
 		GameObject carcass = new GameObject("Elk Carcass");
 		CarcassZone(carcass, "Elk Carcass", 200).transform.localPosition = Vector3.zero;
@@ -203,6 +205,7 @@ public static partial class Scenes
 		fsm.chaseDistance = chase;
 		fsm.attackDistance = attack;
 		GameObject jaws = Child(animal, "Attack Zone");
+		jaws.layer = Layers.npcCreatures;
 		jaws.transform.localPosition = new Vector3(0, 0.5f, attack * 0.5f);
 		Zone(jaws, Vector3.one * attack);
 		fsm.attackZone = (AttackZone)jaws.AddComponent(typeof(AttackZone));

@@ -118,6 +118,14 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		// The layer collision matrix: colliders of layers kept apart neither collide nor trigger each other.
+		internal static bool[,] ignoredLayers = new bool[32, 32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		{
+			ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore;
+		}
+
 		// Hits collider bounds (triggers too, as Unity 4 does) and terrain heights; the nearest wins.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
@@ -289,6 +297,7 @@ namespace UnityEngine.StandIn
 					if (ReferenceEquals(a.gameObject, b.gameObject)) continue;
 					Rigidbody ra = a.attachedRigidbody;
 					if (ra != null && ReferenceEquals(ra, b.attachedRigidbody)) continue;
+					if (Physics.ignoredLayers[a.gameObject.layer, b.gameObject.layer]) continue;
 					if (!boxes[i].Intersects(boxes[j])) continue;
 					Pair p = new Pair { a = a, b = b };
 					now.Add(p);
