@@ -155,8 +155,10 @@ public class MissionFSM : MonoBehaviour
 		return mate;
 	}
 
+	// A wolf that replaces the one set before is a respawn, until the Dead event that ends the old one.
 	public void SetPlayerTransform(Transform playerTransform)
 	{
+		respawnStatus = player && player != playerTransform;
 		player = playerTransform;
 	}
 

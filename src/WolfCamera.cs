@@ -103,7 +103,9 @@ public partial class WolfCamera : MonoBehaviour
             
                 dialogs.RegisterListener(gameObject);
             
-                if (LoadSaveGame.loadTarget == WQEpisode.WE_2) {
+                if (((MissionFSM)FindObjectOfType(typeof(MissionFSM))).GetRespawnStatus()) {
+                    // A respawned wolf gets no opening dialog; its camera flies back to it below.
+                } else if (LoadSaveGame.loadTarget == WQEpisode.WE_2) {
                     if (Loader.IsJustromMarking) {
                         dialogs.StartCoroutine(dialogs.ShowDialog(19));
                     } else {
@@ -129,6 +131,9 @@ public partial class WolfCamera : MonoBehaviour
             
                 cameras.position = startPos.transform.position;
                 cameras.rotation = startPos.transform.rotation;
+
+                if (!openingFlyby)
+                    StartCoroutine(FlyCameraToPlayer(startPos.transform, false));
             }
         }
         else if (networkView.isMine)

@@ -52,7 +52,7 @@ public class CameraHudTests
 	}
 
 	// The meters follow the wolf's physiology: two leaps spend a third of its energy, six minutes on the move cost six
-	// health points, and each meter drops a step while the other stays where it was.
+	// health points, and the health meter drops a step while the energy comes back to full.
 	[Fact]
 	public void MetersFollowEnergySpentOnLeapsAndHealthLostOnTheMove()
 	{
@@ -60,7 +60,7 @@ public class CameraHudTests
 		Assert.Contains("Health Meter: newhealth0010 ", screens[1]);
 		Assert.Contains("Energy Meter: newstrength007 ", screens[1]);
 		Assert.Contains("Health Meter: newhealth009 ", screens[2]);
-		Assert.Contains("Energy Meter: newstrength007 ", screens[2]);
+		Assert.Contains("Energy Meter: newstrength0010 ", screens[2]);
 	}
 
 	// J32: Player Info Toggle shows the wolf's name above it, and hides it again.

@@ -57,8 +57,11 @@ public class SaveLoadTests
 		Assert.Contains("button: Luna_den", loaded);
 		Assert.DoesNotContain("Exception", loaded);
 		Assert.Equal(Place(parts[1]), Place(loaded));
-		foreach (string field in new[] { "sex", "health", "energy", "staminaEnergyModifier", "gallopSpeed", "initialBiteDamage" })
+		foreach (string field in new[] { "sex", "health", "staminaEnergyModifier", "gallopSpeed", "initialBiteDamage" })
 			Assert.Equal(Field(parts[1], field), Field(loaded, field));
+		// The energy as saved, and what a few frames since the load have brought back.
+		System.Globalization.CultureInfo c = System.Globalization.CultureInfo.InvariantCulture;
+		Assert.InRange(float.Parse(Field(loaded, "energy"), c) - float.Parse(Field(parts[1], "energy"), c), 0f, 0.2f);
 		Assert.Equal("\"Luna\"", Field(loaded, "creatureName"));
 		Assert.Equal(Stats(parts[1]), Stats(loaded));
 	}

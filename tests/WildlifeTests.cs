@@ -119,7 +119,7 @@ public class WildlifeTests
 	}
 
 	// J19: Bite with the lock on an elk out of reach does nothing, and later bites in reach still land; a bite holds on only
-	// while forward is held.
+	// while forward is held, and then the energy comes back.
 	[Fact]
 	public void BiteOutOfReachDoesNothingAndABiteEndsWhenForwardIsLetGo()
 	{
@@ -131,7 +131,19 @@ public class WildlifeTests
 		Assert.Equal(100f, Field(parts[1], "health"));
 		float energy = Field(parts[2], "energy");
 		Assert.InRange(energy, 50f, 99f);
-		Assert.Equal(energy, Field(parts[3], "energy"));
+		Assert.InRange(Field(parts[3], "energy") - energy, 0.4f, 0.6f);
+	}
+
+	// J18: the prey panel's life bar spans its inset, 100 pixels past the placeholder's screen width, for a sound elk and
+	// narrows with the elk's health as the chase bites it down to about 7 of its 30.
+	[Fact]
+	public void PreyLifeBarNarrowsWithTheBittenElksHealth()
+	{
+		string[] screens = PlayerRun.Run(East + "hold Vertical 1 100\nscreen\nkey Always Run\n" + Repeat("hold Vertical 1 25 + Bite 1 1\n", 16) + "screen\n")
+			.Split("> screen");
+		Assert.Matches(@"Prey Life Meter: .*width:1124\.00,", screens[1]);
+		float bar = float.Parse(Regex.Match(screens[2], @"Prey Life Meter: .*width:([\d.]+),").Groups[1].Value, CultureInfo.InvariantCulture) - 1024;
+		Assert.InRange(bar, 15f, 35f);
 	}
 
 	// J20 in multiplayer (hosting): Bite while walking on does not start eating, and walking on stops it; a full wolf's

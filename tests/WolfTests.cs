@@ -66,7 +66,7 @@ public class WolfTests
 		double heading = mouse[3] * Math.PI / 180;
 		Assert.InRange(landed[0] - mouse[0], 4 * Math.Sin(heading) - 0.1, 4 * Math.Sin(heading) + 0.1);
 		Assert.InRange(landed[2] - mouse[2], 4 * Math.Cos(heading) - 0.1, 4 * Math.Cos(heading) + 0.1);
-		Assert.InRange(Number(Field(leap[1], "energy")), 83f, 85f);
+		Assert.InRange(Number(Field(leap[1], "energy")), 84f, 86f);
 	}
 
 	// J15: Howl plays its clip and sound and ends in Idle; Wag Tail wags; Bow is for multiplayer only.
@@ -119,12 +119,13 @@ public class WolfTests
 	}
 
 	// J36: the "Death" message (keypad 4 in the editor) fells the wolf, the camera watches from the observer point, and a new
-	// wolf starts 10 units west with full meters; the dead one goes.
+	// wolf starts 10 units west with full meters; the dead one goes. No opening dialog again: the camera flies back from the
+	// flyby's start (space skips the long leg) to 3 behind the new wolf.
 	[Fact]
 	public void DeathFellsTheWolfAndANewOneRespawnsInsideTheFence()
 	{
 		string output = PlayerRun.Run(Play + "hold Vertical 1 50\nkey [4]\nframes 20\n" + Wolf + "frames 500\nobjects Main Camera\n"
-			+ "frames 500\nobjects\n" + Wolf + "screen\n", null, null, true);
+			+ "frames 500\nobjects\n" + Wolf + "screen\nkey space\nframes 300\nobjects Cameras\n", null, null, true);
 		Assert.DoesNotContain("Exception", output);
 		string[] parts = Mine(output).Split("> frames ");
 		float[] dead = Place(parts[1]), observer = Place(parts[2], "Main Camera");
@@ -141,6 +142,10 @@ public class WolfTests
 		Assert.Equal("100", Field(after[1], "health"));
 		Assert.Equal("Idle", Field(after[1], "currentAction"));
 		Assert.Contains("guitexture Health Meter: newhealth0010", after[1]);
+		Assert.DoesNotContain("Welcome", after[1]);
+		float[] camera = Place(parts[4], "Cameras");
+		Assert.Equal(reborn[0], camera[0], 1);
+		Assert.Equal(reborn[2] - 3, camera[2], 1);
 	}
 
 	// Moving costs one health point a minute; standing costs nothing, nor does walking cost energy.
@@ -168,7 +173,8 @@ public class WolfTests
 		Assert.Equal(gallop, Place(output)[2] - 500, 1);
 	}
 
-	// The wolf keeps to the terrain as it climbs, and once leaps have tired it out it leaps no more.
+	// The wolf keeps to the terrain as it climbs, and once leaps have tired it out it leaps no more; its energy comes back
+	// a point a second.
 	[Fact]
 	public void WolfKeepsToTheTerrainAndTiresFromLeaping()
 	{
@@ -183,7 +189,18 @@ public class WolfTests
 		float energy = Number(Field(parts[2], "energy"));
 		Assert.InRange(energy, 0f, 20f);
 		Assert.Equal(Place(parts[2])[2], Place(parts[3])[2]);
-		Assert.Equal(energy, Number(Field(parts[3], "energy")));
+		Assert.InRange(Number(Field(parts[3], "energy")) - energy, 1.2f, 1.3f);
+	}
+
+	// J14: four standing leaps leave the wolf too tired to go forward; its energy comes back over time, and once over half
+	// it trots on.
+	[Fact]
+	public void TiredWolfGetsItsEnergyBackAndTrotsOn()
+	{
+		string output = PlayerRun.Run(Play + "key Leap\nframes 60\nkey Leap\nframes 60\nkey Leap\nframes 60\nkey Leap\nframes 60\n"
+			+ "hold Vertical 1 600\n" + Wolf);
+		Assert.Equal("Trot", Field(output, "currentAction"));
+		Assert.True(Place(output)[2] > 510);
 	}
 
 	public class DeathWatch : MonoBehaviour

@@ -98,6 +98,8 @@ public static partial class Scenes
 		PreyData preyData = (PreyData)prey.AddComponent(typeof(PreyData));
 		preyData.nameText = (GUIText)Child(prey, "Prey Name").AddComponent(typeof(GUIText));
 		preyData.lifeMeter = (GUITexture)Child(prey, "Prey Life Meter").AddComponent(typeof(GUITexture));
+		preyData.lifeMeter.texture = new Texture2D(1, 1);
+		preyData.lifeMeter.pixelInset = new Rect(0, 0, 100, 8);
 		preyData.currentTargetArrow = Hud("Current Target Arrow").gameObject;
 
 		CompassController compass = Add<CompassController>("CompassUnit");
@@ -146,6 +148,7 @@ public static partial class Scenes
 		foreach (System.Type t in parts) wolf.AddComponent(t);
 		((Physiology)wolf.GetComponent(typeof(Physiology))).CreatureType = CreatureType.Wolf;
 		((Physiology)wolf.GetComponent(typeof(Physiology))).strength = 5;
+		((Physiology)wolf.GetComponent(typeof(Physiology))).energyRecoveryRate = 1;
 		WolfWalker walker = (WolfWalker)wolf.GetComponent(typeof(WolfWalker));
 		walker.howlSound = Clip("howl");
 		walker.bowWhineSound = Clip("bow whine");
