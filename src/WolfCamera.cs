@@ -103,9 +103,7 @@ public partial class WolfCamera : MonoBehaviour
             
                 dialogs.RegisterListener(gameObject);
             
-                if (((MissionFSM)FindObjectOfType(typeof(MissionFSM))).GetRespawnStatus()) {
-                    // A respawned wolf gets no opening dialog; its camera flies back to it below.
-                } else if (LoadSaveGame.loadTarget == WQEpisode.WE_2) {
+                if (LoadSaveGame.loadTarget == WQEpisode.WE_2) {
                     if (Loader.IsJustromMarking) {
                         dialogs.StartCoroutine(dialogs.ShowDialog(19));
                     } else {
@@ -132,7 +130,8 @@ public partial class WolfCamera : MonoBehaviour
                 cameras.position = startPos.transform.position;
                 cameras.rotation = startPos.transform.rotation;
 
-                if (!openingFlyby)
+                // A respawned mated wolf in the first episode gets no dialog whose close would fly the camera back.
+                if (!openingFlyby && LoadSaveGame.loadTarget == WQEpisode.WE_1 && ((MissionFSM)FindObjectOfType(typeof(MissionFSM))).GetMaritalStatus())
                     StartCoroutine(FlyCameraToPlayer(startPos.transform, false));
             }
         }

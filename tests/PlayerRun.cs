@@ -20,6 +20,12 @@ public static class PlayerRun
 	public const string Mated = Courting + "click Wag tail\nframes 500\nclick Sniff noses\nframes 500\nclick Play bow\nframes 500\nclick Beg food\n"
 		+ "frames 500\nclick Beg food\nframes 500\nscreen\ntype Luna\nclick Leave Arena\nhold Mouse X 1 36\nhold Vertical 1 300\n";
 
+	// A plain first-episode save: Grey at the spawn with full meters.
+	public const string Ep1Save = "save=SaveGameFacade\nsave.pcData=SaveGameFacade+PCData\nsave.pcData.wolf=SaveGameFacade+Wolf\nsave.pcData.wolf.name=Grey\n"
+		+ "save.pcData.wolf.location=UnityEngine.Vector3\nsave.pcData.wolf.location.x=500\nsave.pcData.wolf.location.z=500\n"
+		+ "save.pcData.wolf.rotation=UnityEngine.Quaternion\nsave.pcData.wolf.rotation.w=1\nsave.pcData.wolf.health=100\nsave.pcData.wolf.energy=100\n"
+		+ "save.pcData.wolf.size=1\nsave.pcData.stats=RuntimeWolfStats\nsave.carcasses=0\nsave.strangerWolves=0\n";
+
 	public static string NewDataFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));

@@ -104,8 +104,7 @@ public class SaveLoadTests
 	[Fact]
 	public void LoadedSaveShowsItsExperienceOnTheHud()
 	{
-		string data = Saves(PlayerRun.NewDataFolder(), "Pack", "save=SaveGameFacade\nsave.pcData=SaveGameFacade+PCData\nsave.pcData.wolf=SaveGameFacade+Wolf\n"
-			+ "save.pcData.wolf.name=Grey\nsave.pcData.experience=35\nsave.pcData.stats=RuntimeWolfStats\nsave.carcasses=0\nsave.strangerWolves=0\n");
+		string data = Saves(PlayerRun.NewDataFolder(), "Pack", PlayerRun.Ep1Save + "save.pcData.experience=35\n");
 		string output = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Load\nframes 10\nscreen\n", null, data);
 		Assert.Contains("guitext Experience: 35", output);
 	}

@@ -119,13 +119,12 @@ public class WolfTests
 	}
 
 	// J36: the "Death" message (keypad 4 in the editor) fells the wolf, the camera watches from the observer point, and a new
-	// wolf starts 10 units west with full meters; the dead one goes. No opening dialog again: the camera flies back from the
-	// flyby's start (space skips the long leg) to 3 behind the new wolf.
+	// wolf starts 10 units west with full meters; the dead one goes.
 	[Fact]
 	public void DeathFellsTheWolfAndANewOneRespawnsInsideTheFence()
 	{
 		string output = PlayerRun.Run(Play + "hold Vertical 1 50\nkey [4]\nframes 20\n" + Wolf + "frames 500\nobjects Main Camera\n"
-			+ "frames 500\nobjects\n" + Wolf + "screen\nkey space\nframes 300\nobjects Cameras\n", null, null, true);
+			+ "frames 500\nobjects\n" + Wolf + "screen\n", null, null, true);
 		Assert.DoesNotContain("Exception", output);
 		string[] parts = Mine(output).Split("> frames ");
 		float[] dead = Place(parts[1]), observer = Place(parts[2], "Main Camera");
@@ -142,10 +141,19 @@ public class WolfTests
 		Assert.Equal("100", Field(after[1], "health"));
 		Assert.Equal("Idle", Field(after[1], "currentAction"));
 		Assert.Contains("guitexture Health Meter: newhealth0010", after[1]);
-		Assert.DoesNotContain("Welcome", after[1]);
-		float[] camera = Place(parts[4], "Cameras");
-		Assert.Equal(reborn[0], camera[0], 1);
-		Assert.Equal(reborn[2] - 3, camera[2], 1);
+	}
+
+	// J36 with a mate, who brings no dialog whose close flies the camera back: after a death the new wolf's camera flies back
+	// by itself from the flyby's start (space skips the long leg) to 3 behind the new wolf.
+	[Fact]
+	public void MatedWolfsCameraFliesBackToItAfterARespawn()
+	{
+		string data = Saves(NewDataFolder(), "Pack", Ep1Save + "save.pcData.mate=SaveGameFacade+MateData\nsave.pcData.mate.wolf=SaveGameFacade+Wolf\nsave.pcData.mate.wolf.name=Sky\n");
+		string output = PlayerRun.Run("frames 3\nclick Single Player\nclick Amethyst Mountain\nclick Load\nframes 10\nclick OK\nkey space\nframes 200\n"
+			+ "click Close\nkey [4]\nframes 1020\nkey space\nframes 300\nobjects Cameras\n" + Wolf, null, data, true);
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("Cameras (490.0, 1.1, 497.0)", output);
+		Assert.Equal("True", Field(output, "cameraTargetIsOn"));
 	}
 
 	// Moving costs one health point a minute; standing costs nothing, nor does walking cost energy.
