@@ -146,9 +146,10 @@ public static partial class Scenes
 		System.Type[] parts = { typeof(Physiology), typeof(WolfFSM), typeof(Boid), typeof(PlayerControlState), typeof(GaitController),
 			typeof(PlayerNameDisplay), typeof(WolfWalker), typeof(WolfCamera), typeof(PlayerRest), typeof(AudioSource), typeof(NetworkView), typeof(DeadState) };
 		foreach (System.Type t in parts) wolf.AddComponent(t);
-		((Physiology)wolf.GetComponent(typeof(Physiology))).CreatureType = CreatureType.Wolf;
-		((Physiology)wolf.GetComponent(typeof(Physiology))).strength = 5;
-		((Physiology)wolf.GetComponent(typeof(Physiology))).energyRecoveryRate = 1;
+		Physiology phys = (Physiology)wolf.GetComponent(typeof(Physiology));
+		phys.CreatureType = CreatureType.Wolf;
+		phys.strength = 5;
+		phys.energyRecoveryRate = 1;
 		WolfWalker walker = (WolfWalker)wolf.GetComponent(typeof(WolfWalker));
 		walker.howlSound = Clip("howl");
 		walker.bowWhineSound = Clip("bow whine");

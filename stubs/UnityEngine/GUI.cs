@@ -23,6 +23,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			currentSkin = null;
+			GuiRecorder.window = -1;
 			enabled = true;
 			changed = false;
 			color = Color.white;
@@ -41,7 +42,6 @@ namespace UnityEngine
 				GuiRecorder.drawn[id] = clientRect;
 				GuiRecorder.window = id;
 				func(id);
-				GuiRecorder.window = -1;
 				GuiRecorder.Pop();
 			});
 			return clientRect;
