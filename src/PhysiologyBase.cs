@@ -32,13 +32,14 @@ public class PhysiologyBase : MonoBehaviour {
 	private float sentHealth = -1;
 	private float sentEnergy = -1;
 	private GameObject swTrigger;
+	private bool dead = false;
 
 	public virtual void Main () {
 	}
 
-	// Recovers energy over time and tells the meters whenever health or energy changed, whoever changed them.
+	// Recovers energy over time until the creature dies, and tells the meters whenever health or energy changed, whoever changed them.
 	public virtual void Update () {
-		if(energyRecoveryRate > 0)
+		if(energyRecoveryRate > 0 && !dead)
 			energy = Mathf.Min(maxEnergy, energy + energyRecoveryRate * Time.deltaTime);
 		if(health != sentHealth){
 			sentHealth = health;
@@ -77,6 +78,11 @@ public class PhysiologyBase : MonoBehaviour {
 		health = Mathf.Clamp(health - amount, 0, maxHealth);
 		if(health == 0)
 			BroadcastMessage("Death", SendMessageOptions.DontRequireReceiver);
+	}
+
+	// Broadcast when the creature dies, by its damage or otherwise.
+	public virtual void Death () {
+		dead = true;
 	}
 
 	public virtual void UseEnergy (float amount) {

@@ -118,12 +118,12 @@ public class WolfTests
 		Assert.Contains("button: Dusk [disabled]", parts[6]);
 	}
 
-	// J36: the "Death" message (keypad 4 in the editor) fells the wolf, the camera watches from the observer point, and a new
+	// J36: the "Death" message (keypad 4 in the editor) fells the wolf, tired by two leaps, the camera watches from the observer point, and a new
 	// wolf starts 10 units west with full meters; the dead one goes.
 	[Fact]
 	public void DeathFellsTheWolfAndANewOneRespawnsInsideTheFence()
 	{
-		string output = PlayerRun.Run(Play + "hold Vertical 1 50\nkey [4]\nframes 20\n" + Wolf + "frames 500\nobjects Main Camera\n"
+		string output = PlayerRun.Run(Play + "key Leap\nhold Vertical 1 60\nkey Leap\nhold Vertical 1 50\nkey [4]\nframes 20\n" + Wolf + "frames 500\nobjects Main Camera\n"
 			+ "frames 500\nobjects\n" + Wolf + "screen\n", null, null, true);
 		Assert.DoesNotContain("Exception", output);
 		string[] parts = Mine(output).Split("> frames ");
@@ -141,6 +141,7 @@ public class WolfTests
 		Assert.Equal("100", Field(after[1], "health"));
 		Assert.Equal("Idle", Field(after[1], "currentAction"));
 		Assert.Contains("guitexture Health Meter: newhealth0010", after[1]);
+		Assert.Contains("guitexture Energy Meter: newstrength0010", after[1]);
 	}
 
 	// J36 with a mate, who brings no dialog whose close flies the camera back: after a death the new wolf's camera flies back
