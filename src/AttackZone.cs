@@ -34,10 +34,11 @@ public class AttackZone : MonoBehaviour {
 				Collider threat = threats[i] as Collider;
 				if(threat)
 					threat.gameObject.BroadcastMessage("Damage", wasAttacking ? this.damagePerSecond * Time.deltaTime : this.damageOnEntrance, SendMessageOptions.DontRequireReceiver);
-				// Set inside the loop, so when there are no threats the entrance damage stays
-				// pending for a later frame.
-				wasAttacking = true;
 			}
+			// Set after the loop, so every threat takes the entrance damage, and when there are no
+			// threats it stays pending for a later frame.
+			if(threats.length > 0)
+				wasAttacking = true;
 		}
 		else
 			wasAttacking = false;

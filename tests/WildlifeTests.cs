@@ -100,13 +100,16 @@ public class WildlifeTests
 	}
 
 	// J20: the coyotes that come for the carcass (seed 4: turned 110 degrees left, later north to them) attack the wolf and
-	// not each other, so the wolf, which never bites, has killed none.
+	// not each other, so the wolf, which never bites, has killed none. Each coyote's first hit takes its entrance damage
+	// from the wolf though other colliders (zones of the coyotes and the wolf, the carcass site) came into its reach first:
+	// three coyotes, three such hits in the first 2 s.
 	[Fact]
 	public void CarcassCoyotesFightTheWolfNotEachOther()
 	{
 		string output = PlayerRun.Run(Play + "hold Mouse X -1 22\nhold Vertical 1 370\nframes 1500\nclick Cancel\nhold Mouse X 1 22\n"
-			+ "hold Vertical 1 100\nframes 500\nkey Options\nclick Pack Stats\nscreen\n", null, null, false, null, null, "STANDIN_SEED=4");
+			+ "hold Vertical 1 100\nframes 100\nobjects WolfPlayer(Clone)\nframes 400\nkey Options\nclick Pack Stats\nscreen\n", null, null, false, null, null, "STANDIN_SEED=4");
 		Assert.Contains("MissionFSM: Explore -> DefendCarcass", output);
+		Assert.InRange(Field(output.Substring(output.IndexOf("> objects WolfPlayer(Clone)")), "health"), 70f, 80f);
 		Assert.Contains("label: Coyotes Killed:\n    label: 0\n", output);
 	}
 
