@@ -13,7 +13,7 @@ public class NPCPackDefinition:MonoBehaviour{
 	}
 
 	/// <summary>
-	/// Picks a random living member; with none alive, the index lookup fails.
+	/// Picks a random living member; with none alive, the pack's random wolf comes instead.
 	/// </summary>
 	public virtual GameObject InstantiateRandomPackMember(Transform tr){
 		//make sure only the not dead wolves are instantiated
@@ -21,6 +21,8 @@ public class NPCPackDefinition:MonoBehaviour{
 		foreach(NPCWolfDefinition npcWolf in packMembers)
 			if(!npcWolf.isDead)
 				liveWolves.Add(npcWolf);
+		if(liveWolves.Count==0)
+			return InstantiateRandomWolf(tr);
 		// Random.Range with ints excludes the upper bound, so every index is valid.
 		GameObject newWolfInstance=((NPCWolfDefinition)liveWolves[UnityEngine.Random.Range(0,
 				liveWolves.Count)]).InstantiateNPC(tr)as GameObject;

@@ -156,6 +156,26 @@ public class StrangerTests
 		Assert.Contains("no object named \"Stranger Wolf(Clone)\"", Object(output, "Stranger Wolf(Clone)", 2));
 	}
 
+	// J22, J04: a save with every Ridge Pack member dead (by hand, as the game marks none) still brings a stranger of that
+	// pack when the loaded wolf walks in: the pack's random wolf, and the encounter starts with it.
+	[Fact]
+	public void WithTheResidentPackAllDeadItsRandomWolfComes()
+	{
+		string dead = "save.strangerWolves=3\n";
+		string[] names = { "Ash", "Sage", "Flint" };
+		for (int i = 0; i < names.Length; i++)
+			dead += "save.strangerWolves." + i + "=SaveGameFacade+StrangerWolf\nsave.strangerWolves." + i + ".packName=Ridge%20Pack\n"
+				+ "save.strangerWolves." + i + ".name=" + names[i] + "\nsave.strangerWolves." + i + ".isAlive=False\n";
+		string data = Saves(NewDataFolder(), "Pack", Ep1Save.Replace("save.strangerWolves=0\n", dead));
+		string output = PlayerRun.Run("frames 3\nclick Single Player\nclick Amethyst Mountain\nclick Load\nframes 10\nclick OK\nkey space\nframes 5\n"
+			+ "click Close\nhold Mouse X 1 36\nhold Vertical 1 350\nobjects Stranger Wolf(Clone)\nscreen\n", null, data);
+		Assert.DoesNotContain("Exception", output);
+		string stranger = Object(output, "Stranger Wolf(Clone)");
+		Assert.Contains("creatureName = \"Wolf\"", stranger);
+		Assert.Contains("packName = \"Ridge Pack\"", stranger);
+		Assert.Contains("window #20 \"\"\n  button: Back away", output.Split("> screen")[1]);
+	}
+
 	static string Repeat(string s, int n)
 	{
 		string r = "";

@@ -100,6 +100,10 @@ public static partial class Scenes
 			member.aggressiveness = float.Parse(m[4], System.Globalization.CultureInfo.InvariantCulture);
 			member.strength = float.Parse(m[5], System.Globalization.CultureInfo.InvariantCulture);
 		}
+		// The pack's random wolf, unnamed, for when no member lives.
+		pack.randomWolfBase = (NPCRandomWolf)pack.gameObject.AddComponent(typeof(NPCRandomWolf));
+		pack.randomWolfBase.npcWolfPrefab = wolf;
+		pack.randomWolfBase.randomNames = new string[0];
 		Engine.MakePrefab(pack.gameObject);
 		return pack;
 	}
