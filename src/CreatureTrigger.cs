@@ -56,8 +56,7 @@ public class CreatureTrigger : MonoBehaviour {
 	}
 	
 	public virtual void SetPupKiller(bool k) {
-		// Always sets true; the argument is ignored.
-		pupKiller = true;
+		pupKiller = k;
 	}
 	
 	//Instantiate a flock

@@ -95,6 +95,7 @@ public class LayDownScentTrail : MonoBehaviour
       else
       {
         MonoBehaviour.print("couldn't find a Physiology script!");
+        this.CancelInvoke("LayScent");
         this.enabled = false;
       }
     }
@@ -133,7 +134,7 @@ public class LayDownScentTrail : MonoBehaviour
   {
     int numDrops = checked((int)(this.triggerRadius / this.spokeDropSpacing));
     int scentDrops = checked(numDrops * this.numSpokes * this.dropsPerCollider);
-    float spokeAngle = 360 / this.numSpokes;
+    float spokeAngle = 360f / this.numSpokes;
     ParticleEmitter emitter = (ParticleEmitter)this.GetComponent(typeof(ParticleEmitter));
     if (!this.terrainData)
     {
