@@ -909,8 +909,8 @@ public class LoadSaveGame : UnityEngine.MonoBehaviour
 		if( WolfWalker.singleton.mate && GlobalStated.CurrentEpisode != WQEpisode.WE_1 )		// write out in ep2 format
 		{
 			UnityEngine.MonoBehaviour.print ("Saving episode 2 format to "+nm);
-			// An exception while writing episode 2 format is only logged. The dialog still closes
-			// as if the save had worked. Episode 1 saving catches nothing.
+			// An exception while writing episode 2 format is logged and passed on, as episode 1
+			// saving passes it on, so the dialog stays open instead of closing as if saved.
 			try
 			{
 				LoadSaveGame.SaveEpisode2( nm );
@@ -918,6 +918,7 @@ public class LoadSaveGame : UnityEngine.MonoBehaviour
 			catch (Exception)
 			{
 				UnityEngine.MonoBehaviour.print ("Error saving ep2 format for "+nm);
+				throw;
 			}
 		}
 		else						// Or write in ep1 format

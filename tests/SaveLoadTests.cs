@@ -138,17 +138,23 @@ public class SaveLoadTests
 
 	// J02/J04/J38: the mated episode-1 save opens Slough Creek, whose list holds only such saves; it loads into the second
 	// map with the wolf, its stats and its mate and turns the tutorials back on. Saved there it is an episode-2 save, and
-	// loading that brings the wolf and the mate back where they were.
+	// loading that brings the wolf and the mate back where they were. A save that cannot be written (a folder holds its
+	// name) leaves the save window open.
 	[Fact]
 	public void MatedSaveGoesOnInTheSecondMapAndSavesThereAsEpisodeTwo()
 	{
 		string data = Saves(PlayerRun.NewDataFolder(), "Den", MatedGame.Value.save, "Alone", "save=SaveGameFacade\n");
+		Directory.CreateDirectory(Path.Combine(data, "Saves", "Dir.wolfquest"));
 		string output = PlayerRun.Run(Menu + "screen\nclick Slough Creek\nscreen\nclick Load\nframes 10\nobjects WolfPlayer(Clone)\n"
 			+ "click OK\nkey space\nframes 5\nclick OK\nclick Done\nkey Options\nclick Pack Stats\nscreen\nclick Done\nclick Resume Game\nhold Vertical 1 100\n"
-			+ "objects WolfPlayer(Clone)\nkey Options\nclick Save Game\ntype Two\nkey return\nclick Load Game\nscreen\nclick Two\nclick Load\n"
+			+ "objects WolfPlayer(Clone)\nkey Options\nclick Save Game\ntype Dir\nkey return\nframes 1\nscreen\nclick Cancel\n"
+			+ "click Save Game\ntype Two\nkey return\nclick Load Game\nscreen\nclick Two\nclick Load\n"
 			+ "frames 10\nobjects WolfMate(Clone)\nobjects WolfPlayer(Clone)\n", null, data);
 		string[] screens = output.Split("> screen");
-		Assert.DoesNotContain("Exception in OptionsMenu", output);
+		Assert.Contains("window #1 \"Save Game\"", screens[4]);
+		Assert.Contains("field #1 (SaveText): \"Dir\"", screens[4]);
+		int failed = output.IndexOf("> type Dir");
+		Assert.DoesNotContain("Exception in OptionsMenu", output.Remove(failed, output.IndexOf("> frames 1", failed) - failed));
 		Assert.DoesNotContain("(You must complete Amethyst Mountain", screens[1]);
 		Assert.Contains("button: Slough Creek\n", screens[1]);
 		Assert.Contains("button: Den", screens[2]);
@@ -160,8 +166,8 @@ public class SaveLoadTests
 		string two = File.ReadAllText(Path.Combine(data, "Saves", "Two.wolfquest"));
 		Assert.StartsWith("save=SaveGameFacade2\nsave.episode=WE_2\n", two);
 		Assert.Contains("save.pcData.mate.wolf.name=Luna\n", two);
-		Assert.Contains("button: Den", screens[4]);
-		Assert.Contains("button: Two", screens[4]);
+		Assert.Contains("button: Den", screens[5]);
+		Assert.Contains("button: Two", screens[5]);
 		string[] players = output.Split("> objects WolfPlayer(Clone)");
 		string mate = output.Substring(output.LastIndexOf("> objects WolfMate(Clone)"));
 		Assert.Contains("Load ep2 Two.wolfquest", players[2]);
