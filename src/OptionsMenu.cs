@@ -258,6 +258,7 @@ public class OptionsMenu : UnityEngine.MonoBehaviour
 		if ((!GlobalState.DoNetworking && RuntimeServices.ToBool(this.missionManager.GetLoadSaveLock()) && !RuntimeServices.ToBool(this.missionManager.GetRespawnStatus()))) {
 			if (UnityEngine.GUILayout.Button("Load Game", new UnityEngine.GUILayoutOption[0])) {
 				LoadSaveGame.selectLoadFile = true;
+				SaveUtil.Init();		// keeps the choice on a save of this episode's list
 			}
 			UnityEngine.GUILayout.Space(this.buttonVSpace);
 			// Saving is greyed out once the final journey is complete.

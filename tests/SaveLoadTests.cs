@@ -86,13 +86,18 @@ public class SaveLoadTests
 		Assert.Contains("button: Single Player", screens[4]);
 	}
 
-	// J04: with no save in the list Load and Delete do nothing; once the last save of the list is removed the choice moves
-	// to the one now last, whose removal is asked with Yes and No.
+	// J04: with no save in the list Load and Delete do nothing, also in game after Slough Creek's list was looked at; once
+	// the last save of the list is removed the choice moves to the one now last, whose removal is asked with Yes and No.
 	[Fact]
 	public void LoadWindowKeepsItsChoiceOnASave()
 	{
 		string empty = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Load\nclick Delete\nscreen\n");
 		Assert.DoesNotContain("Exception", empty);
+		Assert.DoesNotContain("window #786", empty);
+		empty = PlayerRun.Run(Menu + "click Slough Creek\nkey escape\n" + PlayerRun.Flyby + "click Close\nkey Options\n"
+			+ "click Load Game\nclick Load\nclick Delete\nscreen\n", null, Saves(PlayerRun.NewDataFolder(), "Two", "save=SaveGameFacade2\nsave.episode=WE_2\n"));
+		Assert.DoesNotContain("Exception", empty);
+		Assert.Contains("window #1 \"Load Game\"\n  scrollview\n  button: Cancel", empty);
 		Assert.DoesNotContain("window #786", empty);
 		string data = Saves(PlayerRun.NewDataFolder(), "Alpha", "save=SaveGameFacade\n", "Beta", "save=SaveGameFacade\n");
 		string removed = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Beta\nclick Delete\nclick Yes\nclick Delete\nscreen\n", null, data);
