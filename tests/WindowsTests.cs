@@ -62,13 +62,14 @@ public class WindowsTests
 		Assert.DoesNotContain("window #0", screens[3]);
 	}
 
-	// J39: the chosen quality reaches the landscape (draw distance), the volume the music, Show Framerate the counter;
-	// Done returns to the menu.
+	// J39: the chosen quality reaches the landscape (draw distance), the volume the music and leaves the grass draw distance
+	// of the quality level, Show Framerate the counter; Done returns to the menu.
 	[Fact]
 	public void GameSettingsApplyWhatIsChosen()
 	{
-		string output = PlayerRun.Run(Options + "click Game Settings\nscreen\nclick Fastest\nslide 1 0.3\nclick Show Framerate\nclick Done\nframes 30\nscreen\n"
-			+ "objects Main Camera\nobjects Music\n");
+		string output = PlayerRun.Run(Options + "click Game Settings\nscreen\nslide 1 0.3\nobjects Terrain\nclick Fastest\nclick Show Framerate\nclick Done\n"
+			+ "frames 30\nscreen\nobjects Main Camera\nobjects Music\n");
+		Assert.Contains("detailObjectDistance = 50\n", Object(output, "Terrain"));
 		Assert.DoesNotContain("Exception", output);
 		string[] screens = output.Split("> screen");
 		Assert.Contains("window #6 \"Game Settings\"", screens[1]);

@@ -192,6 +192,8 @@ public class QualityMenu : MonoBehaviour
 		// The toolbar shows the live QualitySettings level; the selection is applied only in the
 		// GUI.changed block below.
 		userQualitySetting = (QualityLevel)GUILayout.Toolbar((int)QualitySettings.currentLevel, qualityStrings);
+		// This window has no grass slider, so the terrain's grass draw distance is kept as it is.
+		detailDist = theTerrain.detailObjectDistance;
 		GUILayout.Space(buttonVSpace);
 		GUILayout.BeginHorizontal();
 		GUILayout.BeginVertical();
@@ -302,7 +304,6 @@ public class QualityMenu : MonoBehaviour
 				volumeControl.SetVolume(newVol);
 				volumeSetting = newVol;
 			}
-			// detailDist is never assigned in this class, so this compares against its default.
 			if (detailDist != theTerrain.detailObjectDistance)
 			{
 				theTerrain.detailObjectDistance = detailDist;

@@ -52,6 +52,7 @@ public static partial class Scenes
 			levels[i].drawDistance = settings.drawDistances[i];
 			levels[i].treeDrawDistance = settings.treeDrawDistances[i];
 			levels[i].splatDrawDistance = settings.splatDrawDistances[i];
+			levels[i].detailDrawDistance = settings.detailDrawDistances[i];
 			levels[i].pixelError = settings.pixelErrors[i];
 			levels[i].fogLevel = settings.fogLevels[i];
 			levels[i].maxTreeCount = settings.maxTreeCounts[i];
