@@ -351,6 +351,7 @@ public class Ep2MissionDialog : MonoBehaviour {
 						justloaded = false;
 					} else {
 						enabled = false;
+						justloaded = false;
 						WindowManager.isLocked = false;
 						MissionFSM.main.RegisterEvent(MissionEvent.ExitChat);
 						WindowManager.RelockCursor();

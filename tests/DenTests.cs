@@ -30,7 +30,8 @@ public class DenTests
 
 	// J26, J24: Find Den shows its text and, tutorials being on, what to do. Near a den "Nearby Den" tells of it; at
 	// the den "Choose Den" offers it; keeping on looking, backing out and coming back offers it again, and making it the den
-	// completes the mission: the next dialog opens on "Mission Completed!" and goes on to Defend Den.
+	// completes the mission: the next dialog opens on "Mission Completed!" and goes on to Defend Den. So it does with the
+	// tutorials off, from an episode-2 save in Find Den.
 	[Fact]
 	public void FindDenLeadsToChoosingADenAndOnToDefendingIt()
 	{
@@ -48,6 +49,11 @@ public class DenTests
 		Assert.Contains("label: Choose Den\n", screens[5]);
 		Assert.Contains("label: Mission Completed!\n  label: You have chosen your den.", screens[6]);
 		Assert.Contains("label: Defend Your Den\n", screens[7]);
+		string data = Saves(PlayerRun.NewDataFolder(), "Den", PupTests.Save("100", "30").Replace("save.pups=2", "save.pups=0")
+			.Replace("3%7C3%7C1%7C1%7C1%7C1", "0%7C0%7C1%7C0%7C0%7C0").Replace("Cottonwood%20Den", ""));
+		File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "s\tShow Tutorials\tFalse\n");
+		output = Run(Second + "click OK\n" + ToDen + "click OK\nhold Vertical 1 100\nclick Make this my den\nframes 2\nscreen\n", data);
+		Assert.Contains("label: Mission Completed!\n  label: You have chosen your den.", output);
 	}
 
 	// J33: the den and the mission reached come back with an episode-2 save: after the load Defend Den's dialog opens again
