@@ -46,10 +46,9 @@ public class CompassController : MonoBehaviour {
 		
 		//setup mateCam
 		csRect = compassOverlay.GetScreenRect();
-		// The mate camera sits directly below the compass camera area, with 16 extra pixels of
-		// gap.
-		csRect.yMax -= compassTopPaddingPixels + compassCam.rect.height;
-		csRect.yMin -= compassCam.rect.height+16;
+		// The mate camera sits directly below the compass camera area, 16 pixels taller than it.
+		csRect.yMax -= compassTopPaddingPixels + compassCam.pixelRect.height;
+		csRect.yMin -= compassCam.pixelRect.height+16;
 		mateLocatorCam.pixelRect = csRect;
 		
 		//hide current mission icon assets

@@ -113,7 +113,7 @@ public class WindowsTests
 	}
 
 	// J29: the compass camera fills the compass overlay below its top padding, at the front after the flyby; the mate
-	// locator stays off without a mate.
+	// locator sits right below it and stays off without a mate.
 	[Fact]
 	public void CompassCamerasSitOverTheOverlay()
 	{
@@ -123,6 +123,7 @@ public class WindowsTests
 		Assert.Contains("depth = 10", compass);
 		Assert.Contains("rect = (x:-0.50, y:-0.50, width:1.00, height:0.97)", compass);
 		Assert.Contains("Camera [disabled]", Object(output, "Mate Locator Camera"));
+		Assert.Contains("rect = (x:-0.50, y:-1.49, width:1.00, height:0.99)", Object(output, "Mate Locator Camera"));
 	}
 
 	// J30: Map Toggle shows the map with the wolf's name and the legend (no pack pair before a mate), hides the HUD and
