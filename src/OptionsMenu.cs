@@ -104,14 +104,12 @@ public class OptionsMenu : UnityEngine.MonoBehaviour
 		// Opening is refused while another window holds the lock; closing is always allowed.
 		if (!doGUIStuff && WindowManager.isLocked) return;
 
-		// This flips even when the early return below is taken, so it can fall out of step with
-		// doGUIStuff.
-		WindowManager.otherIsOpen = !WindowManager.otherIsOpen;
-		// While the load or save picker is up, the menu stays as it is; only the shared flag above
-		// changes.
+		// While the load or save picker is up, the menu stays as it is, and so does the shared flag
+		// below.
 		if ((LoadSaveGame.selectLoadFile || LoadSaveGame.selectSaveFile)) {
 			return;
 		}
+		WindowManager.otherIsOpen = !WindowManager.otherIsOpen;
 		// Each "was on" flag is recorded only when opening, so closing restores exactly what was
 		// visible before.
 		if ((!this.doGUIStuff && ((UnityEngine.Object)this.walker) && RuntimeServices.ToBool(this.walker.enabled))) {
