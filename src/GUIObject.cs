@@ -70,7 +70,7 @@ public class GUIObject : MonoBehaviour {
 	
 	/// <summary>
 	/// Plays a flash effect for the given seconds, then restores the local position, rotation and
-	/// scale.
+	/// scale, and shows the renderers a blink hid.
 	/// </summary>
 	public IEnumerator Flash(FlashStyle style, float duration) {
 	
@@ -108,6 +108,10 @@ public class GUIObject : MonoBehaviour {
 	    transform.localPosition = initialPos;
 	    transform.localRotation = initialRot;
 	    transform.localScale = initialScale;
+	    // a blink may end on a hidden frame, so the renderers are shown again
+	    if (style == FlashStyle.Blink)
+	    	for (int i = 0; i<allRenderers.Length; i++)
+	    		((Renderer)allRenderers[i]).enabled = true;
 	}
 		
 	public void Update() {
