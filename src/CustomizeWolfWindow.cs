@@ -108,9 +108,9 @@ public class CustomizeWolfWindow : MonoBehaviour {
 			//only load if there are existing prefs
 			if (PlayerPrefs.GetString("Wolf Name", System.String.Empty) != System.String.Empty) getPrefs();
 			saveString=System.String.Empty;
-			focus=false;
-		} else {
 			focus=true;
+		} else {
+			focus=false;
 		}
 		doGUIStuff = !doGUIStuff;
 		
