@@ -105,7 +105,7 @@ public class KeyboardLegendWindow : MonoBehaviour {
 	// toggles window lock and groups them with other IGUI windows
 	public void ToggleGUI() {
 		// don't try to show this window if other "big" windows will have to close so this one can show; unless it is showing already, in which case, please close it
-		if (ChatWindow.chatActive)
+		if (!doGUIStuff && ChatWindow.chatActive)
 			return;
 		// Closing is always allowed, but opening is refused while another window holds the lock or
 		// is open.
