@@ -104,14 +104,12 @@ public class OptionsMenu : UnityEngine.MonoBehaviour
 		// Opening is refused while another window holds the lock; closing is always allowed.
 		if (!doGUIStuff && WindowManager.isLocked) return;
 
-		// This flips even when the early return below is taken, so it can fall out of step with
-		// doGUIStuff.
-		WindowManager.otherIsOpen = !WindowManager.otherIsOpen;
-		// While the load or save picker is up, the menu stays as it is; only the shared flag above
-		// changes.
+		// While the load or save picker is up, the menu stays as it is, and so does the shared flag
+		// below.
 		if ((LoadSaveGame.selectLoadFile || LoadSaveGame.selectSaveFile)) {
 			return;
 		}
+		WindowManager.otherIsOpen = !WindowManager.otherIsOpen;
 		// Each "was on" flag is recorded only when opening, so closing restores exactly what was
 		// visible before.
 		if ((!this.doGUIStuff && ((UnityEngine.Object)this.walker) && RuntimeServices.ToBool(this.walker.enabled))) {
@@ -258,6 +256,7 @@ public class OptionsMenu : UnityEngine.MonoBehaviour
 		if ((!GlobalState.DoNetworking && RuntimeServices.ToBool(this.missionManager.GetLoadSaveLock()) && !RuntimeServices.ToBool(this.missionManager.GetRespawnStatus()))) {
 			if (UnityEngine.GUILayout.Button("Load Game", new UnityEngine.GUILayoutOption[0])) {
 				LoadSaveGame.selectLoadFile = true;
+				SaveUtil.Init();		// keeps the choice on a save of this episode's list
 			}
 			UnityEngine.GUILayout.Space(this.buttonVSpace);
 			// Saving is greyed out once the final journey is complete.

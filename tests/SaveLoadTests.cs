@@ -86,13 +86,18 @@ public class SaveLoadTests
 		Assert.Contains("button: Single Player", screens[4]);
 	}
 
-	// J04: with no save in the list Load and Delete do nothing; once the last save of the list is removed the choice moves
-	// to the one now last, whose removal is asked with Yes and No.
+	// J04: with no save in the list Load and Delete do nothing, also in game after Slough Creek's list was looked at; once
+	// the last save of the list is removed the choice moves to the one now last, whose removal is asked with Yes and No.
 	[Fact]
 	public void LoadWindowKeepsItsChoiceOnASave()
 	{
 		string empty = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Load\nclick Delete\nscreen\n");
 		Assert.DoesNotContain("Exception", empty);
+		Assert.DoesNotContain("window #786", empty);
+		empty = PlayerRun.Run(Menu + "click Slough Creek\nkey escape\n" + PlayerRun.Flyby + "click Close\nkey Options\n"
+			+ "click Load Game\nclick Load\nclick Delete\nscreen\n", null, Saves(PlayerRun.NewDataFolder(), "Two", "save=SaveGameFacade2\nsave.episode=WE_2\n"));
+		Assert.DoesNotContain("Exception", empty);
+		Assert.Contains("window #1 \"Load Game\"\n  scrollview\n  button: Cancel", empty);
 		Assert.DoesNotContain("window #786", empty);
 		string data = Saves(PlayerRun.NewDataFolder(), "Alpha", "save=SaveGameFacade\n", "Beta", "save=SaveGameFacade\n");
 		string removed = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Beta\nclick Delete\nclick Yes\nclick Delete\nscreen\n", null, data);
@@ -138,17 +143,23 @@ public class SaveLoadTests
 
 	// J02/J04/J38: the mated episode-1 save opens Slough Creek, whose list holds only such saves; it loads into the second
 	// map with the wolf, its stats and its mate and turns the tutorials back on. Saved there it is an episode-2 save, and
-	// loading that brings the wolf and the mate back where they were.
+	// loading that brings the wolf and the mate back where they were. A save that cannot be written (a folder holds its
+	// name) leaves the save window open.
 	[Fact]
 	public void MatedSaveGoesOnInTheSecondMapAndSavesThereAsEpisodeTwo()
 	{
 		string data = Saves(PlayerRun.NewDataFolder(), "Den", MatedGame.Value.save, "Alone", "save=SaveGameFacade\n");
+		Directory.CreateDirectory(Path.Combine(data, "Saves", "Dir.wolfquest"));
 		string output = PlayerRun.Run(Menu + "screen\nclick Slough Creek\nscreen\nclick Load\nframes 10\nobjects WolfPlayer(Clone)\n"
 			+ "click OK\nkey space\nframes 5\nclick OK\nclick Done\nkey Options\nclick Pack Stats\nscreen\nclick Done\nclick Resume Game\nhold Vertical 1 100\n"
-			+ "objects WolfPlayer(Clone)\nkey Options\nclick Save Game\ntype Two\nkey return\nclick Load Game\nscreen\nclick Two\nclick Load\n"
+			+ "objects WolfPlayer(Clone)\nkey Options\nclick Save Game\ntype Dir\nkey return\nframes 1\nscreen\nclick Cancel\n"
+			+ "click Save Game\ntype Two\nkey return\nclick Load Game\nscreen\nclick Two\nclick Load\n"
 			+ "frames 10\nobjects WolfMate(Clone)\nobjects WolfPlayer(Clone)\n", null, data);
 		string[] screens = output.Split("> screen");
-		Assert.DoesNotContain("Exception in OptionsMenu", output);
+		Assert.Contains("window #1 \"Save Game\"", screens[4]);
+		Assert.Contains("field #1 (SaveText): \"Dir\"", screens[4]);
+		int failed = output.IndexOf("> type Dir");
+		Assert.DoesNotContain("Exception in OptionsMenu", output.Remove(failed, output.IndexOf("> frames 1", failed) - failed));
 		Assert.DoesNotContain("(You must complete Amethyst Mountain", screens[1]);
 		Assert.Contains("button: Slough Creek\n", screens[1]);
 		Assert.Contains("button: Den", screens[2]);
@@ -160,8 +171,8 @@ public class SaveLoadTests
 		string two = File.ReadAllText(Path.Combine(data, "Saves", "Two.wolfquest"));
 		Assert.StartsWith("save=SaveGameFacade2\nsave.episode=WE_2\n", two);
 		Assert.Contains("save.pcData.mate.wolf.name=Luna\n", two);
-		Assert.Contains("button: Den", screens[4]);
-		Assert.Contains("button: Two", screens[4]);
+		Assert.Contains("button: Den", screens[5]);
+		Assert.Contains("button: Two", screens[5]);
 		string[] players = output.Split("> objects WolfPlayer(Clone)");
 		string mate = output.Substring(output.LastIndexOf("> objects WolfMate(Clone)"));
 		Assert.Contains("Load ep2 Two.wolfquest", players[2]);
