@@ -50,7 +50,7 @@ public class Cursor2D : MonoBehaviour {
 			float horizontal = (pauseKeyInput) ? 0 : Input.GetAxis("Horizontal");
 			
 			//since this axis is binary (no acceleration on key presses) this block forces the key contribution to go only  0<=x<=maxKeyForce
-			if ((horizontal < 0 && lastHorizontal < horizontal) || (horizontal > 0 && horizontal > lastHorizontal))
+			if ((horizontal < 0 && horizontal < lastHorizontal) || (horizontal > 0 && horizontal > lastHorizontal))
 				//restrict the key values to within bounds
 				horizontal=Mathf.Clamp(horizontal, -maxKeyForce, maxKeyForce);
 			//track the last turn for comparison

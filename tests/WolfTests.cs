@@ -26,14 +26,16 @@ public class WolfTests
 		return new float[] { Number(p[0]), Number(p[1]), Number(p[2]), Number(r[1]) };
 	}
 
-	// J14: Vertical trots forward and backs up, Shift stalks, Always Run gallops, the turn keys and the mouse turn in place
-	// until "," frees the cursor, Leap jumps ahead; the actions and the gait clips follow, and energy pays for the leap.
+	// J14: Vertical trots forward and backs up, Shift stalks, Always Run gallops, the turn keys (left as far as right) and the
+	// mouse turn in place until "," frees the cursor, Leap jumps ahead; the actions and the gait clips follow, and energy pays
+	// for the leap.
 	[Fact]
 	public void VerticalShiftAlwaysRunTurnKeysMouseAndLeapMoveTheWolf()
 	{
 		string[] parts = PlayerRun.Run(Play + "hold Vertical 1 50\n" + Wolf + "hold left shift 1 50 + Vertical 1 50\n" + Wolf
 			+ "key Always Run\nhold Vertical 1 50\n" + Wolf + "hold Vertical -1 50\n" + Wolf + "frames 5\nhold Horizontal 1 49\n" + Wolf
-			+ "hold Mouse X 1 20\n" + Wolf + "key ,\nhold Mouse X 1 20\n" + Wolf + "key ,\nkey Leap\nframes 10\n" + Wolf + "frames 60\n" + Wolf)
+			+ "hold Mouse X 1 20\n" + Wolf + "key ,\nhold Mouse X 1 20\n" + Wolf + "key ,\nkey Leap\nframes 10\n" + Wolf + "frames 60\n" + Wolf
+			+ "hold Horizontal -1 49\n" + Wolf)
 			.Split("> hold ");
 		Assert.DoesNotContain("Exception", string.Join("", parts));
 		float[] trot = Place(parts[1]), stalk = Place(parts[2]), gallop = Place(parts[3]), back = Place(parts[4]);
@@ -67,6 +69,8 @@ public class WolfTests
 		Assert.InRange(landed[0] - mouse[0], 4 * Math.Sin(heading) - 0.1, 4 * Math.Sin(heading) + 0.1);
 		Assert.InRange(landed[2] - mouse[2], 4 * Math.Cos(heading) - 0.1, 4 * Math.Cos(heading) + 0.1);
 		Assert.InRange(Number(Field(leap[1], "energy")), 84f, 86f);
+		// The left key turns back as far as the right one turned.
+		Assert.Equal(keys[3], (mouse[3] - Place(parts[8])[3] + 360) % 360, 1);
 	}
 
 	// J15: Howl plays its clip and sound and ends in Idle; Wag Tail wags; Bow is for multiplayer only.
