@@ -816,7 +816,7 @@ public class WolfWalker : MonoBehaviour {
 			}
 			if(!boid.Swimming){
 				if(!trotting)
-					localMovement = Mathf.Lerp(-1f, localMovement, phys.getEnergyFraction());
+					localMovement = Mathf.Lerp(0f, localMovement, phys.getEnergyFraction());
 				// While a bite holds on, forward input is forced to 1, so the wolf keeps pressing
 				// into the target.
 				if(isBiting())

@@ -205,15 +205,18 @@ public class WolfTests
 		Assert.InRange(Number(Field(parts[3], "energy")) - energy, 1.2f, 1.3f);
 	}
 
-	// J14: four standing leaps leave the wolf too tired to go forward; its energy comes back over time, and once over half
-	// it trots on.
+	// J14: four standing leaps tire the wolf below half its energy; it trots on at once all the same, 4 units a second, while
+	// its energy comes back.
 	[Fact]
 	public void TiredWolfGetsItsEnergyBackAndTrotsOn()
 	{
-		string output = PlayerRun.Run(Play + "key Leap\nframes 60\nkey Leap\nframes 60\nkey Leap\nframes 60\nkey Leap\nframes 60\n"
-			+ "hold Vertical 1 600\n" + Wolf);
-		Assert.Equal("Trot", Field(output, "currentAction"));
-		Assert.True(Place(output)[2] > 510);
+		string[] parts = PlayerRun.Run(Play + "key Leap\nframes 60\nkey Leap\nframes 60\nkey Leap\nframes 60\nkey Leap\nframes 60\n" + Wolf
+			+ "hold Vertical 1 50\n" + Wolf).Split("> objects WolfPlayer(Clone)");
+		float energy = Number(Field(parts[1], "energy"));
+		Assert.InRange(energy, 30f, 50f);
+		Assert.Equal("Trot", Field(parts[2], "currentAction"));
+		Assert.InRange(Place(parts[2])[2] - Place(parts[1])[2], 3.7f, 4.1f);
+		Assert.True(Number(Field(parts[2], "energy")) > energy);
 	}
 
 	public class DeathWatch : MonoBehaviour
