@@ -113,6 +113,7 @@ public class SocialController : MonoBehaviour
     public  bool                 isActive;
     private bool                 focus                = false;
     private bool                 statusWaiting        = false;
+    private bool                 statusChecking       = false;
     private bool                 strangerIsDead       = false;
     public  bool                 isRunning;
 
@@ -1383,6 +1384,7 @@ public class SocialController : MonoBehaviour
             if ( playing > 0 || animationLength >= 0 )
                 yield break;
         }
+        statusChecking = false;
         state = SocialState.Check;
     }
 
@@ -1538,6 +1540,10 @@ public class SocialController : MonoBehaviour
 
     public virtual void CheckStatus ()
     {
+        // One status coroutine a turn: Check is re-entered every frame while it waits.
+        if ( statusChecking )
+            return;
+        statusChecking = true;
         if ( missionType == SocialMissionType.Territorial )
         {
 			UnityEngine.Debug.Log("Check Territorial Status");

@@ -116,8 +116,8 @@ public class StrangerTests
 		Assert.Contains("label: You killed the stranger", output.Split("> screen")[1]);
 	}
 
-	// J22: Sage, a mild stranger, submits when threatened; threatened again she runs: "The wolf ran away", and she trots
-	// off south and is gone.
+	// J22: Sage, a mild stranger, submits when threatened; threatened again she runs: "The wolf ran away" (a win, once), and
+	// she trots off south and is gone.
 	[Fact]
 	public void ThreatenedTwiceTheMildStrangerSubmitsThenRunsAway()
 	{
@@ -126,6 +126,8 @@ public class StrangerTests
 		string[] screens = output.Split("> screen");
 		Assert.Contains("button: Stand over\n  button: Hold still\n  button: Look away\n  label: Crouch", screens[1]);
 		Assert.Contains("label: The wolf ran away", string.Join("", screens, 2, 20));
+		// Her leaving counts once as a win.
+		Assert.Equal(2, output.Split("event SELF_TE_WIN").Length);
 		Assert.Contains("no object named \"Stranger Wolf(Clone)\"", Object(output, "Stranger Wolf(Clone)"));
 	}
 
@@ -141,7 +143,7 @@ public class StrangerTests
 	}
 
 	// J22: courting offers the right gesture and a decoy; the decoy wins no heart, and a threat makes the dispersal wolf
-	// reject the wolf and leave.
+	// reject the wolf (the lost heart sounds once) and leave.
 	[Fact]
 	public void TheDecoyWinsNoHeartAndAThreatEndsTheCourtship()
 	{
@@ -153,6 +155,7 @@ public class StrangerTests
 		Assert.DoesNotContain("box: \n", screens[2]);
 		Assert.Contains("label: The wolf rejected you as a mate", string.Join("", screens, 3, 20));
 		Assert.Contains("lastOneShot = <lose heart>", Object(output, "Stranger Wolf(Clone)"));
+		Assert.Equal("1", Field(output, "oneShotCount", output.IndexOf("> objects Stranger Wolf(Clone)")));
 		Assert.Contains("no object named \"Stranger Wolf(Clone)\"", Object(output, "Stranger Wolf(Clone)", 2));
 	}
 
