@@ -1524,9 +1524,8 @@ public class WolfWalker : MonoBehaviour {
 		    		float amt = pupFeedAmount * Time.deltaTime / eating_Duration;
 		    		pup.Feed(amt * eating_Duration * 10);
 		    	
-		    		// Draws the reserve down by 0.33 per full feed. The exact == 0 test rarely
-		    		// holds, so most feeds end by time or by movement.
-		    		fsm.ExtraFood -= 0.33f * Time.deltaTime / eating_Duration;
+		    		// Draws the reserve down by 0.33 per full feed, stopping at 0, where the feed ends.
+		    		fsm.ExtraFood = Mathf.Max(0f, fsm.ExtraFood - 0.33f * Time.deltaTime / eating_Duration);
 		    	
 		    		yield return null;
 		    		

@@ -66,6 +66,16 @@ public class PupTests
 		Assert.DoesNotContain("+10", screens[4]);
 	}
 
+	// J21: with a tenth of the reserve left, F feeds the pup that tenth and stops as the reserve runs out at 0.
+	[Fact]
+	public void FeedingStopsWhenTheReserveRunsOut()
+	{
+		string output = Run(ToDot + "key f\nframes 110\nobjects Wolf Pup(Clone)\nobjects WolfPlayer(Clone)\n", null,
+			Save("80", "5").Replace("extraFood=1\n", "extraFood=0.1\n"));
+		Assert.Contains("ExtraFood = 0\n", Object(output, "WolfPlayer(Clone)"));
+		Assert.Contains("food = 6.6", Object(output, "Wolf Pup(Clone)"));
+	}
+
 	// J33, J21: the stats window lists the restored pups with their health and weight; a howl is answered by every pup in
 	// earshot and raises the pack's affinity. A name the filter changes comes back filtered for a second Done; the pups
 	// carry the names into the next save, which brings them back named, with what they had eaten and weighed.
