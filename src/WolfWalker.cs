@@ -1427,7 +1427,7 @@ public class WolfWalker : MonoBehaviour {
 				boid.SuspendMovementAnimation(true);
 				StartCoroutine(ChangeAction(WolfAction.Eat));
 
-				if(!phys.isFullHealth() || !phys.isFullEnergy() || fsm == null || fsm.ExtraFood < 1 || phys.wasDamaged() || localMovement > 0.0f || !(carcass.foodPoints > 0)){
+				if((!phys.isFullHealth() || !phys.isFullEnergy() || fsm == null || fsm.ExtraFood < 1 || phys.wasDamaged() || localMovement > 0.0f) && carcass.foodPoints > 0){
 		
 					//call to make the elk notice this action
 					creatureRoot.SendMessage("OnBitten", this.transform, SendMessageOptions.DontRequireReceiver);

@@ -157,6 +157,19 @@ public class WildlifeTests
 		Assert.InRange(bar, 15f, 35f);
 	}
 
+	// J20: a saved carcass with 5 food left beside a hungry wolf: Bite eats those 5, and the emptied carcass gives no more.
+	[Fact]
+	public void EmptiedCarcassFeedsNoMore()
+	{
+		string data = PlayerRun.Saves(PlayerRun.NewDataFolder(), "Hungry", PlayerRun.Ep1Save.Replace("health=100", "health=50")
+			.Replace("save.carcasses=0\n", "save.carcasses=1\nsave.carcasses.0=SaveGameFacade+Carcass\nsave.carcasses.0.location=UnityEngine.Vector3\n"
+			+ "save.carcasses.0.location.x=500\nsave.carcasses.0.location.z=502\nsave.carcasses.0.foodValue=5\n"));
+		string output = PlayerRun.Run("frames 3\nclick Single Player\nclick Amethyst Mountain\nclick Load\nframes 10\nclick OK\nkey space\nframes 200\n"
+			+ "click Close\nframes 100\nkey Bite\nframes 150\nobjects WolfPlayer(Clone)\n", null, data);
+		Assert.DoesNotContain("Exception", output);
+		Assert.InRange(Field(output.Substring(output.IndexOf("> objects WolfPlayer(Clone)")), "health"), 55f, 55.5f);
+	}
+
 	// J20 in multiplayer (hosting): Bite while walking on does not start eating, and walking on stops it; a full wolf's
 	// food is stored as extra food only in single player, so here it eats on with no "You're Full!".
 	[Fact]
