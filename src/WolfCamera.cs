@@ -263,9 +263,7 @@ public partial class WolfCamera : MonoBehaviour
 
         // load credits
         ScreenFade.singleton.LoadSmooth("Fade To Black", 5);
-        // MusicFSM.main is destroyed here and also in FinalJourneyFinished before this coroutine
-        // starts. Any later MusicFSM.main access in this method would run against a destroyed
-        // object.
+        // MusicFSM.main is destroyed here, once the spiral has no more use for it.
         UnityEngine.Object.Destroy(MusicFSM.main.gameObject);
 
         dialogs.StartCoroutine(dialogs.ShowDialog(17));
@@ -288,7 +286,6 @@ public partial class WolfCamera : MonoBehaviour
     {
         if (dialogText == "finalTriumph" && !spiralTriggered)
         {
-            Destroy(MusicFSM.main.gameObject);
             spiralTriggered = true;
             StartCoroutine(SpiralCamera(dialogText, currentMission));
         }
