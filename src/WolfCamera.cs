@@ -300,6 +300,7 @@ public partial class WolfCamera : MonoBehaviour
     public virtual void ReleaseCamera (BoidBase aggBoid)
     {
         cameraTargetIsOn = true;
+        frozenAggressor = null;
         if (aggBoid) 
         {
             ((Boid)aggBoid).SuspendMovementAnimation(false);
@@ -309,6 +310,9 @@ public partial class WolfCamera : MonoBehaviour
 
     private float threatCamSpeed = 5, threatCamReturnSpeed = 10, threatCamTravelFastDistance = 10, 
                   threatCamTravelFastSpeed = 20, threatCamEagleSpeed = 40;
+
+    // The boid aggressor a running threat cut holds frozen, for DisableScentView to release.
+    BoidBase frozenAggressor;
 
     public float predatorStopDistance = 3;
     public float predatorCamTimeout = 10;
@@ -336,6 +340,7 @@ public partial class WolfCamera : MonoBehaviour
 		BoidBase aggBoid = (BoidBase)agg.GetComponent(typeof(BoidBase));
 		
 		if (aggBoid){
+		    frozenAggressor = aggBoid;
 		    ((Boid)aggBoid).SuspendMovementAnimation(true);
             ((Boid)aggBoid).Suspend();
             ((Boid)aggBoid).DoIdle();
@@ -750,8 +755,11 @@ public partial class WolfCamera : MonoBehaviour
     public virtual void DisableScentView()
     {
         isScentDisabled = true;
-        // Stops any flyby or threat cut that is running before the scent view is forced off.
+        // Stops any flyby or threat cut that is running before the scent view is forced off, and
+        // hands the camera and any frozen aggressor back as their ends do.
         StopAllCoroutines();
+        flyingCamera = false;
+        ReleaseCamera(frozenAggressor);
         ToggleScentView(false);
         
         if (cameraTarget)
