@@ -351,7 +351,7 @@ public partial class WolfCamera : MonoBehaviour
 
         // Saves the target's offset from the player so that the target can be put back in the same
         // place after the cut.
-        Vector3 camRelativePosition = WolfWalker.singleton.transform.position - cameraTarget.position;
+        Vector3 camRelativePosition = cameraTarget.position - WolfWalker.singleton.transform.position;
         
         cameraTargetIsOn = false;
 
