@@ -419,8 +419,8 @@ public partial class WolfCamera : MonoBehaviour
 
         timer = 10;
         
-        // The second stage ends when the target comes within 0.7 of the aggressor, when the camera
-        // comes within predatorStopDistance, or after 10 seconds. Both distances start at 0 if the
+        // The second stage ends when the target comes within 0.7 of the point in front of the
+        // aggressor, when the camera comes within predatorStopDistance of it, or after 10 seconds. Both distances start at 0 if the
         // aggressor is gone, so the loop is skipped.
         while (targetDistance > 0.7f && distance > predatorStopDistance && timer > 0)
         {
@@ -455,10 +455,8 @@ public partial class WolfCamera : MonoBehaviour
                     cameras.position = new Vector3(cameras.position.x, cameraGroundY+1.2f, cameras.position.z);
 			    }
 
-                // Operator precedence adds the forward vector to the difference instead of
-                // subtracting it. The value is therefore not the distance to the point used in the
-                // move above.
-                distance = (cameras.position - agg.position + agg.TransformDirection(Vector3.forward)).magnitude;
+                // Measured to the same point in front of the aggressor that the move above heads for.
+                distance = (cameras.position - (agg.position + agg.TransformDirection(Vector3.forward))).magnitude;
 
                 if (!ignoreGround && distance > threatCamTravelFastDistance)
                     speed = threatCamTravelFastSpeed;
@@ -468,7 +466,7 @@ public partial class WolfCamera : MonoBehaviour
 
             cameras.LookAt(cameraTarget);
 
-            targetDistance = (cameraTarget.position - agg.position + agg.TransformDirection(Vector3.forward)).magnitude;
+            targetDistance = (cameraTarget.position - (agg.position + agg.TransformDirection(Vector3.forward))).magnitude;
 
             timer -= Time.deltaTime;
             yield return null;
