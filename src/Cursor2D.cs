@@ -79,11 +79,14 @@ public class Cursor2D : MonoBehaviour {
 				//don't place the cursor directly on the player
 				if (cursor.enabled == false && WolfWalker.singleton) {
 					Vector3 playerDist;
-					playerDist = position - WolfWalker.singleton.transform.position;
+					// The player's place on the screen, in pixels like position.
+					Vector3 playerPosition = Camera.main.WorldToScreenPoint(WolfWalker.singleton.transform.position);
+					playerPosition.z = position.z;
+					playerDist = position - playerPosition;
 					
-					// A position closer than 5 units is pushed out to exactly 5 units along the
+					// A position closer than 5 pixels is pushed out to exactly 5 pixels along the
 					// same direction.
-					if (playerDist.magnitude < 5) position = WolfWalker.singleton.transform.position + playerDist.normalized*5.0f;
+					if (playerDist.magnitude < 5) position = playerPosition + playerDist.normalized*5.0f;
 					
 				}
 			} else {
