@@ -128,6 +128,7 @@ public class SocialController : MonoBehaviour
     {
         if (startColl) startColl.SetActive (true);
         statusWaiting = false;
+        strangerIsDead = false;
         // Looks up the mission manager on every Init rather than caching it across encounters.
         // Init throws if no object named "MissionManager" exists.
         mission = (MissionFSM) GameObject.Find ("MissionManager").GetComponent ( typeof ( MissionFSM ) );
