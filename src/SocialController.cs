@@ -1730,7 +1730,7 @@ public class SocialController : MonoBehaviour
     public virtual void AggressiveAffiliativeAction ()
     {
         npcModel.animation.CrossFade ( "Idle", fadeTime, UnityEngine.PlayMode.StopAll );
-        ResetPlayerAnimations ();
+        ResetNpcAnimations ();
         npcActionHistory.Add ( SocialAction.Run );
         npcResults         = GetRunText ();
     }
