@@ -1263,7 +1263,7 @@ public class WolfWalker : MonoBehaviour {
 					idealBiteLength = minBiteLength;
 	
 				//set the action & apply initial damage
-				if(currentAction == WolfAction.Gallop || currentAction == WolfAction.Trot || currentAction != WolfAction.Stalk)
+				if(currentAction == WolfAction.Gallop || currentAction == WolfAction.Trot || currentAction == WolfAction.Stalk)
 					StartCoroutine(ChangeAction(WolfAction.GallopBite));
 				else
 					StartCoroutine(ChangeAction(WolfAction.Bite));
