@@ -50,7 +50,7 @@ public class Cursor2D : MonoBehaviour {
 			float horizontal = (pauseKeyInput) ? 0 : Input.GetAxis("Horizontal");
 			
 			//since this axis is binary (no acceleration on key presses) this block forces the key contribution to go only  0<=x<=maxKeyForce
-			if ((horizontal < 0 && lastHorizontal < horizontal) || (horizontal > 0 && horizontal > lastHorizontal))
+			if ((horizontal < 0 && horizontal < lastHorizontal) || (horizontal > 0 && horizontal > lastHorizontal))
 				//restrict the key values to within bounds
 				horizontal=Mathf.Clamp(horizontal, -maxKeyForce, maxKeyForce);
 			//track the last turn for comparison
@@ -79,11 +79,14 @@ public class Cursor2D : MonoBehaviour {
 				//don't place the cursor directly on the player
 				if (cursor.enabled == false && WolfWalker.singleton) {
 					Vector3 playerDist;
-					playerDist = position - WolfWalker.singleton.transform.position;
+					// The player's place on the screen, in pixels like position.
+					Vector3 playerPosition = Camera.main.WorldToScreenPoint(WolfWalker.singleton.transform.position);
+					playerPosition.z = position.z;
+					playerDist = position - playerPosition;
 					
-					// A position closer than 5 units is pushed out to exactly 5 units along the
+					// A position closer than 5 pixels is pushed out to exactly 5 pixels along the
 					// same direction.
-					if (playerDist.magnitude < 5) position = WolfWalker.singleton.transform.position + playerDist.normalized*5.0f;
+					if (playerDist.magnitude < 5) position = playerPosition + playerDist.normalized*5.0f;
 					
 				}
 			} else {

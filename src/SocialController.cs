@@ -113,6 +113,7 @@ public class SocialController : MonoBehaviour
     public  bool                 isActive;
     private bool                 focus                = false;
     private bool                 statusWaiting        = false;
+    private bool                 statusChecking       = false;
     private bool                 strangerIsDead       = false;
     public  bool                 isRunning;
 
@@ -127,6 +128,7 @@ public class SocialController : MonoBehaviour
     {
         if (startColl) startColl.SetActive (true);
         statusWaiting = false;
+        strangerIsDead = false;
         // Looks up the mission manager on every Init rather than caching it across encounters.
         // Init throws if no object named "MissionManager" exists.
         mission = (MissionFSM) GameObject.Find ("MissionManager").GetComponent ( typeof ( MissionFSM ) );
@@ -1383,6 +1385,7 @@ public class SocialController : MonoBehaviour
             if ( playing > 0 || animationLength >= 0 )
                 yield break;
         }
+        statusChecking = false;
         state = SocialState.Check;
     }
 
@@ -1538,6 +1541,10 @@ public class SocialController : MonoBehaviour
 
     public virtual void CheckStatus ()
     {
+        // One status coroutine a turn: Check is re-entered every frame while it waits.
+        if ( statusChecking )
+            return;
+        statusChecking = true;
         if ( missionType == SocialMissionType.Territorial )
         {
 			UnityEngine.Debug.Log("Check Territorial Status");
@@ -1723,7 +1730,7 @@ public class SocialController : MonoBehaviour
     public virtual void AggressiveAffiliativeAction ()
     {
         npcModel.animation.CrossFade ( "Idle", fadeTime, UnityEngine.PlayMode.StopAll );
-        ResetPlayerAnimations ();
+        ResetNpcAnimations ();
         npcActionHistory.Add ( SocialAction.Run );
         npcResults         = GetRunText ();
     }

@@ -263,9 +263,7 @@ public partial class WolfCamera : MonoBehaviour
 
         // load credits
         ScreenFade.singleton.LoadSmooth("Fade To Black", 5);
-        // MusicFSM.main is destroyed here and also in FinalJourneyFinished before this coroutine
-        // starts. Any later MusicFSM.main access in this method would run against a destroyed
-        // object.
+        // MusicFSM.main is destroyed here, once the spiral has no more use for it.
         UnityEngine.Object.Destroy(MusicFSM.main.gameObject);
 
         dialogs.StartCoroutine(dialogs.ShowDialog(17));
@@ -288,7 +286,6 @@ public partial class WolfCamera : MonoBehaviour
     {
         if (dialogText == "finalTriumph" && !spiralTriggered)
         {
-            Destroy(MusicFSM.main.gameObject);
             spiralTriggered = true;
             StartCoroutine(SpiralCamera(dialogText, currentMission));
         }
@@ -303,6 +300,7 @@ public partial class WolfCamera : MonoBehaviour
     public virtual void ReleaseCamera (BoidBase aggBoid)
     {
         cameraTargetIsOn = true;
+        frozenAggressor = null;
         if (aggBoid) 
         {
             ((Boid)aggBoid).SuspendMovementAnimation(false);
@@ -312,6 +310,9 @@ public partial class WolfCamera : MonoBehaviour
 
     private float threatCamSpeed = 5, threatCamReturnSpeed = 10, threatCamTravelFastDistance = 10, 
                   threatCamTravelFastSpeed = 20, threatCamEagleSpeed = 40;
+
+    // The boid aggressor a running threat cut holds frozen, for DisableScentView to release.
+    BoidBase frozenAggressor;
 
     public float predatorStopDistance = 3;
     public float predatorCamTimeout = 10;
@@ -339,6 +340,7 @@ public partial class WolfCamera : MonoBehaviour
 		BoidBase aggBoid = (BoidBase)agg.GetComponent(typeof(BoidBase));
 		
 		if (aggBoid){
+		    frozenAggressor = aggBoid;
 		    ((Boid)aggBoid).SuspendMovementAnimation(true);
             ((Boid)aggBoid).Suspend();
             ((Boid)aggBoid).DoIdle();
@@ -349,7 +351,7 @@ public partial class WolfCamera : MonoBehaviour
 
         // Saves the target's offset from the player so that the target can be put back in the same
         // place after the cut.
-        Vector3 camRelativePosition = WolfWalker.singleton.transform.position - cameraTarget.position;
+        Vector3 camRelativePosition = cameraTarget.position - WolfWalker.singleton.transform.position;
         
         cameraTargetIsOn = false;
 
@@ -417,8 +419,8 @@ public partial class WolfCamera : MonoBehaviour
 
         timer = 10;
         
-        // The second stage ends when the target comes within 0.7 of the aggressor, when the camera
-        // comes within predatorStopDistance, or after 10 seconds. Both distances start at 0 if the
+        // The second stage ends when the target comes within 0.7 of the point in front of the
+        // aggressor, when the camera comes within predatorStopDistance of it, or after 10 seconds. Both distances start at 0 if the
         // aggressor is gone, so the loop is skipped.
         while (targetDistance > 0.7f && distance > predatorStopDistance && timer > 0)
         {
@@ -453,10 +455,8 @@ public partial class WolfCamera : MonoBehaviour
                     cameras.position = new Vector3(cameras.position.x, cameraGroundY+1.2f, cameras.position.z);
 			    }
 
-                // Operator precedence adds the forward vector to the difference instead of
-                // subtracting it. The value is therefore not the distance to the point used in the
-                // move above.
-                distance = (cameras.position - agg.position + agg.TransformDirection(Vector3.forward)).magnitude;
+                // Measured to the same point in front of the aggressor that the move above heads for.
+                distance = (cameras.position - (agg.position + agg.TransformDirection(Vector3.forward))).magnitude;
 
                 if (!ignoreGround && distance > threatCamTravelFastDistance)
                     speed = threatCamTravelFastSpeed;
@@ -466,7 +466,7 @@ public partial class WolfCamera : MonoBehaviour
 
             cameras.LookAt(cameraTarget);
 
-            targetDistance = (cameraTarget.position - agg.position + agg.TransformDirection(Vector3.forward)).magnitude;
+            targetDistance = (cameraTarget.position - (agg.position + agg.TransformDirection(Vector3.forward))).magnitude;
 
             timer -= Time.deltaTime;
             yield return null;
@@ -753,8 +753,11 @@ public partial class WolfCamera : MonoBehaviour
     public virtual void DisableScentView()
     {
         isScentDisabled = true;
-        // Stops any flyby or threat cut that is running before the scent view is forced off.
+        // Stops any flyby or threat cut that is running before the scent view is forced off, and
+        // hands the camera and any frozen aggressor back as their ends do.
         StopAllCoroutines();
+        flyingCamera = false;
+        ReleaseCamera(frozenAggressor);
         ToggleScentView(false);
         
         if (cameraTarget)

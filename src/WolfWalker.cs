@@ -816,7 +816,7 @@ public class WolfWalker : MonoBehaviour {
 			}
 			if(!boid.Swimming){
 				if(!trotting)
-					localMovement = Mathf.Lerp(-1f, localMovement, phys.getEnergyFraction());
+					localMovement = Mathf.Lerp(0f, localMovement, phys.getEnergyFraction());
 				// While a bite holds on, forward input is forced to 1, so the wolf keeps pressing
 				// into the target.
 				if(isBiting())
@@ -1263,7 +1263,7 @@ public class WolfWalker : MonoBehaviour {
 					idealBiteLength = minBiteLength;
 	
 				//set the action & apply initial damage
-				if(currentAction == WolfAction.Gallop || currentAction == WolfAction.Trot || currentAction != WolfAction.Stalk)
+				if(currentAction == WolfAction.Gallop || currentAction == WolfAction.Trot || currentAction == WolfAction.Stalk)
 					StartCoroutine(ChangeAction(WolfAction.GallopBite));
 				else
 					StartCoroutine(ChangeAction(WolfAction.Bite));
@@ -1427,7 +1427,7 @@ public class WolfWalker : MonoBehaviour {
 				boid.SuspendMovementAnimation(true);
 				StartCoroutine(ChangeAction(WolfAction.Eat));
 
-				if(!phys.isFullHealth() || !phys.isFullEnergy() || fsm == null || fsm.ExtraFood < 1 || phys.wasDamaged() || localMovement > 0.0f || !(carcass.foodPoints > 0)){
+				if((!phys.isFullHealth() || !phys.isFullEnergy() || fsm == null || fsm.ExtraFood < 1 || phys.wasDamaged() || localMovement > 0.0f) && carcass.foodPoints > 0){
 		
 					//call to make the elk notice this action
 					creatureRoot.SendMessage("OnBitten", this.transform, SendMessageOptions.DontRequireReceiver);
@@ -1524,9 +1524,8 @@ public class WolfWalker : MonoBehaviour {
 		    		float amt = pupFeedAmount * Time.deltaTime / eating_Duration;
 		    		pup.Feed(amt * eating_Duration * 10);
 		    	
-		    		// Draws the reserve down by 0.33 per full feed. The exact == 0 test rarely
-		    		// holds, so most feeds end by time or by movement.
-		    		fsm.ExtraFood -= 0.33f * Time.deltaTime / eating_Duration;
+		    		// Draws the reserve down by 0.33 per full feed, stopping at 0, where the feed ends.
+		    		fsm.ExtraFood = Mathf.Max(0f, fsm.ExtraFood - 0.33f * Time.deltaTime / eating_Duration);
 		    	
 		    		yield return null;
 		    		
