@@ -273,8 +273,7 @@ public class JoinMultiplayerWindow : MonoBehaviour
                 GUILayout.BeginHorizontal();
                 GUILayout.BeginVertical();
 
-                // Rows are indexed by position in this polled array, so selectedGame can point at
-                // another host after the list refreshes.
+                // Rows are indexed by position in this polled array; a refresh clears selectedGame.
                 data = MasterServer.PollHostList();
 
                 // filter invalid game names //
@@ -512,9 +511,11 @@ public class JoinMultiplayerWindow : MonoBehaviour
                 {
                     MasterServer.ClearHostList();
                     MasterServer.RequestHostList(NetworkController.GameFilter());
-                    // Clearing the caches makes names be filtered again for the new host list.
+                    // Clearing the caches makes names be filtered again for the new host list, and
+                    // the selection is dropped, since the new list may hold other hosts or fewer.
                     roleIndexForHost = new Hashtable();
                     filtered = null;
+                    selectedGame = -1;
                 }
             }
             else

@@ -157,6 +157,28 @@ public class MultiplayerTests
 		Assert.Contains("window #9 \"Multiplayer Games\"", screens[3]);
 	}
 
+	// J09: a Refresh whose list comes back without the selected game selects none, so Join Selected Game joins nothing
+	// and the window stays. The joiner's host list, a pipe in its own data folder, gives the hosted game once and is then
+	// gone, so the Refresh finds no games, as when the host has left.
+	[Fact]
+	public void RefreshWithoutTheSelectedGameSelectsNone()
+	{
+		string master = MasterServer(), file = master.Substring(master.IndexOf('=') + 1), data = PlayerRun.NewDataFolder(), pipe = Path.Combine(data, "masterserver.txt");
+		System.Diagnostics.Process.Start("mkfifo", pipe).WaitForExit();
+		string output;
+		using (var p = PlayerRun.Start(Host + "frames 100000\n", null, null, false, null, null, master))
+		{
+			for (int i = 0; i < 300 && !(File.Exists(file) && File.ReadAllText(file).Length > 0); i++) Thread.Sleep(50);
+			string listed = File.ReadAllText(file);
+			new Thread(() => { using (var w = new StreamWriter(new FileStream(pipe, FileMode.Open, FileAccess.Write))) { w.Write(listed); w.Flush(); File.Delete(pipe); } })
+				{ IsBackground = true }.Start();
+			output = PlayerRun.Run(Lobby + "click Join Open Game\nclick Wolfden\ntype 1 Luna\ntype 2 moonrise\nclick Refresh\nclick Join Selected Game\nscreen\n", null, data);
+			p.Kill(true);
+		}
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("window #7 \"Join an Open Multiplayer Game\"", output.Substring(output.LastIndexOf("> screen")));
+	}
+
 	// J09: a private game is found by its exact name only; a wrong pack password fails after the load with dialog 10,
 	// whose OK returns to the lobby.
 	[Fact]
