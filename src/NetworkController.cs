@@ -43,6 +43,7 @@ public class NetworkController : MonoBehaviour {
 	public static string gameName ;
 	public int 			registerMSFrequencyInSecs = 120 ;
 	private bool 		doRegistration ;
+	private int 		registrationStops ; // counts StopRegister calls, so a loop from before a stop ends
 	public int 			maxPlayers ;
     public static string password = string.Empty;
 	public static string localWolfName	;
@@ -103,9 +104,10 @@ public class NetworkController : MonoBehaviour {
 
 	//--------------------------------------------------------------------------------
 	public IEnumerator ReRegister ( string gameType, string gameName, string parameters ) {
-		// The loop reads the flag on main, so a StopRegister call on main ends it after the
-		// current wait.
-		while ( ( (NetworkController) main ).doRegistration ) {
+		// The loop reads the flag and the stop count on main, so a StopRegister call on main ends
+		// it after the current wait, even when a later StartRegister sets the flag again.
+		int stops = ( (NetworkController) main ).registrationStops ;
+		while ( ( (NetworkController) main ).doRegistration && stops == ( (NetworkController) main ).registrationStops ) {
 			MasterServer.RegisterHost( gameType, gameName, parameters ) ;		
 			print ( "Re-registering host at " + Time.time ) ;
 			// Registration is repeated every registerMSFrequencyInSecs (120 s by default) so the
@@ -131,6 +133,8 @@ public class NetworkController : MonoBehaviour {
 			print ( "Stopping MS re-registration at " + Time.time ) ;
 			doRegistration = false ;
 		} // if
+		// Stopping by name does not reach the loop started from its enumerator; the count does.
+		++registrationStops ;
 		StopCoroutine( "ReRegister" ) ;
 	} // StopRegister
 

@@ -121,6 +121,19 @@ public class MultiplayerTests
 		}
 	}
 
+	// J08, J11: a host that leaves through the options menu and hosts again keeps only the new game listed: just before
+	// the new game's first re-registration (120 s), the first game's re-registration has not put it back in the list.
+	[Fact]
+	public void HostingAgainKeepsOnlyTheNewGameListed()
+	{
+		string data = PlayerRun.NewDataFolder();
+		PlayerRun.Run(Host + "click OK\nclick Close\nkey Options\nclick New Game\nframes 5\n" + Host.Substring(Lobby.Length).Replace("Wolfden", "Pinecrest")
+			+ "frames 5850\n", null, data);
+		string listed = File.ReadAllText(Path.Combine(data, "masterserver.txt"));
+		Assert.Contains("\tPinecrest\t", listed);
+		Assert.DoesNotContain("Wolfden", listed);
+	}
+
 	// J08, J10: a failed connection test offers a retest; the game name must be one clean word; an unknown login shows
 	// dialog 9 and the form again, a sign-in service that cannot answer dialog 12.
 	[Fact]
