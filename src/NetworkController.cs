@@ -445,8 +445,9 @@ public class NetworkController : MonoBehaviour {
 		// Encode a string for server to let clients know semantics
 		int t = Splash.timeOfDaySelection ;
 		int loc = mainGameLevel ;
-		// The field order and prefixes must match the parser in StartClientConnection.
-		string s = "T:" + t + ";name:" + NetworkValidation_.GetForumName() + ";CM:" + Splash.chatTypeSelection + ";loc:" + loc ;
+		// The field order and prefixes must match the parser in StartClientConnection. A private
+		// game publishes an empty user name.
+		string s = "T:" + t + ";name:" + ( privateFlag ? string.Empty : NetworkValidation_.GetForumName() ) + ";CM:" + Splash.chatTypeSelection + ";loc:" + loc ;
 		Debug.Log ( "encoded params: " + s ) ;
 		return s ;
 	} // EncodeGameParams

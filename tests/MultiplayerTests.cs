@@ -192,14 +192,16 @@ public class MultiplayerTests
 		Assert.Contains("window #7 \"Join an Open Multiplayer Game\"", output.Substring(output.LastIndexOf("> screen")));
 	}
 
-	// J09: a private game is found by its exact name only; a wrong pack password fails after the load with dialog 10,
-	// whose OK returns to the lobby.
+	// J08, J09: a private game is listed without its host's user name and is found by its exact name only; a wrong pack
+	// password fails after the load with dialog 10, whose OK returns to the lobby.
 	[Fact]
 	public void PrivateGameWithAWrongPackPasswordReturnsToTheLobby()
 	{
 		string host = Lobby + "click New Private Game\nclick Amethyst Mountain\ntype 2 Secret\ntype 3 Ranger\ntype 4 howl2009\ntype 5 bone\nclick Start Game\nframes 100\n";
-		string[] screens = HostAndJoin(host, Lobby + "click Join Private Game\nframes 2\ntype 1 secret\ntype 2 bone\ntype 3 Luna\ntype 4 moonrise\nclick Join Game\nscreen\n"
-			+ "type 1 Secret\ntype 2 fang\nclick Join Game\nframes 100\nscreen\nclick OK\nframes 5\nscreen\n")[0].Split("> screen");
+		string[] runs = HostAndJoin(host, Lobby + "click Join Private Game\nframes 2\ntype 1 secret\ntype 2 bone\ntype 3 Luna\ntype 4 moonrise\nclick Join Game\nscreen\n"
+			+ "type 1 Secret\ntype 2 fang\nclick Join Game\nframes 100\nscreen\nclick OK\nframes 5\nscreen\n");
+		Assert.Contains("encoded params: T:1;name:;CM:phrase;loc:1\n", runs[1]);
+		string[] screens = runs[0].Split("> screen");
 		Assert.Contains("label: That game name and password cannot be found. Please try again", screens[1]);
 		Assert.Contains("Could not connect to server: InvalidPassword", screens[2]);
 		Assert.Contains("label: Wrong Password", screens[2]);
