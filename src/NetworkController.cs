@@ -630,12 +630,12 @@ public class NetworkController : MonoBehaviour {
 	//--------------------------------------------------------------------------------
 	[ RPC ]
 	public void OnRegisterClientData ( NetworkPlayer player, string nm, string username ) {
-		if ( privateFlag ) 
+		if ( System.String.IsNullOrEmpty( username ) ) 
 			PrintLine( "Player with user name " + nm + " has entered" ) ;
 		else {
 			PrintLine( "Player with user name " + nm + " has entered" ) ;
-			// Only public players reserve their user name in the lexicon. The wolf name is always
-			// added.
+			// Only public players, who send their user name, reserve it in the lexicon. The wolf
+			// name is always added.
 			Lexicon.AddEntry( username ) ;	// Master server can reserve a username by logging in, so prevent multiple wolves
 			Lexicon.AddName( username ) ;	// named after username.
 		} // if

@@ -249,6 +249,7 @@ public class Splash : MonoBehaviour
 		// Raised while assets are pulled from the bundle, then restored to Normal near the end.
 		Application.backgroundLoadingPriority = ThreadPriority.High;
 		
+		// The first asset sets lexiconInit; a later one that is missing clears it for good.
 		onlineLexicon = (TextAsset) resourceFile.Load("badwords", typeof(TextAsset));
 		if (onlineLexicon){
 			Lexicon.PopulateBadWords(onlineLexicon.text); 
@@ -260,7 +261,6 @@ public class Splash : MonoBehaviour
 		onlineLexicon = (TextAsset) resourceFile.Load("lexicon", typeof(TextAsset));
 		if (onlineLexicon){
 			Lexicon.Populate(onlineLexicon.text); 
-			lexiconInit		= true;
 		} else {
 			print ("Lexicon not found. Can't start mp game");
 			lexiconInit = false;
@@ -268,7 +268,6 @@ public class Splash : MonoBehaviour
 		onlineLexicon = (TextAsset) resourceFile.Load("phraseChat", typeof(TextAsset));
 		if (onlineLexicon){
 			ChatPhrasesModel.Populate(onlineLexicon.text); 
-			lexiconInit		= true;
 		} else {
 			print ("Lexicon not found. Can't start mp game");
 			lexiconInit = false;
@@ -277,7 +276,6 @@ public class Splash : MonoBehaviour
 		onlineLexicon = (TextAsset) resourceFile.Load("MP Rules", typeof(TextAsset));
 		if (onlineLexicon){
 			RulesGUI.TextToShow = onlineLexicon.text;
-			lexiconInit = true;
 		} else {
 			print ("Lexicon not found. Can't start mp game");
 			lexiconInit = false;

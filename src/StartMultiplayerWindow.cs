@@ -345,7 +345,7 @@ public class StartMultiplayerWindow : MonoBehaviour
 		GUILayout.Space(10f);
 		if (GUILayout.Button("Start Game") || (Event.current.keyCode == KeyCode.Return && Event.current.type == EventType.KeyUp))
 		{
-			if ((privateFlag && password == string.Empty) || (!privateFlag && forumPassword == string.Empty))
+			if (forumPassword == string.Empty || (privateFlag && password == string.Empty))
 			{
 				passRemind = "<-- Don't forget to enter your password!";
 			}
