@@ -43,6 +43,7 @@ public class NetworkController : MonoBehaviour {
 	public static string gameName ;
 	public int 			registerMSFrequencyInSecs = 120 ;
 	private bool 		doRegistration ;
+	private int 		registrationStops ; // counts StopRegister calls, so a loop from before a stop ends
 	public int 			maxPlayers ;
     public static string password = string.Empty;
 	public static string localWolfName	;
@@ -103,9 +104,10 @@ public class NetworkController : MonoBehaviour {
 
 	//--------------------------------------------------------------------------------
 	public IEnumerator ReRegister ( string gameType, string gameName, string parameters ) {
-		// The loop reads the flag on main, so a StopRegister call on main ends it after the
-		// current wait.
-		while ( ( (NetworkController) main ).doRegistration ) {
+		// The loop reads the flag and the stop count on main, so a StopRegister call on main ends
+		// it after the current wait, even when a later StartRegister sets the flag again.
+		int stops = ( (NetworkController) main ).registrationStops ;
+		while ( ( (NetworkController) main ).doRegistration && stops == ( (NetworkController) main ).registrationStops ) {
 			MasterServer.RegisterHost( gameType, gameName, parameters ) ;		
 			print ( "Re-registering host at " + Time.time ) ;
 			// Registration is repeated every registerMSFrequencyInSecs (120 s by default) so the
@@ -131,6 +133,8 @@ public class NetworkController : MonoBehaviour {
 			print ( "Stopping MS re-registration at " + Time.time ) ;
 			doRegistration = false ;
 		} // if
+		// Stopping by name does not reach the loop started from its enumerator; the count does.
+		++registrationStops ;
 		StopCoroutine( "ReRegister" ) ;
 	} // StopRegister
 
@@ -441,8 +445,9 @@ public class NetworkController : MonoBehaviour {
 		// Encode a string for server to let clients know semantics
 		int t = Splash.timeOfDaySelection ;
 		int loc = mainGameLevel ;
-		// The field order and prefixes must match the parser in StartClientConnection.
-		string s = "T:" + t + ";name:" + NetworkValidation_.GetForumName() + ";CM:" + Splash.chatTypeSelection + ";loc:" + loc ;
+		// The field order and prefixes must match the parser in StartClientConnection. A private
+		// game publishes an empty user name.
+		string s = "T:" + t + ";name:" + ( privateFlag ? string.Empty : NetworkValidation_.GetForumName() ) + ";CM:" + Splash.chatTypeSelection + ";loc:" + loc ;
 		Debug.Log ( "encoded params: " + s ) ;
 		return s ;
 	} // EncodeGameParams
@@ -625,12 +630,12 @@ public class NetworkController : MonoBehaviour {
 	//--------------------------------------------------------------------------------
 	[ RPC ]
 	public void OnRegisterClientData ( NetworkPlayer player, string nm, string username ) {
-		if ( privateFlag ) 
+		if ( System.String.IsNullOrEmpty( username ) ) 
 			PrintLine( "Player with user name " + nm + " has entered" ) ;
 		else {
 			PrintLine( "Player with user name " + nm + " has entered" ) ;
-			// Only public players reserve their user name in the lexicon. The wolf name is always
-			// added.
+			// Only public players, who send their user name, reserve it in the lexicon. The wolf
+			// name is always added.
 			Lexicon.AddEntry( username ) ;	// Master server can reserve a username by logging in, so prevent multiple wolves
 			Lexicon.AddName( username ) ;	// named after username.
 		} // if

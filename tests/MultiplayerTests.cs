@@ -121,6 +121,19 @@ public class MultiplayerTests
 		}
 	}
 
+	// J08, J11: a host that leaves through the options menu and hosts again keeps only the new game listed: just before
+	// the new game's first re-registration (120 s), the first game's re-registration has not put it back in the list.
+	[Fact]
+	public void HostingAgainKeepsOnlyTheNewGameListed()
+	{
+		string data = PlayerRun.NewDataFolder();
+		PlayerRun.Run(Host + "click OK\nclick Close\nkey Options\nclick New Game\nframes 5\n" + Host.Substring(Lobby.Length).Replace("Wolfden", "Pinecrest")
+			+ "frames 5850\n", null, data);
+		string listed = File.ReadAllText(Path.Combine(data, "masterserver.txt"));
+		Assert.Contains("\tPinecrest\t", listed);
+		Assert.DoesNotContain("Wolfden", listed);
+	}
+
 	// J08, J10: a failed connection test offers a retest; the game name must be one clean word; an unknown login shows
 	// dialog 9 and the form again, a sign-in service that cannot answer dialog 12.
 	[Fact]
@@ -157,14 +170,38 @@ public class MultiplayerTests
 		Assert.Contains("window #9 \"Multiplayer Games\"", screens[3]);
 	}
 
-	// J09: a private game is found by its exact name only; a wrong pack password fails after the load with dialog 10,
-	// whose OK returns to the lobby.
+	// J09: a Refresh whose list comes back without the selected game selects none, so Join Selected Game joins nothing
+	// and the window stays. The joiner's host list, a pipe in its own data folder, gives the hosted game once and is then
+	// gone, so the Refresh finds no games, as when the host has left.
+	[Fact]
+	public void RefreshWithoutTheSelectedGameSelectsNone()
+	{
+		string master = MasterServer(), file = master.Substring(master.IndexOf('=') + 1), data = PlayerRun.NewDataFolder(), pipe = Path.Combine(data, "masterserver.txt");
+		System.Diagnostics.Process.Start("mkfifo", pipe).WaitForExit();
+		string output;
+		using (var p = PlayerRun.Start(Host + "frames 100000\n", null, null, false, null, null, master))
+		{
+			for (int i = 0; i < 300 && !(File.Exists(file) && File.ReadAllText(file).Length > 0); i++) Thread.Sleep(50);
+			string listed = File.ReadAllText(file);
+			new Thread(() => { using (var w = new StreamWriter(new FileStream(pipe, FileMode.Open, FileAccess.Write))) { w.Write(listed); w.Flush(); File.Delete(pipe); } })
+				{ IsBackground = true }.Start();
+			output = PlayerRun.Run(Lobby + "click Join Open Game\nclick Wolfden\ntype 1 Luna\ntype 2 moonrise\nclick Refresh\nclick Join Selected Game\nscreen\n", null, data);
+			p.Kill(true);
+		}
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("window #7 \"Join an Open Multiplayer Game\"", output.Substring(output.LastIndexOf("> screen")));
+	}
+
+	// J08, J09: a private game is listed without its host's user name and is found by its exact name only; a wrong pack
+	// password fails after the load with dialog 10, whose OK returns to the lobby.
 	[Fact]
 	public void PrivateGameWithAWrongPackPasswordReturnsToTheLobby()
 	{
 		string host = Lobby + "click New Private Game\nclick Amethyst Mountain\ntype 2 Secret\ntype 3 Ranger\ntype 4 howl2009\ntype 5 bone\nclick Start Game\nframes 100\n";
-		string[] screens = HostAndJoin(host, Lobby + "click Join Private Game\nframes 2\ntype 1 secret\ntype 2 bone\ntype 3 Luna\ntype 4 moonrise\nclick Join Game\nscreen\n"
-			+ "type 1 Secret\ntype 2 fang\nclick Join Game\nframes 100\nscreen\nclick OK\nframes 5\nscreen\n")[0].Split("> screen");
+		string[] runs = HostAndJoin(host, Lobby + "click Join Private Game\nframes 2\ntype 1 secret\ntype 2 bone\ntype 3 Luna\ntype 4 moonrise\nclick Join Game\nscreen\n"
+			+ "type 1 Secret\ntype 2 fang\nclick Join Game\nframes 100\nscreen\nclick OK\nframes 5\nscreen\n");
+		Assert.Contains("encoded params: T:1;name:;CM:phrase;loc:1\n", runs[1]);
+		string[] screens = runs[0].Split("> screen");
 		Assert.Contains("label: That game name and password cannot be found. Please try again", screens[1]);
 		Assert.Contains("Could not connect to server: InvalidPassword", screens[2]);
 		Assert.Contains("label: Wrong Password", screens[2]);
