@@ -279,7 +279,8 @@ public class TimeOfDayManager : MonoBehaviour {
 			if(thePrecip) {
 				cc.enabled = true;
 				// Save off current settings (only time we'd do this is entering precipitation weather states)
-				SaveCurrentChannels(cc);
+				if(!hasSaved)
+					SaveCurrentChannels(cc);
 				// Fade things out (down & up)
 				StartCoroutine(WeatherFader.Main.FadeChannel(3, cc.redChannel, cc.greenChannel, cc.blueChannel, cc.zCurve, cc.depthRedChannel, cc.depthGreenChannel, cc.depthBlueChannel,
 																			theTimeOfDay.weatherColorCorrex.redChannel, theTimeOfDay.weatherColorCorrex.greenChannel, theTimeOfDay.weatherColorCorrex.blueChannel,

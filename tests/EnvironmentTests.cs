@@ -32,7 +32,7 @@ public class EnvironmentTests
 	}
 
 	// J34: the afternoon sun and fog at the start; the weather brings rain at the camera, a dimmer sun, colour correction
-	// and "No Scent" in the scent view; when it clears the light comes back and the correction goes off.
+	// and "No Scent" in the scent view; when it clears the light and the camera's own curves come back and the correction goes off.
 	[Fact]
 	public void RainComesAndGoesWithItsLightAndColourCorrection()
 	{
@@ -52,12 +52,12 @@ public class EnvironmentTests
 		Assert.Contains("Precipitation (500.0, 0.4, 500.0)", chunks[rain]);
 		Assert.Contains("color = RGBA(0.750, 0.750, 0.750, 1.000)\n    intensity = 0.25\n", chunks[rain]);
 		Assert.Contains("ambientLight = RGBA(0.300, 0.300, 0.300, 1.000)", chunks[rain]);
-		Assert.Contains("  ColorCorrectionCurves\n", chunks[rain]);
+		Assert.Contains("  ColorCorrectionCurves\n    redChannel = curve (0, 0) (1, 0.8)\n", chunks[rain]);
 		Assert.Contains("box: No Scent", chunks[rain]);
 		int clear = Array.FindIndex(chunks, rain, c => c.Contains("isWeather = False"));
 		Assert.True(clear > rain);
 		Assert.Contains("color = RGBA(1.000, 1.000, 1.000, 1.000)\n    intensity = 0.5\n", chunks[clear]);
-		Assert.Contains("ColorCorrectionCurves [disabled]", chunks[clear]);
+		Assert.Contains("ColorCorrectionCurves [disabled]\n    redChannel = curve (0, 0) (1, 1)\n", chunks[clear]);
 		Assert.Contains("rotation (50.0, 155.0, 0.0)", Object(chunks[clear], "Sun"));
 	}
 

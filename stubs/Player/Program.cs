@@ -163,6 +163,13 @@ public static class Program
 		if (v is UnityEngine.Object) return (UnityEngine.Object)v ? "<" + ((UnityEngine.Object)v).name + ">" : "null";
 		if (v == null) return "null";
 		if (v is string) return "\"" + ((string)v).Replace("\n", "\\n") + "\"";
+		// A curve shows its keys as (time, value), so a colour correction's curves can be told apart.
+		if (v is AnimationCurve)
+		{
+			string keys = "curve";
+			foreach (Keyframe k in ((AnimationCurve)v).keys) keys += " (" + k.time.ToString(Inv) + ", " + k.value.ToString(Inv) + ")";
+			return keys;
+		}
 		if (v is ICollection) return v.GetType().Name + " (" + ((ICollection)v).Count + ")";
 		if (v is IFormattable) return ((IFormattable)v).ToString(null, Inv);
 		return v.ToString();
