@@ -194,7 +194,10 @@ public virtual  bool  SetWater(int mode  )
 if( !Application.isPlaying ) {
 return  false;
 }
-// Find returns null when "Water Features" is absent, so this line needs that object in the scene.
+// A scene without "Water Features" has no water to set.
+if( !this.isWater() ) {
+return  false;
+}
 var oo = GameObject.Find( "Water Features" ).GetComponent( "WaterManager" );
 if( oo == null ) {
 return  false;
