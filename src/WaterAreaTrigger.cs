@@ -102,10 +102,7 @@ public virtual IEnumerator OnTriggerExit (Collider coll)
 		theRenderer.enabled = waterMgr.alwaysRender;
 		isActive = false;
 
-		if ( waterMgr.forceFlat )
-			yield break;
-
-		if ( waterMgr.alwaysRender && water.m_WaterMode != Water.WaterMode.Simple )
+		if ( !waterMgr.forceFlat && waterMgr.alwaysRender && water.m_WaterMode != Water.WaterMode.Simple )
 		{
 			water.m_WaterMode = Water.WaterMode.Simple;
 			if (!waterMgr.isMoving)
@@ -117,7 +114,8 @@ public virtual IEnumerator OnTriggerExit (Collider coll)
 		if (coll.transform.tag == "Player")
 		{
 			isRendererEnabled = true;
-			ReplaceWaterController.Main.RemoveBy(transform);
+			if (ReplaceWaterController.Main)
+				ReplaceWaterController.Main.RemoveBy(transform);
 		}
 	}
 }
