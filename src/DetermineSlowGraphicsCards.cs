@@ -91,7 +91,7 @@ public class DetermineSlowGraphicsCards : MonoBehaviour {
 
 		lowerDetail = false;
 		
-		if (!shaderDetectFragmentPrograms.isSupported) {
+		if (shaderDetectFragmentPrograms && !shaderDetectFragmentPrograms.isSupported) {
 			Debug.Log("Old graphics card detected");
 			lowerDetail = true;
 		}
