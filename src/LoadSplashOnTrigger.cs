@@ -24,8 +24,10 @@ CattleExitMessage.Instantiate( "Do you want to leave the cattle ranch and return
 
 public virtual void  OnTriggerExit( Collider coll  )
 {
-// Any collider leaving clears the guard, so the prompt can appear again on the next entry.
+// Only the collider that opened the prompt clears the guard when it leaves, so the prompt can appear again on its next entry.
+if( coll == this.trig ) {
 this.trig = null;
+}
 }
 
 public static void  LoadSplash( CattleExitMessage go  )
