@@ -82,7 +82,7 @@ public class TerritoryQuality : MonoBehaviour
             // Framing adds a 10-unit margin, e.g. radius 40 gives orthographic size 50.
             mapCam.orthographicSize = dt.Radius + 10;
 
-            if (!WolfWalker.singleton) yield return null;
+            while (!WolfWalker.singleton) yield return null;
             mapMarker = transform.Find("TerritoryMinimapMarker").transform;
             player = WolfWalker.singleton.gameObject.transform;
             if (mapMarker)
