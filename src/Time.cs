@@ -22,6 +22,7 @@ public class TimeOfDayManager : MonoBehaviour {
 	public static bool setTimeOnLoad = false;
 	public static DayTime timeToLoad;
 	public TimeOfDay lastTimeOfDay;
+	public bool lastPrecip;
 	
 	public bool hasSaved = false;
 	public AnimationCurve saved_redChannel;
@@ -210,14 +211,15 @@ public class TimeOfDayManager : MonoBehaviour {
 			lightmaps[i] = data;
 		}
 		// Check if moving to a new LM (time of day -or- weather change)
-		if(WeatherFader.Main && (GetTimeOfDayFromDayTime(theDayTime) == lastTimeOfDay)) {
+		if(WeatherFader.Main && (GetTimeOfDayFromDayTime(theDayTime) == lastTimeOfDay) && thePrecip == lastPrecip) {
 			// This flags indoor levels to skip trying to load lightmaps through this method
 		}
 		else
 			LightmapSettings.lightmaps = lightmaps;
 		
-		// Remembered so the next call can tell whether the time of day actually changed.
+		// Remembered so the next call can tell whether the time of day or the weather actually changed.
 		lastTimeOfDay = GetTimeOfDayFromDayTime(theDayTime);
+		lastPrecip = thePrecip;
 	}
 	
 	public virtual void SetSkybox(DayTime theDayTime, bool thePrecip) {
