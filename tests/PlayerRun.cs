@@ -8,6 +8,8 @@ public static class PlayerRun
 	// From the main menu a new game into the first map, up to its opening dialog; then past the dialog and the flyby.
 	public const string NewGame = "frames 3\nclick Single Player\nclick New Game\ntype Grey\nkey return\nframes 10\n";
 	public const string Flyby = NewGame + "click OK\nkey space\nframes 200\n";
+	// From the main menu the first map's saved game (the only one in the data folder) loaded, past its opening dialog.
+	public const string LoadSave = "frames 3\nclick Single Player\nclick Amethyst Mountain\nclick Load\nframes 10\nclick OK\nkey space\n";
 	// With seed 1 (StrangerTests): past the legend, turned south into the stranger area and met by Ash at the arena.
 	public const string Play = Flyby + "click Close\n";
 	public const string Meet = Play + "hold Mouse X 1 36\nhold Vertical 1 350\n";

@@ -123,7 +123,7 @@ public class SaveLoadTests
 		var (saved, data, save) = MatedGame.Value;
 		string path = Path.Combine(data, "Saves", "Den.wolfquest");
 		File.WriteAllText(path, save.Replace("name=Flint\nsave.strangerWolves.2.isAlive=True", "name=Flint\nsave.strangerWolves.2.isAlive=False"));
-		string loaded = PlayerRun.Run(Menu + "click Amethyst Mountain\nclick Load\nframes 10\nclick OK\nkey space\nframes 5\nclick Close\n"
+		string loaded = PlayerRun.Run(PlayerRun.LoadSave + "frames 5\nclick Close\n"
 			+ "hold Vertical 1 100\nobjects WolfMate(Clone)\nobjects WolfPlayer(Clone)\nkey Options\nclick Pack Stats\nscreen\nclick Done\n"
 			+ "click Save Game\ntype Later\nkey return\n", null, data);
 		Assert.DoesNotContain("Exception", loaded);

@@ -170,7 +170,7 @@ public class StrangerTests
 			dead += "save.strangerWolves." + i + "=SaveGameFacade+StrangerWolf\nsave.strangerWolves." + i + ".packName=Ridge%20Pack\n"
 				+ "save.strangerWolves." + i + ".name=" + names[i] + "\nsave.strangerWolves." + i + ".isAlive=False\n";
 		string data = Saves(NewDataFolder(), "Pack", Ep1Save.Replace("save.strangerWolves=0\n", dead));
-		string output = PlayerRun.Run("frames 3\nclick Single Player\nclick Amethyst Mountain\nclick Load\nframes 10\nclick OK\nkey space\nframes 5\n"
+		string output = PlayerRun.Run(PlayerRun.LoadSave + "frames 5\n"
 			+ "click Close\nhold Mouse X 1 36\nhold Vertical 1 350\nobjects Stranger Wolf(Clone)\nscreen\n", null, data);
 		Assert.DoesNotContain("Exception", output);
 		string stranger = Object(output, "Stranger Wolf(Clone)");

@@ -167,7 +167,7 @@ public class WildlifeTests
 		string data = PlayerRun.Saves(PlayerRun.NewDataFolder(), "Hungry", PlayerRun.Ep1Save.Replace("health=100", "health=50")
 			.Replace("save.carcasses=0\n", "save.carcasses=1\nsave.carcasses.0=SaveGameFacade+Carcass\nsave.carcasses.0.location=UnityEngine.Vector3\n"
 			+ "save.carcasses.0.location.x=500\nsave.carcasses.0.location.z=502\nsave.carcasses.0.foodValue=5\n"));
-		string output = PlayerRun.Run("frames 3\nclick Single Player\nclick Amethyst Mountain\nclick Load\nframes 10\nclick OK\nkey space\nframes 200\n"
+		string output = PlayerRun.Run(PlayerRun.LoadSave + "frames 200\n"
 			+ "click Close\nframes 100\nkey Bite\nframes 150\nobjects WolfPlayer(Clone)\n", null, data);
 		Assert.DoesNotContain("Exception", output);
 		Assert.InRange(Field(output.Substring(output.IndexOf("> objects WolfPlayer(Clone)")), "health"), 55f, 55.5f);

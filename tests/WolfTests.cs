@@ -154,7 +154,7 @@ public class WolfTests
 	public void MatedWolfsCameraFliesBackToItAfterARespawn()
 	{
 		string data = Saves(NewDataFolder(), "Pack", Ep1Save + "save.pcData.mate=SaveGameFacade+MateData\nsave.pcData.mate.wolf=SaveGameFacade+Wolf\nsave.pcData.mate.wolf.name=Sky\n");
-		string output = PlayerRun.Run("frames 3\nclick Single Player\nclick Amethyst Mountain\nclick Load\nframes 10\nclick OK\nkey space\nframes 200\n"
+		string output = PlayerRun.Run(PlayerRun.LoadSave + "frames 200\n"
 			+ "click Close\nkey [4]\nframes 1020\nkey space\nframes 300\nobjects Cameras\n" + Wolf, null, data, true);
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("Cameras (490.0, 1.1, 497.0)", output);
