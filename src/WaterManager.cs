@@ -40,22 +40,22 @@ public virtual void Awake ()
 public virtual void Start ()
 {
 	triggers = (WaterAreaTrigger[] )FindObjectsOfType(typeof(WaterAreaTrigger));
-	foreach (WaterAreaTrigger ui in triggers)
+	foreach (WaterAreaTrigger trigger in triggers)
 	{
 		if (forceFlat)
 		{
-			ui.water.enabled = false;
+			trigger.water.enabled = false;
 			if (isFast)
-				ui.theRenderer.sharedMaterial = flatWaterFast;
+				trigger.theRenderer.sharedMaterial = flatWaterFast;
 			else
-				ui.theRenderer.sharedMaterial = flatWater;
+				trigger.theRenderer.sharedMaterial = flatWater;
 		}
 		else
 		{
 			if (isFast)
-				ui.theRenderer.sharedMaterial = fancyWaterSimpleFast;
+				trigger.theRenderer.sharedMaterial = fancyWaterSimpleFast;
 			else
-				ui.theRenderer.sharedMaterial = fancyWaterSimple;
+				trigger.theRenderer.sharedMaterial = fancyWaterSimple;
 		}
 	}
 	if (selfStart)
@@ -93,7 +93,7 @@ public virtual void SetWaterMode (int mode, bool moving, bool render, bool isFla
 	isMoving = moving;
 	forceFlat = isFlat;
 	
-	foreach (WaterAreaTrigger ui in triggers)
+	foreach (WaterAreaTrigger trigger in triggers)
 	{
 		if (!forceFlat)
 		{
@@ -101,53 +101,53 @@ public virtual void SetWaterMode (int mode, bool moving, bool render, bool isFla
 			if (currentMode > 0)
 			{
 				if (isFast)
-					ui.theRenderer.sharedMaterial = fancyWaterFast;
+					trigger.theRenderer.sharedMaterial = fancyWaterFast;
 				else
-					ui.theRenderer.sharedMaterial = fancyWater;
+					trigger.theRenderer.sharedMaterial = fancyWater;
 			}
 			else
 			{
 				if (isFast)
-					ui.theRenderer.sharedMaterial = fancyWaterSimpleFast;
+					trigger.theRenderer.sharedMaterial = fancyWaterSimpleFast;
 				else
-					ui.theRenderer.sharedMaterial = fancyWaterSimple;
+					trigger.theRenderer.sharedMaterial = fancyWaterSimple;
 			}
 		}
 		else
 		{
-			ui.water.enabled = false;
+			trigger.water.enabled = false;
 			if (isFast)
-				ui.theRenderer.sharedMaterial = flatWaterFast;
+				trigger.theRenderer.sharedMaterial = flatWaterFast;
 			else
-				ui.theRenderer.sharedMaterial = flatWater;
+				trigger.theRenderer.sharedMaterial = flatWater;
 		}
 
-		if (ui.isActive == true)
+		if (trigger.isActive == true)
 		{
 			// for whatever trigger the player is in, set it to the current mode
 			if (!forceFlat)
 			{
-				ui.water.m_WaterMode = (Water.WaterMode)currentMode;
+				trigger.water.m_WaterMode = (Water.WaterMode)currentMode;
 				// Still simple water is rendered once via a pulse instead of running every frame.
 				if (!isMoving  && currentMode == 0)
-					StartCoroutine(RenderWater(ui));
+					StartCoroutine(RenderWater(trigger));
 				else
-					ui.water.enabled = isMoving;
+					trigger.water.enabled = isMoving;
 			}
 		}
 		else
 		{
 			// otherwise set it to simple water -- when it becomes activated the water settings will be correct			
-			ui.theRenderer.enabled = alwaysRender; // false unless we enforce that we always see the water
+			trigger.theRenderer.enabled = alwaysRender; // false unless we enforce that we always see the water
 			if (!forceFlat)
-				StartCoroutine(RenderWater(ui));
+				StartCoroutine(RenderWater(trigger));
 		}
 
 		// The clip is left unchanged when the matching sound is not assigned.
 		if (isFast && fastWaterSound)
-			ui.gameObject.audio.clip = fastWaterSound;
+			trigger.gameObject.audio.clip = fastWaterSound;
 		else if (!isFast && slowWaterSound)
-			ui.gameObject.audio.clip = slowWaterSound;
+			trigger.gameObject.audio.clip = slowWaterSound;
 	}
 }
 
@@ -162,11 +162,11 @@ public virtual void SetSpeed (bool fast)
 /// </summary>
 public virtual void Activate ()
 {
-	foreach (WaterAreaTrigger ui in triggers)
+	foreach (WaterAreaTrigger trigger in triggers)
 	{
-		if (ui.isWaiting)
+		if (trigger.isWaiting)
 		{
-			ui.StartCoroutine(ui.Activate(ui.savedCollider));
+			trigger.StartCoroutine(trigger.Activate(trigger.savedCollider));
 		}
 	}
 }
