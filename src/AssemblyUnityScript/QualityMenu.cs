@@ -350,14 +350,14 @@ public class QualityMenu : MonoBehaviour
 	/// </summary>
 	public virtual void SetWaterByIndex(int index)
 	{
-		int index2 = default(int);
+		int waterMode = default(int);
 		if (waterEnabled)
 		{
-			index2 = waterModes[index];
+			waterMode = waterModes[index];
 		}
 		else
 		{
-			index2 = 0;
+			waterMode = 0;
 		}
 	}
 	public virtual void Main()
