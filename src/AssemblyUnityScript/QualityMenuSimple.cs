@@ -81,7 +81,7 @@ public class QualityMenuSimple : MonoBehaviour
 		{
 			shadowsEnabled = false;
 		}
-		GameObject theLight = GameObject.Find("Main Camera");
+		GameObject mainCamera = GameObject.Find("Main Camera");
 		// Applies the current level's terrain and water settings before the slow-card check, so
 		// that check overrides shadows last.
 		SettingsByQualityLevel();
@@ -190,8 +190,8 @@ public class QualityMenuSimple : MonoBehaviour
 	}
 	public virtual void SettingsByQualityLevel()
 	{
-		QualityLevel n = QualitySettings.currentLevel;
-		if (n == QualityLevel.Fastest)
+		QualityLevel level = QualitySettings.currentLevel;
+		if (level == QualityLevel.Fastest)
 		{
 			Camera.main.farClipPlane = drawDistances[0];
 			theTerrain.treeDistance = treeDrawDistances[0];
@@ -207,7 +207,7 @@ public class QualityMenuSimple : MonoBehaviour
 			SetShadows(false);
 			waterMgr.SetWaterMode(waterModes[0], waterAnimations[0], waterAlwayRenders[0], waterIsFlat[0]);
 		}
-		else if (n == QualityLevel.Fast)
+		else if (level == QualityLevel.Fast)
 		{
 			Camera.main.farClipPlane = drawDistances[1];
 			theTerrain.treeDistance = treeDrawDistances[1];
@@ -221,7 +221,7 @@ public class QualityMenuSimple : MonoBehaviour
 			SetShadows(false);
 			waterMgr.SetWaterMode(waterModes[1], waterAnimations[1], waterAlwayRenders[1], waterIsFlat[1]);
 		}
-		else if (n == QualityLevel.Simple)
+		else if (level == QualityLevel.Simple)
 		{
 			Camera.main.farClipPlane = drawDistances[2];
 			theTerrain.treeDistance = treeDrawDistances[2];
@@ -235,7 +235,7 @@ public class QualityMenuSimple : MonoBehaviour
 			waterMgr.SetWaterMode(waterModes[2], waterAnimations[2], waterAlwayRenders[2], waterIsFlat[2]);
 			SetShadows(false);
 		}
-		else if (n == QualityLevel.Good)
+		else if (level == QualityLevel.Good)
 		{
 			Camera.main.farClipPlane = drawDistances[3];
 			theTerrain.treeDistance = treeDrawDistances[3];
@@ -250,7 +250,7 @@ public class QualityMenuSimple : MonoBehaviour
 			// From Good upward the player's shadow choice is applied.
 			SetShadows(shadowsEnabled);
 		}
-		else if (n == QualityLevel.Beautiful)
+		else if (level == QualityLevel.Beautiful)
 		{
 			Camera.main.farClipPlane = drawDistances[4];
 			theTerrain.treeDistance = treeDrawDistances[4];
@@ -264,7 +264,7 @@ public class QualityMenuSimple : MonoBehaviour
 			waterMgr.SetWaterMode(waterModes[4], waterAnimations[4], waterAlwayRenders[4], waterIsFlat[4]);
 			SetShadows(shadowsEnabled);
 		}
-		else if (n == QualityLevel.Fantastic)
+		else if (level == QualityLevel.Fantastic)
 		{
 			Camera.main.farClipPlane = drawDistances[5];
 			theTerrain.treeDistance = treeDrawDistances[5];
