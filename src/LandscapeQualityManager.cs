@@ -185,8 +185,8 @@ return this.waterEnabled;
 public virtual  bool  isWater()
 {
 // Only checks that the object exists, not that it has a WaterManager.
-var oo = GameObject.Find( "Water Features" );
-return (bool)oo;
+var waterFeatures = GameObject.Find( "Water Features" );
+return waterFeatures;
 }
 
 public virtual  bool  SetWater(int mode  )
@@ -198,17 +198,17 @@ return  false;
 if( !this.isWater() ) {
 return  false;
 }
-var oo = GameObject.Find( "Water Features" ).GetComponent( "WaterManager" );
-if( oo == null ) {
+var waterManager = GameObject.Find( "Water Features" ).GetComponent( "WaterManager" );
+if( waterManager == null ) {
 return  false;
 }
 LandscapeQuality Q;
 
 Q = this.GetQualitySettingsFromQualityLevel( this.currentQualityLevel );
 // Animation and always-render come from the current level's preset, not from the mode passed in.
-oo.SendMessage( "SetAnimation", Q.waterAnimates );
-oo.SendMessage( "SetRender", Q.waterAlwaysRenders );
-oo.SendMessage( "UpdateWater", mode );
+waterManager.SendMessage( "SetAnimation", Q.waterAnimates );
+waterManager.SendMessage( "SetRender", Q.waterAlwaysRenders );
+waterManager.SendMessage( "UpdateWater", mode );
 return  true;
 }
 
