@@ -27,7 +27,7 @@ public class Timer
     }
     else
     {
-        result = (float) Time.time - this.start;
+        result = Time.time - this.start;
     }
     return result;
   }
@@ -40,7 +40,7 @@ public class Timer
     }
     else
     {
-      this.start = (float) Time.time - i_Time;
+      this.start = Time.time - i_Time;
     }
   }
 
