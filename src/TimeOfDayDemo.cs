@@ -43,7 +43,7 @@ public class TimeOfDayDemo : MonoBehaviour
     UnityEngine.Debug.Log("**** using TODMgr: " + this.TODMgr);
     this.isRaining = this.TODMgr.precipitation;
     this.timeChoice = (int)TimeOfDayManager.currentDayTime;
-    this.locationChoice = (int)Application.loadedLevel;
+    this.locationChoice = Application.loadedLevel;
     int j = 0;
     while (j < 4)
     {
