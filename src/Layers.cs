@@ -48,7 +48,7 @@ mask |= (1 << (layers[i] & 31));
 i++;
 }
 // An empty array gives 0, a mask with no layers.
-return (LayerMask)mask;
+return mask;
 }
 
 public static LayerMask CreateExclusiveMask(int[] layers  )
@@ -64,6 +64,6 @@ mask |= (1 << (layers[i] & 31));
 i++;
 }
 // Inverting selects every layer except the listed ones; an empty array gives all layers.
-return (LayerMask)~mask;
+return ~mask;
 }
 }
