@@ -4,19 +4,19 @@ using System.Collections;
 [System.Serializable]
 public class ObjectRenderTrigger : MonoBehaviour {
 	
-	private object renderers;
+	private Component[] renderers;
 
 	public virtual void Start() {
 		//take all renderers here yo and disable them (this is slicker than a resource path you can put whatever in this game object now
 		renderers = gameObject.GetComponentsInChildren(typeof(Renderer));
-		foreach (Renderer rend in (IEnumerable)renderers) {
+		foreach (Renderer rend in renderers) {
 			rend.enabled = false;
 		}
 	}
 	
 	public virtual void OnTriggerEnter(Collider coll) {
 		if (NetworkController.IsLocalPlayer(coll.transform)) {
-			foreach (Renderer rend in (IEnumerable)renderers) {
+			foreach (Renderer rend in renderers) {
 				rend.enabled = true;
 			}
 		}
@@ -24,7 +24,7 @@ public class ObjectRenderTrigger : MonoBehaviour {
 	
 	public virtual void OnTriggerExit(Collider coll) {
 		if (NetworkController.IsLocalPlayer(coll.transform)) {
-			foreach (Renderer rend in (IEnumerable)renderers) {
+			foreach (Renderer rend in renderers) {
 				rend.enabled = false;
 			}
 		}
