@@ -46,11 +46,11 @@ public class TimeOfDayManager : MonoBehaviour {
 			
 	}
 	
-	public virtual void SetWeatherCallback(bool p, float intensity) {
+	public virtual void SetWeatherCallback(bool precip, float intensity) {
 		// Time of day runs first with the new flag, then SetWeather applies the requested
 		// intensity; SetTimeOfDay itself always passes intensity 1.
-		SetTimeOfDay(currentDayTime, p);
-		SetWeather(p, intensity);
+		SetTimeOfDay(currentDayTime, precip);
+		SetWeather(precip, intensity);
 	}
 	
 	public virtual void Start () {
