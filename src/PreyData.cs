@@ -56,9 +56,8 @@ public class PreyData : UnityEngine.MonoBehaviour
 			this.gui.visible = true;
 			this.currentTargetArrow.active = true;
 			this.currentTargetArrow.transform.position = UnityEngine.Camera.main.WorldToViewportPoint(z.getUIHotpoint());
-			int temp2 = -10;
 			// z is set to -10 only on the arrow's position.
-			UnityEngine.Vector3 temp3 = this.currentTargetArrow.transform.position;temp3.z = (float)temp2; this.currentTargetArrow.transform.position = temp3;
+			UnityEngine.Vector3 arrowPosition = this.currentTargetArrow.transform.position;arrowPosition.z = -10; this.currentTargetArrow.transform.position = arrowPosition;
 		} else {
 			this.gui.visible = false;
 			this.currentTargetArrow.active = false;
