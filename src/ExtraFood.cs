@@ -49,9 +49,9 @@ public class ExtraFood : UnityEngine.MonoBehaviour
                 float targetX = UnityEngine.Mathf.Lerp(this.LMXMin, this.LMXMax, WolfWalker.singleton.GetExtraFood());
                 children.SetActiveRecursively(true);
                 float goTo = UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Lerp(this.lifeMeter.pixelInset.xMax, targetX, 0.2f), this.LMXMin, this.LMXMax);
-                UnityEngine.Rect temp = this.lifeMeter.pixelInset;
-                temp.xMax = goTo;
-                this.lifeMeter.pixelInset = temp;
+                UnityEngine.Rect inset = this.lifeMeter.pixelInset;
+                inset.xMax = goTo;
+                this.lifeMeter.pixelInset = inset;
                 return;
             }
         }

@@ -38,21 +38,21 @@ public class PreyData : UnityEngine.MonoBehaviour
 			if ((!((UnityEngine.Object)remoteMate))) {
 				return;
 			}
-			string displayer = string.Empty;
+			string label = string.Empty;
 			// Non-wolf social creatures get an empty label.
 			if ((remoteMate.CreatureType == CreatureType.Wolf)) {
-				displayer = RuntimeServices.op_Addition(RuntimeServices.op_Addition(remoteMate.packName, " "), remoteMate.sex.ToString());
+				label = RuntimeServices.op_Addition(RuntimeServices.op_Addition(remoteMate.packName, " "), remoteMate.sex.ToString());
 			}
-			this.SetLifeBar(displayer, remoteMate.getHealthFraction());
+			this.SetLifeBar(label, remoteMate.getHealthFraction());
 			this.gui.visible = true;
 		} else if (((UnityEngine.Object)z && !MissionFSM.main.GetSocialActive())) {
 			// The label uses the old zone name; "Wolf Pup" is replaced on the zone itself for
 			// later frames.
-			string temp = z.zoneName;
+			string label = z.zoneName;
 			if ((z.zoneName == "Wolf Pup")) {
 				z.zoneName = ((Physiology)z.transform.parent.GetComponent(typeof(Physiology))).ProperName;
 			}
-			this.SetLifeBar(temp, z.getLifebarValue());
+			this.SetLifeBar(label, z.getLifebarValue());
 			this.gui.visible = true;
 			this.currentTargetArrow.active = true;
 			this.currentTargetArrow.transform.position = UnityEngine.Camera.main.WorldToViewportPoint(z.getUIHotpoint());
@@ -70,7 +70,7 @@ public class PreyData : UnityEngine.MonoBehaviour
 		// The bar moves 20% of the remaining gap each frame. With min 0, max 100, current 100 and
 		// health 0.5, it goes to 90.
 		float targetX = UnityEngine.Mathf.Lerp(this.LMXMin, this.LMXMax, myAmount);
-		float goTo = UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Lerp(this.lifeMeter.pixelInset.xMax, targetX, 0.2f), this.LMXMin, this.LMXMax); UnityEngine.Rect temp = this.lifeMeter.pixelInset; temp.xMax = goTo; this.lifeMeter.pixelInset = temp;
+		float goTo = UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Lerp(this.lifeMeter.pixelInset.xMax, targetX, 0.2f), this.LMXMin, this.LMXMax); UnityEngine.Rect inset = this.lifeMeter.pixelInset; inset.xMax = goTo; this.lifeMeter.pixelInset = inset;
 	}
 	
 	public virtual void Main ()
