@@ -26,7 +26,7 @@ public class ExtraFood : UnityEngine.MonoBehaviour
 	
 	public virtual void Start ()
 	{
-		if ((UnityEngine.Object)this.lifeMeter) {
+		if (this.lifeMeter) {
 			LMXMin = this.lifeMeter.pixelInset.xMin;
 			LMXMax = this.lifeMeter.pixelInset.xMax;
 		}

@@ -22,7 +22,7 @@ public class PreyData : UnityEngine.MonoBehaviour
 	{
 		singleton = this;
 		gui = (GUIObject)this.GetComponent(typeof(GUIObject));
-		if ((UnityEngine.Object)this.lifeMeter) {
+		if (this.lifeMeter) {
 			// The bar's inset edges at start mark empty and full; xMax moves between them.
 			LMXMin = this.lifeMeter.pixelInset.xMin;
 			LMXMax = this.lifeMeter.pixelInset.xMax;
@@ -32,10 +32,10 @@ public class PreyData : UnityEngine.MonoBehaviour
 	public virtual void Update ()
 	{
 		ActionZone z = Cursor3D.singleton.activeActionZone;
-		if (((UnityEngine.Object)z && (UnityEngine.Object)z.transform.parent) && (z.transform.parent.tag == "SocialWolf")) {
+		if ((z && z.transform.parent) && (z.transform.parent.tag == "SocialWolf")) {
 			this.currentTargetArrow.active = false;
 			Physiology remoteMate = (Physiology)z.transform.parent.GetComponent(typeof(Physiology));
-			if ((!((UnityEngine.Object)remoteMate))) {
+			if (!remoteMate) {
 				return;
 			}
 			string label = string.Empty;
@@ -45,7 +45,7 @@ public class PreyData : UnityEngine.MonoBehaviour
 			}
 			this.SetLifeBar(label, remoteMate.getHealthFraction());
 			this.gui.visible = true;
-		} else if (((UnityEngine.Object)z && !MissionFSM.main.GetSocialActive())) {
+		} else if ((z && !MissionFSM.main.GetSocialActive())) {
 			// The label uses the old zone name; "Wolf Pup" is replaced on the zone itself for
 			// later frames.
 			string label = z.zoneName;
