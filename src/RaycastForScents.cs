@@ -55,8 +55,7 @@ public class RaycastForScents : MonoBehaviour
     ScentInfoBase scentInfoBase = null;
     RaycastHit hit = default(RaycastHit);
     Vector3 forward = this.scentCam.transform.TransformDirection(Vector3.forward);
-    bool flag = Physics.Raycast(this.scentCam.transform.position, forward, out hit, this.maxDist, (int)Layers.CreateInclusiveMask(new int[]{Layers.scent}));
-    if (flag)
+    if (Physics.Raycast(this.scentCam.transform.position, forward, out hit, this.maxDist, Layers.CreateInclusiveMask(new int[]{Layers.scent})))
     {
       scentInfoBase = (ScentInfoBase)hit.collider.GetComponent(typeof(ScentInfoBase));
       if (scentInfoBase != null)
