@@ -127,7 +127,7 @@ public bool printDebugs = false;
 
 		if(!isKicking){
 			StartCoroutine(KickSound());
-			((Boid)boid).SuspendMovementAnimation(true);
+			boid.SuspendMovementAnimation(true);
 			ChangeAnimation(kickingName);
 		}
 
@@ -136,7 +136,7 @@ public bool printDebugs = false;
 		yield return new WaitForSeconds(kickTime);
 		isKicking=false;
 		
-		((Boid)boid).SuspendMovementAnimation(false);
+		boid.SuspendMovementAnimation(false);
 		lastAttacker=attacker;
 		
 	}
@@ -164,7 +164,7 @@ public bool printDebugs = false;
 			yield break;
 		}
 		
-		((Boid)boid).SuspendMovementAnimation(true);
+		boid.SuspendMovementAnimation(true);
 		
 		phys.DoAttack(frontKickInitialDamage,frontKickInstantDrain, physTarget);
 		
@@ -179,7 +179,7 @@ public bool printDebugs = false;
 		isKicking=true;//the if (above) is needed to avoid reinit of the coroutine 
 		yield return new WaitForSeconds(kickTime);
 		isKicking=false;
-		((Boid)boid).SuspendMovementAnimation(false);
+		boid.SuspendMovementAnimation(false);
 		
 	}
 	
