@@ -61,14 +61,14 @@ public class LayDownScentTrail : MonoBehaviour
     if (this.autoStart)
     {
       this.InvokeRepeating("LayScent", 0, this.scentColliderInterval);
-      Transform transform = this.transform.parent;
-      while (transform != null && transform.GetComponent(typeof(Physiology)) == null)
+      Transform ancestor = this.transform.parent;
+      while (ancestor != null && ancestor.GetComponent(typeof(Physiology)) == null)
       {
-        transform = transform.parent;
+        ancestor = ancestor.parent;
       }
-      if (transform != null)
+      if (ancestor != null)
       {
-        this.phys = (Physiology)transform.GetComponent(typeof(Physiology));
+        this.phys = (Physiology)ancestor.GetComponent(typeof(Physiology));
         this.animalDescriptor = this.phys.sex != Sex.Male ? "Female " : "Male ";
         CreatureType creatureType = this.phys.CreatureType;
         if (creatureType == CreatureType.Elk)
