@@ -107,7 +107,7 @@ public class LayDownScentTrail : MonoBehaviour
   {
     if ((this.transform.position - this.lastPositionLaid).sqrMagnitude >= 0.1f)
     {
-      ScentInfoBase scentObject = ScentManager.GetScentObject((this.lastPositionLaid + this.transform.position) * 0.5f, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.animalDescriptor, " (Scent: "), Time.time), ")"), this.transform, scentController.transform, Vector3.Distance(this.lastPositionLaid, this.transform.position) + this.colliderRadius * 2, this.colliderRadius, this.animalDescriptor, (ParticleRenderer)this.renderer);
+      ScentManager.GetScentObject((this.lastPositionLaid + this.transform.position) * 0.5f, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.animalDescriptor, " (Scent: "), Time.time), ")"), this.transform, scentController.transform, Vector3.Distance(this.lastPositionLaid, this.transform.position) + this.colliderRadius * 2, this.colliderRadius, this.animalDescriptor, (ParticleRenderer)this.renderer);
       this.lastPositionLaid = this.transform.position;
     }
     return;
