@@ -162,13 +162,13 @@ public class LayDownScentTrail : MonoBehaviour
         ScentInfoBase si = ScentManager.GetScentObject((this.lastPositionLaid + this.transform.position) * 0.5f, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.animalDescriptor, " (Scent: "), Time.time), ")"), this.transform, scentController.transform, !this.centerOnParticle ? Vector3.Distance(this.lastPositionLaid, this.transform.position) + this.colliderRadius * 2 : this.colliderRadius * 2, this.colliderRadius, RuntimeServices.op_Addition("Female ", this.animalDescriptor), (ParticleRenderer)this.renderer);
         float distanceFromCenter = (this.triggerCenter - this.transform.position).magnitude;
         si.timeLaid = Time.time - emitter.maxEnergy * (distanceFromCenter / this.triggerRadius);
-        float dbd = this.spokeDropSpacing / this.dropsPerCollider;
-        Vector3 first = this.transform.position - (this.triggerCenter - this.transform.position).normalized * dbd * this.dropsPerCollider;
+        float particleSpacing = this.spokeDropSpacing / this.dropsPerCollider;
+        Vector3 first = this.transform.position - (this.triggerCenter - this.transform.position).normalized * particleSpacing * this.dropsPerCollider;
         for (int d = 0; d < this.dropsPerCollider; d = checked (d + 1))
         {
           if (particles.Length > particleIndex)
           {
-            particles[particleIndex].position = TerrainUtility.GroundPoint(first + (this.triggerCenter - this.transform.position).normalized * dbd * d);
+            particles[particleIndex].position = TerrainUtility.GroundPoint(first + (this.triggerCenter - this.transform.position).normalized * particleSpacing * d);
             particles[particleIndex].energy = emitter.maxEnergy * (1 - distanceFromCenter / this.triggerRadius);
             particleIndex = checked(particleIndex + 1);
           }
