@@ -192,8 +192,8 @@ public class CreatureTrigger : MonoBehaviour {
 	public virtual void ResetTrigger() {
 		CancelInvoke(); //stop any iterations
 		if (creatureFlockInstance) {
-			FlockBase fb = (FlockBase)creatureFlockInstance.GetComponent(typeof(FlockBase)); //destroy script references   
-			fb.DestroyMembers();
+			FlockBase flock = (FlockBase)creatureFlockInstance.GetComponent(typeof(FlockBase)); //destroy script references   
+			flock.DestroyMembers();
 			Destroy(creatureFlockInstance.gameObject);
 		}
 		triggerCreature = null;
@@ -237,17 +237,17 @@ public class CreatureTrigger : MonoBehaviour {
 				// This overwrites triggerCreature, which is left on the last list entry after the
 				// loop.
 				triggerCreature = (GameObject)triggerCreatures[i]; //get the guy
-				FlockBase fb = (FlockBase)creatureFlockInstance.GetComponent(typeof(FlockBase));
-				foreach  (Boid boi in fb.GetMembers()) { //need boid's for this	
+				FlockBase flock = (FlockBase)creatureFlockInstance.GetComponent(typeof(FlockBase));
+				foreach  (Boid boid in flock.GetMembers()) { //need boid's for this	
 					if (!GlobalState.DoNetworking) {
 						//if they're still here, don't destroy
-						if (boi && triggerCreature)
-							if ( (boi.transform.position - triggerCreature.transform.position).magnitude < maxStayAliveDistance || Camera.main.WorldToViewportPoint(boi.transform.position).z > 0)
+						if (boid && triggerCreature)
+							if ( (boid.transform.position - triggerCreature.transform.position).magnitude < maxStayAliveDistance || Camera.main.WorldToViewportPoint(boid.transform.position).z > 0)
 								stayAlive = true;
 					}
 					else { //super close in networked games, basicaly prey is on your ass
-						if (boi && triggerCreature) 
-							if ( (boi.transform.position - triggerCreature.transform.position).magnitude < maxStayAliveDistance)
+						if (boid && triggerCreature) 
+							if ( (boid.transform.position - triggerCreature.transform.position).magnitude < maxStayAliveDistance)
 								stayAlive = true;
 					}
 				} //end of foreach
