@@ -53,11 +53,6 @@ public class CarcassTrigger : MonoBehaviour {
 			print("spawning pickup carcass");
 			carcassIsActive = true;
 			
-			Terrain terrain = TerrainUtility.ActiveTerrain;
-			TerrainData terrainData = null;
-			if(terrain)
-				terrainData = terrain.terrainData;
-			
 			if(GlobalState.DoNetworking && Network.isServer)
 				carcassInstance = carcassInstance == null ? (GameObject)Network.Instantiate(carcassPrefab, spawnPos, Quaternion.identity, 0) : carcassInstance;
 			else if(!Network.isClient)
