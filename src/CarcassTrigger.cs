@@ -62,11 +62,11 @@ public class CarcassTrigger : MonoBehaviour {
 			// Casts from 2 units above, 5 units down against terrainMask, to tilt the carcass to
 			// the ground slope.
 			if(Physics.Raycast(carcassInstance.transform.position + (Vector3.up * 2), -Vector3.up, out hit, 5, terrainMask)) {
-				Vector3 tmpForward = carcassInstance.transform.TransformDirection(Vector3.forward);
+				Vector3 forward = carcassInstance.transform.TransformDirection(Vector3.forward);
 				Vector3 groundNormal = hit.normal;
-				Vector3.OrthoNormalize(ref groundNormal, ref tmpForward);
+				Vector3.OrthoNormalize(ref groundNormal, ref forward);
 				Quaternion tiltRotation = Quaternion.identity;
-				tiltRotation.SetLookRotation(tmpForward, groundNormal);
+				tiltRotation.SetLookRotation(forward, groundNormal);
 				carcassInstance.transform.rotation = tiltRotation;
 			}
 			// Roll is dropped after tilting, so only pitch and yaw follow the ground.
