@@ -143,7 +143,7 @@ public class GenericAnimationController:MonoBehaviour{
 		}
 	}
 	
-	public virtual System.Collections.IEnumerator OnBitten(Transform bite){
+	public virtual System.Collections.IEnumerator OnBitten(Transform biter){
 
 		if(!yelpSound||isDead)
 			yield break;
