@@ -61,14 +61,14 @@ public class LayDownScentTrail : MonoBehaviour
     if (this.autoStart)
     {
       this.InvokeRepeating("LayScent", 0, this.scentColliderInterval);
-      Transform transform = this.transform.parent;
-      while (transform != null && transform.GetComponent(typeof(Physiology)) == null)
+      Transform ancestor = this.transform.parent;
+      while (ancestor != null && ancestor.GetComponent(typeof(Physiology)) == null)
       {
-        transform = transform.parent;
+        ancestor = ancestor.parent;
       }
-      if (transform != null)
+      if (ancestor != null)
       {
-        this.phys = (Physiology)transform.GetComponent(typeof(Physiology));
+        this.phys = (Physiology)ancestor.GetComponent(typeof(Physiology));
         this.animalDescriptor = this.phys.sex != Sex.Male ? "Female " : "Male ";
         CreatureType creatureType = this.phys.CreatureType;
         if (creatureType == CreatureType.Elk)
@@ -107,7 +107,7 @@ public class LayDownScentTrail : MonoBehaviour
   {
     if ((this.transform.position - this.lastPositionLaid).sqrMagnitude >= 0.1f)
     {
-      ScentInfoBase scentObject = ScentManager.GetScentObject((this.lastPositionLaid + this.transform.position) * 0.5f, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.animalDescriptor, " (Scent: "), Time.time), ")"), this.transform, scentController.transform, Vector3.Distance(this.lastPositionLaid, this.transform.position) + this.colliderRadius * 2, this.colliderRadius, this.animalDescriptor, (ParticleRenderer)this.renderer);
+      ScentManager.GetScentObject((this.lastPositionLaid + this.transform.position) * 0.5f, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.animalDescriptor, " (Scent: "), Time.time), ")"), this.transform, scentController.transform, Vector3.Distance(this.lastPositionLaid, this.transform.position) + this.colliderRadius * 2, this.colliderRadius, this.animalDescriptor, (ParticleRenderer)this.renderer);
       this.lastPositionLaid = this.transform.position;
     }
     return;
@@ -162,13 +162,13 @@ public class LayDownScentTrail : MonoBehaviour
         ScentInfoBase si = ScentManager.GetScentObject((this.lastPositionLaid + this.transform.position) * 0.5f, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.animalDescriptor, " (Scent: "), Time.time), ")"), this.transform, scentController.transform, !this.centerOnParticle ? Vector3.Distance(this.lastPositionLaid, this.transform.position) + this.colliderRadius * 2 : this.colliderRadius * 2, this.colliderRadius, RuntimeServices.op_Addition("Female ", this.animalDescriptor), (ParticleRenderer)this.renderer);
         float distanceFromCenter = (this.triggerCenter - this.transform.position).magnitude;
         si.timeLaid = Time.time - emitter.maxEnergy * (distanceFromCenter / this.triggerRadius);
-        float dbd = this.spokeDropSpacing / this.dropsPerCollider;
-        Vector3 first = this.transform.position - (this.triggerCenter - this.transform.position).normalized * dbd * this.dropsPerCollider;
+        float particleSpacing = this.spokeDropSpacing / this.dropsPerCollider;
+        Vector3 first = this.transform.position - (this.triggerCenter - this.transform.position).normalized * particleSpacing * this.dropsPerCollider;
         for (int d = 0; d < this.dropsPerCollider; d = checked (d + 1))
         {
           if (particles.Length > particleIndex)
           {
-            particles[particleIndex].position = TerrainUtility.GroundPoint(first + (this.triggerCenter - this.transform.position).normalized * dbd * d);
+            particles[particleIndex].position = TerrainUtility.GroundPoint(first + (this.triggerCenter - this.transform.position).normalized * particleSpacing * d);
             particles[particleIndex].energy = emitter.maxEnergy * (1 - distanceFromCenter / this.triggerRadius);
             particleIndex = checked(particleIndex + 1);
           }
