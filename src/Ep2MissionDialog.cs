@@ -337,7 +337,7 @@ public class Ep2MissionDialog : MonoBehaviour {
 					else {
 						// Post-marking path: show alert 19 and move the marking mission on.
 						dialogs.StartCoroutine(dialogs.ShowAlert(19));
-						Loader.IsJustromMarking = true;
+						Loader.IsJustFromMarking = true;
 						MarkTerritoryMission.Main.ToSpring();
 					}
 					

@@ -7,7 +7,7 @@ public class Loader
 
 	public static LoaderFunc initCallback;
 	public static bool IsMultiplayer = false;
-	public static bool IsJustromMarking = false;
+	public static bool IsJustFromMarking = false;
 
 	// Runs the load one frame later on an object that survives it, so a notice shown just before
 	// the call gets drawn.
@@ -39,7 +39,7 @@ public class Loader
 	public static void LoadSplash()
 	{
 		IsMultiplayer = GlobalState.DoNetworking;
-		IsJustromMarking = false;
+		IsJustFromMarking = false;
 		LoadLevel(0);
 	}
 }

@@ -104,7 +104,7 @@ public partial class WolfCamera : MonoBehaviour
                 dialogs.RegisterListener(gameObject);
             
                 if (LoadSaveGame.loadTarget == WQEpisode.WE_2) {
-                    if (Loader.IsJustromMarking) {
+                    if (Loader.IsJustFromMarking) {
                         dialogs.StartCoroutine(dialogs.ShowDialog(19));
                     } else {
                         dialogs.StartCoroutine(dialogs.ShowDialog(14));
