@@ -12,20 +12,19 @@ public class TogglePlayerName : UnityEngine.MonoBehaviour
     }
     public virtual void Update()
     {
-        PlayerNameDisplay[] displayArray1;
+        PlayerNameDisplay[] displays;
         // Ignored while chat is being typed or the stats window is open, so the key does not fire
         // while those have focus.
         if (UnityEngine.Input.GetButtonDown("Player Info Toggle") && !ChatWindow.chatActive && !StatsWindow.main.enabled)
         {
             nametags = !nametags;
             // Searched on each press, so displays spawned later are covered too.
-            displayArray1 = (PlayerNameDisplay[])UnityEngine.Object.FindObjectsOfType(typeof(PlayerNameDisplay));
-            int num1 = 0;
-            PlayerNameDisplay[] displayArray2 = displayArray1;
-            int num2;
-            for (num2 = displayArray2.Length; num1 < num2; ++num1)
+            displays = (PlayerNameDisplay[])UnityEngine.Object.FindObjectsOfType(typeof(PlayerNameDisplay));
+            int i = 0;
+            int count;
+            for (count = displays.Length; i < count; ++i)
             {
-                displayArray2[num1].ShowHideName(nametags);
+                displays[i].ShowHideName(nametags);
             }
         }
     }
@@ -40,8 +39,8 @@ public class TogglePlayerName : UnityEngine.MonoBehaviour
     {
         nametags = !nametags;
     }
-    public virtual void SetNametagStatus(bool flag)
+    public virtual void SetNametagStatus(bool status)
     {
-        nametags = flag;
+        nametags = status;
     }
 }
