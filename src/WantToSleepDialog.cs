@@ -53,18 +53,17 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void EndDialog(object resetCreatures)
     {
-        CreatureTrigger[] triggerArray1;
+        CreatureTrigger[] triggers;
         if (Boo.Lang.Runtime.RuntimeServices.ToBool(resetCreatures))
         {
-            triggerArray1 = (CreatureTrigger[])UnityEngine.Object.FindObjectsOfType(typeof(CreatureTrigger));
-            int num1 = 0;
-            CreatureTrigger[] triggerArray2 = triggerArray1;
-            int num2;
-            for (num2 = triggerArray2.Length; num1 < num2; ++num1)
+            triggers = (CreatureTrigger[])UnityEngine.Object.FindObjectsOfType(typeof(CreatureTrigger));
+            int i = 0;
+            int count;
+            for (count = triggers.Length; i < count; ++i)
             {
-                UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("destroying scent for ", ((UnityEngine.Object)((UnityEngine.Component)triggerArray2[num1]).transform).name));
-                triggerArray2[num1].ResetTrigger();
-                triggerArray2[num1].CancelPickUp();
+                UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("destroying scent for ", triggers[i].transform.name));
+                triggers[i].ResetTrigger();
+                triggers[i].CancelPickUp();
             }
         }
         this.enabled = false;
@@ -76,8 +75,8 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
     public virtual void DialogGUI()
     {
         UnityEngine.GUI.Box(rect, string.Empty);
-        UnityEngine.Rect rect1 = new UnityEngine.Rect(rect.x + 20, rect.y + 20, rect.width, rect.height);
-        UnityEngine.GUILayout.BeginArea(rect1);
+        UnityEngine.Rect contentRect = new UnityEngine.Rect(rect.x + 20, rect.y + 20, rect.width, rect.height);
+        UnityEngine.GUILayout.BeginArea(contentRect);
         UnityEngine.GUILayout.Space(20);
         UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
         UnityEngine.GUILayout.Space(40);
@@ -99,24 +98,24 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
         UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
         // The button for the current time of day is greyed out, so the rest always moves to
         // another time.
-        bool flag;
+        bool dawnEnabled;
         if (PlayerRest.TODIndex == 0)
-            flag = false;
+            dawnEnabled = false;
         else
-            flag = true;
-        UnityEngine.GUI.enabled = flag;
+            dawnEnabled = true;
+        UnityEngine.GUI.enabled = dawnEnabled;
         if (UnityEngine.GUILayout.Button("Dawn", new UnityEngine.GUILayoutOption[]
                 { UnityEngine.GUILayout.Width(100) }))
         {
             PlayerRest.RestTo(0);
             EndDialog(true);
         }
-        bool flag2;
+        bool dayEnabled;
         if (PlayerRest.TODIndex == 1)
-            flag2 = false;
+            dayEnabled = false;
         else
-            flag2 = true;
-        UnityEngine.GUI.enabled = flag2;
+            dayEnabled = true;
+        UnityEngine.GUI.enabled = dayEnabled;
         if (UnityEngine.GUILayout.Button("Day", new UnityEngine.GUILayoutOption[]
                 { UnityEngine.GUILayout.Width(100) }))
         {
@@ -128,24 +127,24 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
         UnityEngine.GUI.enabled = true;
         UnityEngine.GUILayout.EndHorizontal();
         UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
-        bool flag3;
+        bool duskEnabled;
         if (PlayerRest.TODIndex == 2)
-            flag3 = false;
+            duskEnabled = false;
         else
-            flag3 = true;
-        UnityEngine.GUI.enabled = flag3;
+            duskEnabled = true;
+        UnityEngine.GUI.enabled = duskEnabled;
         if (UnityEngine.GUILayout.Button("Dusk", new UnityEngine.GUILayoutOption[]
                 { UnityEngine.GUILayout.Width(100) }))
         {
             PlayerRest.RestTo(2);
             EndDialog(true);
         }
-        bool flag4;
+        bool nightEnabled;
         if (PlayerRest.TODIndex == 3)
-            flag4 = false;
+            nightEnabled = false;
         else
-            flag4 = true;
-        UnityEngine.GUI.enabled = flag4;
+            nightEnabled = true;
+        UnityEngine.GUI.enabled = nightEnabled;
         if (UnityEngine.GUILayout.Button("Night", new UnityEngine.GUILayoutOption[]
                 { UnityEngine.GUILayout.Width(100) }))
         {
@@ -204,10 +203,10 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
             pStyle.fixedHeight = 0;
             pStyle.padding.left = 10;
             pStyle.padding.right = 10;
-            UnityEngine.Texture2D texture2d1 = new UnityEngine.Texture2D(1, 1);
-            texture2d1.SetPixels(new UnityEngine.Color[]{ UnityEngine.Color.blue });
-            texture2d1.Apply(false);
-            pStyle.normal.background = texture2d1;
+            UnityEngine.Texture2D fillTexture = new UnityEngine.Texture2D(1, 1);
+            fillTexture.SetPixels(new UnityEngine.Color[]{ UnityEngine.Color.blue });
+            fillTexture.Apply(false);
+            pStyle.normal.background = fillTexture;
         }
         UnityEngine.GUI.Box(progressRect, string.Empty, pStyle);
     }
@@ -233,9 +232,9 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
                     timeLeft = 0;
                 // Fraction elapsed: with totalTime 10 and 2.5 left, the fill is 75% of the bar
                 // width. A totalTime of 0 never reaches here, because timeLeft starts at 0.
-                float single1 = (totalTime - timeLeft) / totalTime;
+                float elapsedFraction = (totalTime - timeLeft) / totalTime;
                 progressRect.width = barRect.width;
-                progressRect.width = progressRect.width * single1;
+                progressRect.width = progressRect.width * elapsedFraction;
             }
             else
                 EndCountdown();
