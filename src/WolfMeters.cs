@@ -43,34 +43,31 @@ public class WolfMeters : UnityEngine.MonoBehaviour
     }
     public virtual void Start()
     {
-        int num1 = 0;
+        int i = 0;
         // The energy, pack and territory arrays must be at least as long as healthTex, since all
         // share this index.
-        for (; num1 < healthTex.Length; ++num1)
+        for (; i < healthTex.Length; ++i)
         {
-            healthTex[num1] = (UnityEngine.Texture2D)UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(
-                "wolfmeter_health/newhealth00", (object)(num1 + 1)));
-            energyTex[num1] = (UnityEngine.Texture2D)UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(
-                "wolfmeter_energy/newstrength00", (object)(num1 + 1)));
+            healthTex[i] = (UnityEngine.Texture2D)UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(
+                "wolfmeter_health/newhealth00", i + 1));
+            energyTex[i] = (UnityEngine.Texture2D)UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(
+                "wolfmeter_energy/newstrength00", i + 1));
             // Pack and territory textures load only for Episode2; other episodes skip them.
             if (LoadSaveGame.loadTarget != WQEpisode.WE_2)
                 continue;
-            packTex[num1] = (UnityEngine.Texture2D)UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(
-                "wolfmeter_pack/pack_meter00", (object)(num1 + 1)));
-            territoryTex[num1] =
+            packTex[i] = (UnityEngine.Texture2D)UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(
+                "wolfmeter_pack/pack_meter00", i + 1));
+            territoryTex[i] =
                 (UnityEngine.Texture2D)UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition(
-                    "wolfmeter_territory/terr_meter00", (object)(num1 + 1)));
+                    "wolfmeter_territory/terr_meter00", i + 1));
         }
         status = UnityEngine.GameObject.Find("wolfMateStatus");
         fullMessage = (FullFoodAlert)UnityEngine.Object.FindObjectOfType(typeof(FullFoodAlert));
         statusTex = (UnityEngine.GUITexture)status.GetComponent(typeof(UnityEngine.GUITexture));
-        int num2;
-        float single1 = 1;
-        UnityEngine.Color color1 = statusTex.color;
-        float single2;
-        color1.a = single2 = single1;
-        UnityEngine.Color color2;
-        statusTex.color = color2 = color1;
+        int pup;
+        UnityEngine.Color statusColor = statusTex.color;
+        statusColor.a = 1;
+        statusTex.color = statusColor;
         // The mate icon starts fully opaque but hidden until SetMateStatus shows it.
         status.active = false;
         SetHealth(1);
@@ -80,15 +77,15 @@ public class WolfMeters : UnityEngine.MonoBehaviour
         if (LoadSaveGame.loadTarget != WQEpisode.WE_2 || GlobalState.DoNetworking)
         {
             statusBG = UnityEngine.GameObject.Find("wolfMateStatusBG");
-            if ((bool)statusBG)
+            if (statusBG)
                 statusBG.active = false;
             if (GlobalState.DoNetworking)
             {
-                num1 = 0;
-                for (; num1 < pupStatusTex.Length; ++num1)
-                    if ((bool)pupStatusTex[num1])
-                        UnityEngine.Object.Destroy(pupStatusTex[num1].gameObject);
-                if ((bool)expDisplay)
+                i = 0;
+                for (; i < pupStatusTex.Length; ++i)
+                    if (pupStatusTex[i])
+                        UnityEngine.Object.Destroy(pupStatusTex[i].gameObject);
+                if (expDisplay)
                     UnityEngine.Object.Destroy(expDisplay.gameObject);
             }
         }
@@ -98,8 +95,8 @@ public class WolfMeters : UnityEngine.MonoBehaviour
             badge.texture = badgeBase;
             SetAffinity(0);
             SetTerritory(0);
-            for (num2 = 0; num2 < pupStatusTex.Length; ++num2)
-                SetPupStatusAlpha(num2, 0);
+            for (pup = 0; pup < pupStatusTex.Length; ++pup)
+                SetPupStatusAlpha(pup, 0);
         }
     }
     public virtual void Update()
@@ -110,14 +107,14 @@ public class WolfMeters : UnityEngine.MonoBehaviour
         {
             if (!MarkTerritoryMission.Main.MissionIsUnlocked)
             {
-                if ((UnityEngine.Object)badge != null)
+                if (badge != null)
                     badge.texture = badgeBase;
                 packMeter.enabled = false;
                 territoryMeter.enabled = false;
             }
             else if (!TrainPupsMission.Main.MissionIsUnlocked)
             {
-                if ((UnityEngine.Object)badge != null)
+                if (badge != null)
                     badge.texture = badgeNoAffinity;
                 packMeter.enabled = false;
                 territoryMeter.enabled = true;
@@ -137,17 +134,17 @@ public class WolfMeters : UnityEngine.MonoBehaviour
     }
     public virtual void SendWolfToListeners()
     {
-        UnityEngine.GameObject gameObject1;
-        System.Collections.IEnumerator enumerator1 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(listeners);
-        while (enumerator1.MoveNext())
+        UnityEngine.GameObject listener;
+        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(listeners);
+        while (enumerator.MoveNext())
         {
-            object obj1 = enumerator1.Current;
-            if (!(obj1 is UnityEngine.GameObject))
-                obj1 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj1, typeof(UnityEngine.GameObject));
-            gameObject1 = (UnityEngine.GameObject)obj1;
+            object item = enumerator.Current;
+            if (!(item is UnityEngine.GameObject))
+                item = Boo.Lang.Runtime.RuntimeServices.Coerce(item, typeof(UnityEngine.GameObject));
+            listener = (UnityEngine.GameObject)item;
             // Listeners without a SetWolf receiver are skipped silently.
-            gameObject1.SendMessage("SetWolf", wolf, UnityEngine.SendMessageOptions.DontRequireReceiver);
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator1, gameObject1);
+            listener.SendMessage("SetWolf", wolf, UnityEngine.SendMessageOptions.DontRequireReceiver);
+            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, listener);
         }
     }
     /// <summary>
@@ -199,13 +196,13 @@ public class WolfMeters : UnityEngine.MonoBehaviour
         if (GlobalState.DoNetworking)
         {
             statusTex.texture = bonusTex;
-            if ((bool)statusBG)
+            if (statusBG)
                 statusBG.active = false;
         }
         else
         {
             statusTex.texture = heartTex;
-            if ((bool)statusBG)
+            if (statusBG)
                 statusBG.active = isVisible;
         }
         status.active = isVisible;
@@ -237,31 +234,31 @@ public class WolfMeters : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void SetHealth(float percent)
     {
-        int num1 = 0;
-        num1 = (int)UnityEngine.Mathf.Clamp(
+        int slot = 0;
+        slot = (int)UnityEngine.Mathf.Clamp(
             UnityEngine.Mathf.Round(healthTex.Length * percent) - 1, 0,
             healthTex.Length);
-        healthMeter.texture = healthTex[num1];
+        healthMeter.texture = healthTex[slot];
     }
     public virtual void SetEnergy(float percent)
     {
-        int num1 = 0;
-        num1 = (int)UnityEngine.Mathf.Clamp(
+        int slot = 0;
+        slot = (int)UnityEngine.Mathf.Clamp(
             UnityEngine.Mathf.Round(energyTex.Length * percent) - 1, 0, energyTex.Length);
-        energyMeter.texture = energyTex[num1];
+        energyMeter.texture = energyTex[slot];
     }
     public virtual void SetAffinity(float percent)
     {
-        int num1 = 0;
-        num1 = (int)UnityEngine.Mathf.Clamp(
+        int slot = 0;
+        slot = (int)UnityEngine.Mathf.Clamp(
             UnityEngine.Mathf.Round(packTex.Length * percent) - 1, 0, packTex.Length);
-        packMeter.texture = packTex[num1];
+        packMeter.texture = packTex[slot];
     }
     public virtual void SetTerritory(float percent)
     {
-        int num1 = 0;
-        num1 = (int)UnityEngine.Mathf.Clamp(
+        int slot = 0;
+        slot = (int)UnityEngine.Mathf.Clamp(
             UnityEngine.Mathf.Round(territoryTex.Length * percent) - 1, 0, territoryTex.Length);
-        territoryMeter.texture = territoryTex[num1];
+        territoryMeter.texture = territoryTex[slot];
     }
 }
