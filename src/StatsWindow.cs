@@ -106,7 +106,7 @@ public class StatsWindow : MonoBehaviour
             }
 
             if (LoadSaveGame.loadTarget == WQEpisode.WE_2 &&
-                ((Ep2Mission) TrainPupsMission.Main).MissionIsUnlocked)
+                TrainPupsMission.Main.MissionIsUnlocked)
                 pupNames = PuppyManager.GetNames();
             Debug.Log(dimensions.x);
             // Centres the window; on a 1920x1080 screen a 700x400 window starts at (610, 340).
@@ -228,7 +228,7 @@ public class StatsWindow : MonoBehaviour
         }
 
         if (LoadSaveGame.loadTarget == WQEpisode.WE_2 &&
-            ((Ep2Mission) TrainPupsMission.Main).MissionIsUnlocked)
+            TrainPupsMission.Main.MissionIsUnlocked)
         {
             GUILayout.Space(5);
             GUILayout.BeginHorizontal();
@@ -250,16 +250,16 @@ public class StatsWindow : MonoBehaviour
             // window opened.
             for (int i = 0; i < PuppyBrains.PuppyRegistry.Count; i++)
             {
-                var pr = PuppyBrains.PuppyRegistry[i];
+                var pup = PuppyBrains.PuppyRegistry[i];
                 GUILayout.BeginHorizontal();
                 if (Ep2MissionManager.CanNamePups)
                     pupNames[i] = GUILayout.TextField(pupNames[i], 8, "textfield_small", GUILayout.Width(80));
                 else
                     GUILayout.Label(pupNames[i], "small_text", GUILayout.Width(80));
                 GUILayout.Space(24);
-                GUILayout.Label(pr.Health.ToString("0"), "small_text", GUILayout.Width(50));
+                GUILayout.Label(pup.Health.ToString("0"), "small_text", GUILayout.Width(50));
                 GUILayout.Space(20);
-                GUILayout.Label(pr.Weight.ToString("0.#"), "small_text");
+                GUILayout.Label(pup.Weight.ToString("0.#"), "small_text");
                 GUILayout.EndHorizontal();
                 GUILayout.Space(3);
             }
@@ -304,7 +304,7 @@ public class StatsWindow : MonoBehaviour
         if (GUILayout.Button("Done", GUILayout.Width(60)) ||
             (Event.current.keyCode == KeyCode.Return && Event.current.type == EventType.KeyUp))
         {
-            var flag = true;
+            var namesAccepted = true;
             Event.current.Use();
 
             // Any name the filter changes is replaced in its field and the window stays open, so
@@ -314,18 +314,18 @@ public class StatsWindow : MonoBehaviour
                 if (WolfWalker.singleton.mate && mateName != Lexicon.FilteredName(mateName))
                 {
                     mateName = Lexicon.FilteredName(mateName);
-                    flag = false;
+                    namesAccepted = false;
                 }
 
                 if (LoadSaveGame.loadTarget == WQEpisode.WE_2 &&
-                    ((Ep2Mission) TrainPupsMission.Main).MissionIsUnlocked && Ep2MissionManager.CanNamePups)
+                    TrainPupsMission.Main.MissionIsUnlocked && Ep2MissionManager.CanNamePups)
                 {
                     for (int i = 0; i < pupNames.Length; i++)
                     {
                         if (pupNames[i] != Lexicon.FilteredName(pupNames[i]))
                         {
                             pupNames[i] = Lexicon.FilteredName(pupNames[i]);
-                            flag = false;
+                            namesAccepted = false;
                         }
                     }
                 }
@@ -333,7 +333,7 @@ public class StatsWindow : MonoBehaviour
 
             // Reached only when every edited name already equals its filtered form, or filtering
             // is off.
-            if (flag)
+            if (namesAccepted)
             {
                 if (WolfWalker.singleton.mate)
                 {
@@ -342,7 +342,7 @@ public class StatsWindow : MonoBehaviour
                 }
 
                 if (LoadSaveGame.loadTarget == WQEpisode.WE_2 &&
-                    ((Ep2Mission) TrainPupsMission.Main).MissionIsUnlocked && Ep2MissionManager.CanNamePups)
+                    TrainPupsMission.Main.MissionIsUnlocked && Ep2MissionManager.CanNamePups)
                     PuppyManager.SetNames(pupNames);
                 // Re-enables the parent menu only if it was the opener; ToggleGUI then clears
                 // childOpen.

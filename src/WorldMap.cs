@@ -194,7 +194,7 @@ public class WorldMap : MonoBehaviour {
 			statsPanel.ToggleGUI();
 			
 		}
-		if(((Ep2Mission)FinalJourneyMission.Main).MissionIsUnlocked && !((Ep2Mission)FinalJourneyMission.Main).MissionIsActive &&
+		if(FinalJourneyMission.Main.MissionIsUnlocked && !FinalJourneyMission.Main.MissionIsActive &&
 			 GUILayout.Button("Start Journey")) {
 			// The map is closed before the journey starts, so the HUD is restored first.
 			ToggleGUI();
