@@ -324,7 +324,7 @@ public class CustomizeWolfWindow : MonoBehaviour {
 		
 		// WOLF SEX
 		float newSexBasedScale = (selectedSex == 1) ? femaleScale : maleScale;
-		bool needanupdate = false;
+		bool sexChanged = false;
 		if (!isMultiplayer) {  //can't do gender in multiplayer
 			if (selectedSex != newSex) {
 				switch (newSex) {
@@ -332,8 +332,8 @@ public class CustomizeWolfWindow : MonoBehaviour {
 					case 1 : newSexBasedScale = femaleScale; break;
 				}
 				selectedSex = newSex;
-				needanupdate=true;
-			} else needanupdate=false;
+				sexChanged=true;
+			} else sexChanged=false;
 		}
 		// Strength scales size by ±10%. Example: strength 1 gives 1.1, strength 0 gives 0.9.
 		// Female then subtracts femaleScale, so 1.0 becomes 0.9.
@@ -345,7 +345,7 @@ public class CustomizeWolfWindow : MonoBehaviour {
 		// Max stat total
 		float maxTotal = totalBonus - newStrength;
 		
-		if (selectedStrength != newStrength || (!isMultiplayer && needanupdate != false && selectedSex!=0 )) {
+		if (selectedStrength != newStrength || (!isMultiplayer && sexChanged != false && selectedSex!=0 )) {
 			//handle 0 and 1 cases specially
 			newStrength=Mathf.Clamp(newStrength, 0, 1);
 			float bonusChanged = newStrength - selectedStrength;
@@ -425,15 +425,15 @@ public class CustomizeWolfWindow : MonoBehaviour {
  	/// Missing keys read as 0, so a never-saved stat loads as 0, not 0.5.
  	/// </summary>
  	public void getPrefs () {		
-		Color tempColor = new Color();
+		Color peltColor = new Color();
 		// The saved name is filtered again on load.
 		if (!isMultiplayer) wolfName = Lexicon.FilteredName(PlayerPrefs.GetString("Wolf Name"));														//2179-wolf-name-censor
 		NetworkController.localWolfName = wolfName;
 		if (!isMultiplayer) selectedSex	= PlayerPrefs.GetInt("Wolf Sex");
 		
-		tempColor.r = PlayerPrefs.GetFloat("Wolf Pelt R");
-		tempColor.g = PlayerPrefs.GetFloat("Wolf Pelt G");
-		tempColor.b = PlayerPrefs.GetFloat("Wolf Pelt B");
+		peltColor.r = PlayerPrefs.GetFloat("Wolf Pelt R");
+		peltColor.g = PlayerPrefs.GetFloat("Wolf Pelt G");
+		peltColor.b = PlayerPrefs.GetFloat("Wolf Pelt B");
 		selectedPelt 	= PlayerPrefs.GetInt("Wolf Pelt Number");
 		
 		selectedSpeed 	= PlayerPrefs.GetFloat("Wolf Speed");
@@ -455,7 +455,7 @@ public class CustomizeWolfWindow : MonoBehaviour {
 		transform.localScale = new Vector3 (newScale, newScale, newScale);
 		
 		pelts.SetPeltTexture(selectedPelt, wolf);
-		pelts.SetPeltColor(tempColor, wolf);
+		pelts.SetPeltColor(peltColor, wolf);
 		
 		// Syncs the "new" values to the loaded ones so the next UpdateUI sees no pending change.
 		newPelt = selectedPelt;
