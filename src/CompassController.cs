@@ -80,7 +80,7 @@ public class CompassController : MonoBehaviour {
 			MissionZone mz = (MissionZone)missions.fixedMissions[i].GetComponentInChildren(typeof(MissionZone));
 			if(mz) { //if not null
 				go.name = mz.myMissionType.ToString ();
-				renderer.material.mainTexture = (Texture)
+				renderer.material.mainTexture =
 					getIconTextureFromMissionType(mz.myMissionType);
 			} else {
 				// A mission without a MissionZone is identified by name; the cattle ranch icon
@@ -88,10 +88,10 @@ public class CompassController : MonoBehaviour {
 				if(missions.fixedMissions[i].name == "Cattle Entry Sphere") {
 					go.name = "CattleRanch";
 					if(!GlobalState.DoNetworking)
-						renderer.material.mainTexture = (Texture)
+						renderer.material.mainTexture =
 							getIconTextureFromMissionType(FixedMissionType.CattleRanch);
 					else
-						renderer.material.mainTexture = (Texture)
+						renderer.material.mainTexture =
 							getIconTextureFromMissionType(FixedMissionType.None);
 				}
 				else {
@@ -126,9 +126,9 @@ public class CompassController : MonoBehaviour {
 		FinalJourneyMission.DestroyLandmark = DestroyLandmark;
 	}
 	
-	public void  ShowHideCompassCams (bool flag)
+	public void  ShowHideCompassCams (bool show)
 	{
-		if(flag)
+		if(show)
 		{
 			//show the cams
 		compassCam.enabled = true;
@@ -166,8 +166,8 @@ public class CompassController : MonoBehaviour {
 				{
 					Quaternion rotation = Quaternion.LookRotation(relativeToTrackBy)*
 						Quaternion.Euler(0, rotationOffset, 0); 
-					GameObject newRectXform = (GameObject)landmarks[i];
-					newRectXform.transform.localRotation = rotation;
+					GameObject landmark = (GameObject)landmarks[i];
+					landmark.transform.localRotation = rotation;
 				}
 			}
 			else if(i < landmarkRenderers.Count && (Renderer)landmarkRenderers[i] != null)

@@ -95,9 +95,9 @@ public class KeyboardLegendWindow : MonoBehaviour {
 	}
 	
 	// called by either the keyboard keys or the context help "?" button
-	public void ShowHint(bool flag) {
+	public void ShowHint(bool show) {
 		if (dialogs.TutorialsOn())
-			hint.enabled = flag;
+			hint.enabled = show;
 		else
 			hint.enabled = false;
 	}

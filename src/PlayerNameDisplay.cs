@@ -24,7 +24,7 @@ public class PlayerNameDisplay : UnityEngine.MonoBehaviour
 	public virtual void Start ()
 	{
 		// Needs a child named "POV"; Start fails without it.
-		pov = (UnityEngine.Transform)((UnityEngine.Transform)this.transform.Find("POV")).GetComponent(typeof(UnityEngine.Transform));
+		pov = (UnityEngine.Transform)this.transform.Find("POV").GetComponent(typeof(UnityEngine.Transform));
 		map = (WorldMap)UnityEngine.Object.FindObjectOfType(typeof(WorldMap));
 		// A status forced before Start takes precedence over the global name-tag toggle.
 		if ((!this.startDisplayStatusForced)) {
@@ -34,9 +34,9 @@ public class PlayerNameDisplay : UnityEngine.MonoBehaviour
 		}
 	}
 	
-	public virtual void ShowHideName (bool flag)
+	public virtual void ShowHideName (bool show)
 	{
-		this.enabled = flag;
+		this.enabled = show;
 	}
 	
 	public virtual void Death ()
@@ -78,7 +78,7 @@ public class PlayerNameDisplay : UnityEngine.MonoBehaviour
 		UnityEngine.GUI.skin = this.guiSkin;
 		// Screen y grows upward but GUI y grows downward, so it is flipped. A point at y=700 on a
 		// 1080 screen is drawn at GUI y=380.
-		UnityEngine.GUILayout.BeginArea(new UnityEngine.Rect(this.pos.x, ((float)UnityEngine.Screen.height) - this.pos.y, ((float)this.windowWidth), ((float)this.windowHeight)));
+		UnityEngine.GUILayout.BeginArea(new UnityEngine.Rect(this.pos.x, UnityEngine.Screen.height - this.pos.y, this.windowWidth, this.windowHeight));
 		UnityEngine.GUILayout.BeginVertical(new UnityEngine.GUILayoutOption[0]);
 		UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
 		UnityEngine.GUILayout.Label(this.wolfName, "player_name", new UnityEngine.GUILayoutOption[0]);
