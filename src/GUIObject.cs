@@ -74,7 +74,7 @@ public class GUIObject : MonoBehaviour {
 	/// </summary>
 	public IEnumerator Flash(FlashStyle style, float duration) {
 	
-		Vector3 initialPos = transform.localPosition;
+		Vector3 initialLocalPos = transform.localPosition;
 		Quaternion initialRot = transform.localRotation;
 		Vector3 initialScale = transform.localScale;
 		Component[] allRenderers = GetComponentsInChildren(typeof(Renderer));
@@ -88,7 +88,7 @@ public class GUIObject : MonoBehaviour {
 	        		transform.localScale = initialScale * (1.0f + Mathf.PingPong(normTime, 0.5f));
 	        		break;
 	        	case FlashStyle.Bounce:
-	        		transform.localPosition = new Vector3(transform.localPosition.x, initialPos.y + Mathfx.Bounce(normTime), transform.localPosition.z);
+	        		transform.localPosition = new Vector3(transform.localPosition.x, initialLocalPos.y + Mathfx.Bounce(normTime), transform.localPosition.z);
 	        		break;
 	        	case FlashStyle.Blink:
 		        	for (int i = 0; i<allRenderers.Length; i++)
@@ -105,7 +105,7 @@ public class GUIObject : MonoBehaviour {
 	        t = t + Time.deltaTime;
 	    }
 	    // reset object to original transform
-	    transform.localPosition = initialPos;
+	    transform.localPosition = initialLocalPos;
 	    transform.localRotation = initialRot;
 	    transform.localScale = initialScale;
 	    // a blink may end on a hidden frame, so the renderers are shown again
