@@ -61,8 +61,8 @@ public class OptionsMenu : UnityEngine.MonoBehaviour
 		uiCam = UnityEngine.GameObject.Find("UI Camera");
 		scentCam = (UnityEngine.Camera)UnityEngine.GameObject.Find("Scent Camera").GetComponent(typeof(UnityEngine.Camera));
 		missionManager = (MissionFSM)UnityEngine.Object.FindObjectOfType(typeof(MissionFSM));
-		windowRect = new UnityEngine.Rect(((float)((UnityEngine.Screen.width - this.windowWidth) / 2)), ((float)((UnityEngine.Screen.height - windowHeight) / 2)), ((float)windowWidth), ((float)windowHeight));
-		loadSaveWindowRect = new UnityEngine.Rect(((float)(UnityEngine.Screen.width / 2)) - this.loadSaveWidthHeight.x / 2, ((float)(UnityEngine.Screen.height / 2)) - this.loadSaveWidthHeight.y / 2, this.loadSaveWidthHeight.x, this.loadSaveWidthHeight.y);
+		windowRect = new UnityEngine.Rect((UnityEngine.Screen.width - this.windowWidth) / 2, (UnityEngine.Screen.height - windowHeight) / 2, windowWidth, windowHeight);
+		loadSaveWindowRect = new UnityEngine.Rect(UnityEngine.Screen.width / 2 - this.loadSaveWidthHeight.x / 2, UnityEngine.Screen.height / 2 - this.loadSaveWidthHeight.y / 2, this.loadSaveWidthHeight.x, this.loadSaveWidthHeight.y);
 		LoadSaveGame.dimensions = this.loadSaveWidthHeight;
 		// Stays disabled until ToggleGUI opens it, so OnGUI does not draw at startup.
 		this.enabled = false;

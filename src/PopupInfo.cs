@@ -30,7 +30,7 @@ public class PopupInfo : UnityEngine.MonoBehaviour
 			this.CancelInvoke("Cancel");
 			this.Invoke("Cancel", duration);
 			this.enabled = true;
-			this.displayRect = new UnityEngine.Rect(((float)((UnityEngine.Screen.width / 2) - 150)), ((float)(UnityEngine.Screen.height - 300)), 300, 50);
+			this.displayRect = new UnityEngine.Rect((UnityEngine.Screen.width / 2) - 150, UnityEngine.Screen.height - 300, 300, 50);
 		}
 	}
 	
