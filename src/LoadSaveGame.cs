@@ -463,10 +463,10 @@ public class LoadSaveGame : UnityEngine.MonoBehaviour
         foreach (SaveGameFacade.StrangerWolf sw in readSave.strangerWolves)
         {
 			// Packs are looked up by object name. Packs missing from the scene are skipped.
-			UnityEngine.GameObject swt = UnityEngine.GameObject.Find( sw.packName );
-			if( swt )
+			UnityEngine.GameObject packObject = UnityEngine.GameObject.Find( sw.packName );
+			if( packObject )
 			{
-				NPCPackDefinition npd = (NPCPackDefinition)swt.GetComponent( typeof (NPCPackDefinition));
+				NPCPackDefinition npd = (NPCPackDefinition)packObject.GetComponent( typeof (NPCPackDefinition));
 				NPCWolfDefinition npcw = npd.GetMemberByName( sw.name );
 				npcw.isDead = !sw.isAlive; 
 			}
@@ -616,10 +616,10 @@ public class LoadSaveGame : UnityEngine.MonoBehaviour
 		
         foreach (SaveGameFacade2.StrangerWolf sw in readSave.strangerWolves)
         {
-			UnityEngine.GameObject swt = UnityEngine.GameObject.Find( sw.packName );
-			if( swt )
+			UnityEngine.GameObject packObject = UnityEngine.GameObject.Find( sw.packName );
+			if( packObject )
 			{
-				NPCPackDefinition npd = (NPCPackDefinition)swt.GetComponent( typeof (NPCPackDefinition));
+				NPCPackDefinition npd = (NPCPackDefinition)packObject.GetComponent( typeof (NPCPackDefinition));
 				NPCWolfDefinition npcw = npd.GetMemberByName( sw.name );
 				npcw.isDead = !sw.isAlive; 
 			}
