@@ -99,7 +99,7 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
         // The button for the current time of day is greyed out, so the rest always moves to
         // another time.
         bool dawnEnabled;
-        if (PlayerRest.TODIndex == 0)
+        if (PlayerRest.TODIndex == (int)DayTime.dawn)
             dawnEnabled = false;
         else
             dawnEnabled = true;
@@ -107,11 +107,11 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
         if (UnityEngine.GUILayout.Button("Dawn", new UnityEngine.GUILayoutOption[]
                 { UnityEngine.GUILayout.Width(100) }))
         {
-            PlayerRest.RestTo(0);
+            PlayerRest.RestTo((int)DayTime.dawn);
             EndDialog(true);
         }
         bool dayEnabled;
-        if (PlayerRest.TODIndex == 1)
+        if (PlayerRest.TODIndex == (int)DayTime.afternoon)
             dayEnabled = false;
         else
             dayEnabled = true;
@@ -119,7 +119,7 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
         if (UnityEngine.GUILayout.Button("Day", new UnityEngine.GUILayoutOption[]
                 { UnityEngine.GUILayout.Width(100) }))
         {
-            PlayerRest.RestTo(1);
+            PlayerRest.RestTo((int)DayTime.afternoon);
             EndDialog(true);
         }
         // GUI.enabled is global state, so it is reset before the end of each row to keep later
@@ -128,7 +128,7 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
         UnityEngine.GUILayout.EndHorizontal();
         UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
         bool duskEnabled;
-        if (PlayerRest.TODIndex == 2)
+        if (PlayerRest.TODIndex == (int)DayTime.dusk)
             duskEnabled = false;
         else
             duskEnabled = true;
@@ -136,11 +136,11 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
         if (UnityEngine.GUILayout.Button("Dusk", new UnityEngine.GUILayoutOption[]
                 { UnityEngine.GUILayout.Width(100) }))
         {
-            PlayerRest.RestTo(2);
+            PlayerRest.RestTo((int)DayTime.dusk);
             EndDialog(true);
         }
         bool nightEnabled;
-        if (PlayerRest.TODIndex == 3)
+        if (PlayerRest.TODIndex == (int)DayTime.midnight)
             nightEnabled = false;
         else
             nightEnabled = true;
@@ -148,7 +148,7 @@ public class WantToSleepDialog : UnityEngine.MonoBehaviour
         if (UnityEngine.GUILayout.Button("Night", new UnityEngine.GUILayoutOption[]
                 { UnityEngine.GUILayout.Width(100) }))
         {
-            PlayerRest.RestTo(3);
+            PlayerRest.RestTo((int)DayTime.midnight);
             EndDialog(true);
         }
         UnityEngine.GUI.enabled = true;
