@@ -15,31 +15,19 @@ public class TerritoryWedges : UnityEngine.MonoBehaviour
         this.gameObject.transform.position = thePosition;
         // The ring is raised 40 units above the given position; the scale is set on x and z only,
         // so the height keeps its prefab value.
-        float num1 = this.gameObject.transform.position.y + 40;
-        UnityEngine.Vector3 vector1 = this.gameObject.transform.position;
-        float single1;
-        UnityEngine.Vector3 vector2;
-        float single2;
-        UnityEngine.Vector3 vector3;
-        int num2;
-        UnityEngine.Vector3 vector4;
-        vector1.y = single1 = num1;
-        this.gameObject.transform.position = vector2 = vector1;
-        single1 = theRadius;
-        vector2 = this.gameObject.transform.localScale;
-        vector2.x = single1;
-        this.gameObject.transform.localScale = vector2 = vector2;
-        single1 = theRadius;
-        vector3 = this.gameObject.transform.localScale;
-        vector3.z = single2 = single1;
-        this.gameObject.transform.localScale = vector3 = vector3;
+        UnityEngine.Vector3 position = this.gameObject.transform.position;
+        position.y += 40;
+        this.gameObject.transform.position = position;
+        UnityEngine.Vector3 scale = this.gameObject.transform.localScale;
+        scale.x = theRadius;
+        scale.z = theRadius;
+        this.gameObject.transform.localScale = scale;
         // LookAt aims along theRotation, then the x euler angle is zeroed so the ring stays level
         // even when the direction has a vertical part.
         this.gameObject.transform.LookAt(thePosition + theRotation);
-        num2 = 0;
-        vector4 = this.gameObject.transform.eulerAngles;
-        vector4.x = single2 = num2;
-        this.gameObject.transform.eulerAngles = vector4 = vector4;
+        UnityEngine.Vector3 angles = this.gameObject.transform.eulerAngles;
+        angles.x = 0;
+        this.gameObject.transform.eulerAngles = angles;
     }
     /// <summary>
     /// Expects qualities to hold at least as many entries as there are wedges; the loop indexes
@@ -47,17 +35,14 @@ public class TerritoryWedges : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void SetQualities(float[] qualities)
     {
-        int num1 = 0;
-        for (; num1 < wedges.Length; ++num1)
+        for (int i = 0; i < wedges.Length; ++i)
         {
             // Maps quality 0..1 onto alpha minAlpha..1, so a worthless wedge stays faintly
             // visible; with minAlpha 0.25, quality 0.5 gives 0.625.
-            float single1 = qualities[num1] * (1 - minAlpha) + minAlpha;
-            UnityEngine.Color color1 = wedges[num1].renderer.material.color;
-            float single2;
-            UnityEngine.Color color2;
-            color1.a = single2 = single1;
-            wedges[num1].renderer.material.color = color2 = color1;
+            float alpha = qualities[i] * (1 - minAlpha) + minAlpha;
+            UnityEngine.Color color = wedges[i].renderer.material.color;
+            color.a = alpha;
+            wedges[i].renderer.material.color = color;
         }
     }
 }
