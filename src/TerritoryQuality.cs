@@ -21,7 +21,7 @@ public class TerritoryQuality : MonoBehaviour
 
     public void Start()
     {
-        ((Ep2Mission)MarkTerritoryMission.Main).RegisterBehaviour(this, "Init");
+        MarkTerritoryMission.Main.RegisterBehaviour(this, "Init");
         // Lets the mission show and hide the map through these delegates without holding a
         // reference to this component.
         MarkTerritoryMission.DisableFunction = Disable;
@@ -29,12 +29,12 @@ public class TerritoryQuality : MonoBehaviour
 
         meters = (WolfMeters)FindObjectOfType(typeof(WolfMeters));
         wedges = (TerritoryWedges)FindObjectOfType(typeof(TerritoryWedges));
-        Rect temp = mapBorder.GetScreenRect();
+        Rect mapRect = mapBorder.GetScreenRect();
         // Fits the map camera inside the border texture, leaving the bottom padding and a 1 px
         // left edge uncovered.
-        temp.yMin += frameBottomPaddingPixels;
-        temp.xMin += 1;
-        mapCam.pixelRect = temp;
+        mapRect.yMin += frameBottomPaddingPixels;
+        mapRect.xMin += 1;
+        mapCam.pixelRect = mapRect;
         // Runs while the component is still enabled, so the map objects are hidden through the
         // normal branch before enabled is cleared.
         Disable();
@@ -69,14 +69,12 @@ public class TerritoryQuality : MonoBehaviour
             ShowHideMap(isVisible);
             mapCam.transform.position = dt.Center;
             // Moves the camera 10 units along z and lifts it to height 500 above the den centre.
-            float z = mapCam.transform.position.z - 10;
             var v = mapCam.transform.position;
-            v.z = z;
+            v.z -= 10;
             mapCam.transform.position = v;
 
-            int y = 500;
             v = mapCam.transform.position;
-            v.y = y;
+            v.y = 500;
             mapCam.transform.position = v;
 
             // Framing adds a 10-unit margin, e.g. radius 40 gives orthographic size 50.
@@ -90,9 +88,8 @@ public class TerritoryQuality : MonoBehaviour
                 
                 // Keeps the marker 150 units above the player so the overhead map camera renders
                 // it over the terrain.
-                float y2 = player.position.y + 150;
                 var v2 = mapMarker.position;
-                v2.y = y2;
+                v2.y = player.position.y + 150;
                 mapMarker.position = v2;
             }
         }
@@ -162,19 +159,16 @@ public class TerritoryQuality : MonoBehaviour
         // The marker follows the player's x, z and heading, but keeps the height set in Init.
         if (mapMarker != null && player != null)
         {
-            float x = player.position.x;
             var v = mapMarker.position;
-            v.x = x;
+            v.x = player.position.x;
             mapMarker.position = v;
 
-            float z = player.position.z;
             v = mapMarker.position;
-            v.z = z;
+            v.z = player.position.z;
             mapMarker.position = v;
 
-            float y = player.eulerAngles.y;
             v = mapMarker.eulerAngles;
-            v.y = y;
+            v.y = player.eulerAngles.y;
             mapMarker.eulerAngles = v;
         }
     }
