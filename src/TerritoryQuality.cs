@@ -103,9 +103,9 @@ public class TerritoryQuality : MonoBehaviour
     /// Turns on or off all relevant objects for map display, through
     /// directly switching game objects and turning components on or off
     /// </summary>
-    public void ShowHideMap(bool flag)
+    public void ShowHideMap(bool visible)
     {
-        isVisible = flag;
+        isVisible = visible;
         // While the component is disabled everything is forced hidden whatever the flag; isVisible
         // still records the request.
         if (!enabled)
@@ -122,17 +122,17 @@ public class TerritoryQuality : MonoBehaviour
 
         if (WolfWalker.singleton)
         {
-            if (flag)
+            if (visible)
                 player = WolfWalker.singleton.gameObject.transform;
         }
 
-        mapCamGO.active = flag;
+        mapCamGO.active = visible;
 
-        mapBorder.enabled = flag;
-        qualityDisplay.enabled = flag;
+        mapBorder.enabled = visible;
+        qualityDisplay.enabled = visible;
         if (mapMarker)
         {
-            ((Renderer)mapMarker.GetComponentInChildren(typeof(Renderer))).enabled = flag;
+            ((Renderer)mapMarker.GetComponentInChildren(typeof(Renderer))).enabled = visible;
         }
     }
 
