@@ -41,14 +41,12 @@ public class MissionZone : MonoBehaviour
 		
 		// Marker x and z are both set to the collider diameter, so radius 10 gives a 20 by 20
 		// footprint.
-		float ssize1 = (transform.Find("Collider").GetComponent(typeof(SphereCollider)) as SphereCollider).radius*2;
 		//resize map marker
 		Vector3 markerScale = transform.Find("MapMarker").transform.localScale;
-		markerScale.x = ssize1;
+		markerScale.x = (transform.Find("Collider").GetComponent(typeof(SphereCollider)) as SphereCollider).radius*2;
 		transform.Find("MapMarker").transform.localScale = markerScale;
-		float ssize2 = (transform.Find("Collider").GetComponent(typeof(SphereCollider)) as SphereCollider).radius*2;
 		markerScale = transform.Find("MapMarker").transform.localScale;
-		markerScale.z = ssize2;
+		markerScale.z = (transform.Find("Collider").GetComponent(typeof(SphereCollider)) as SphereCollider).radius*2;
 		transform.Find("MapMarker").transform.localScale = markerScale;
 		
 		if(myMissionType == FixedMissionType.ElkHunt)
@@ -180,12 +178,12 @@ public class MissionZone : MonoBehaviour
 		if(scentPrefab && (scentTrails==null) && !missionManager.GetElkHuntStatus())
 		{			
 			// lay scent trails
-			float survey = (gameObject.GetComponentInChildren(typeof(SphereCollider)) as SphereCollider).radius;
+			float radius = (gameObject.GetComponentInChildren(typeof(SphereCollider)) as SphereCollider).radius;
 			
 			// Moves the trigger to a random point inside the zone's sphere before snapping it to
 			// the ground.
 			if(positionIsRandom)
-				triggerTransform.position = transform.position + Random.insideUnitSphere * survey ;
+				triggerTransform.position = transform.position + Random.insideUnitSphere * radius ;
 			
 			// use the new (Unity 3) terrain engine
 			TerrainData td = TerrainUtility.ActiveTerrain.terrainData;
@@ -239,9 +237,9 @@ public class MissionZone : MonoBehaviour
 	{
 		GameObject[] wolves = GameObject.FindGameObjectsWithTag("Player");
 		
-		foreach(GameObject ui in wolves)
+		foreach(GameObject wolf in wolves)
 		{
-			if((trigBy.bounds.center - ui.transform.position).magnitude < trigBy.bounds.extents.magnitude/2) return true;
+			if((trigBy.bounds.center - wolf.transform.position).magnitude < trigBy.bounds.extents.magnitude/2) return true;
 		}
 		return false;
 	}
