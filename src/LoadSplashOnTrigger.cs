@@ -15,7 +15,7 @@ public LoadSplashOnTrigger()
 public virtual void  OnTriggerEnter( Collider coll  )
 {
 // Only the first collider to enter opens a prompt, so overlapping colliders do not stack dialogs.
-if( ((UnityEngine.Object)this.trig) == null ) {
+if( this.trig == null ) {
 this.trig = coll;
 UnityEngine.Debug.Log( "Returning to slough creek world..." );
 CattleExitMessage.Instantiate( "Do you want to leave the cattle ranch and return to Slough Creek?", this.skin );
@@ -30,8 +30,8 @@ this.trig = null;
 }
 }
 
-public static void  LoadSplash( CattleExitMessage go  )
+public static void  LoadSplash( CattleExitMessage dialog  )
 {
-go.StartCoroutine( CattleRanchBase.Main.ReloadPlayerSave() );
+dialog.StartCoroutine( CattleRanchBase.Main.ReloadPlayerSave() );
 }
 }
