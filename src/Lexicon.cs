@@ -15,7 +15,7 @@ public class Lexicon
 	public static bool FilterNamesInSP = false;
 
 	private static Hashtable banks = new Hashtable();
-	private static Bank bank = CurrentBank("single player");
+	private static Bank bank = GetBank("single player");
 
 	private class Bank
 	{
@@ -29,7 +29,7 @@ public class Lexicon
 	// Marks used to slip a word past the filter; a word holding one is rejected.
 	private static ArrayList killStrings = new ArrayList();
 
-	private static Bank CurrentBank(string bankName)
+	private static Bank GetBank(string bankName)
 	{
 		if (!banks.ContainsKey(bankName)) banks[bankName] = new Bank();
 		return (Bank)banks[bankName];
@@ -37,12 +37,12 @@ public class Lexicon
 
 	public static void SetBank(string bankName)
 	{
-		bank = CurrentBank(bankName);
+		bank = GetBank(bankName);
 	}
 
 	public static bool BankLoaded(string bankName)
 	{
-		return CurrentBank(bankName).loaded;
+		return GetBank(bankName).loaded;
 	}
 
 	// Adds each word of a list (parted by lines, commas or spaces; '#' starts a comment word) once, in lower case.
