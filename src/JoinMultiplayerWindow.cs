@@ -165,7 +165,7 @@ public class JoinMultiplayerWindow : MonoBehaviour
 		 
 		 Debug.Log("Start VAlidate");
 		 // Waits for the validation coroutine to finish before its result is checked.
-		 yield return nw.StartCoroutine(nw.Validate2());
+		 yield return nw.StartCoroutine(nw.Validate());
 		 
         if( ! nw.HasValidated())
         {

@@ -24,7 +24,7 @@ public class NetworkValidation : MonoBehaviour
 		valid = false;
 	}
 
-	public IEnumerator Validate2()
+	public IEnumerator Validate()
 	{
 		validated = false;
 		valid = false;

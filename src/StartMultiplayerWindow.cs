@@ -145,7 +145,7 @@ public class StartMultiplayerWindow : MonoBehaviour
 			nw = (NetworkValidation)gameObject.AddComponent(typeof(NetworkValidation));
 		}
 		nw.Setup(username, forumPassword);
-		yield return ((MonoBehaviour)nw).StartCoroutine(nw.Validate2());
+		yield return ((MonoBehaviour)nw).StartCoroutine(nw.Validate());
 		if (!nw.HasValidated())
 		{
 			wasOpen = true;
