@@ -145,13 +145,13 @@ public class StartMultiplayerWindow : MonoBehaviour
 			nw = (NetworkValidation)gameObject.AddComponent(typeof(NetworkValidation));
 		}
 		nw.Setup(username, forumPassword);
-		yield return ((MonoBehaviour)nw).StartCoroutine(nw.Validate());
+		yield return nw.StartCoroutine(nw.Validate());
 		if (!nw.HasValidated())
 		{
 			wasOpen = true;
 			((QuestAlert)UnityEngine.Object.FindObjectOfType(typeof(QuestAlert))).StartCoroutine(((QuestAlert)UnityEngine.Object.FindObjectOfType(typeof(QuestAlert))).ShowDialog(12));
 		}
-		else if (!string.IsNullOrEmpty(username) && (bool)nw && nw.IsValid())
+		else if (!string.IsNullOrEmpty(username) && nw && nw.IsValid())
 		{
 			// An open game starts with an empty password, so a pack password left over from a
 			// private session is not sent.
@@ -245,7 +245,7 @@ public class StartMultiplayerWindow : MonoBehaviour
 		Rect position2 = new Rect(200f, 90f, 165f, 20f);
 		// Screen mouse y grows upward while GUI y grows downward, so it is flipped; e.g. on a
 		// 768-high screen a mouse y of 700 becomes GUI y 68.
-		Vector2 point = new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y);
+		Vector2 point = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		// The text field's rect is window-relative, so the window origin is added before testing
 		// it against the screen-space mouse point.
 		Rect rect = new Rect(position2.x + windowRect.x, position2.y + windowRect.y, position2.width, position2.height);
