@@ -30,7 +30,7 @@ public class MultiplayerWindow : UnityEngine.MonoBehaviour
 		splash = (Splash)this.GetComponent(typeof(Splash));
 		// Centers the window. With a 1920x1080 screen and 450x300 window, the corner sits at (735,
 		// 390).
-		windowRect = new UnityEngine.Rect(((float)((UnityEngine.Screen.width - windowWidth) / 2)), ((float)((UnityEngine.Screen.height - windowHeight) / 2)), ((float)windowWidth), ((float)windowHeight));
+		windowRect = new UnityEngine.Rect((UnityEngine.Screen.width - windowWidth) / 2, (UnityEngine.Screen.height - windowHeight) / 2, windowWidth, windowHeight);
 	}
 	
 	public virtual void ToggleGUI ()
@@ -63,12 +63,12 @@ public class MultiplayerWindow : UnityEngine.MonoBehaviour
 		UnityEngine.GUILayout.BeginVertical(new UnityEngine.GUILayoutOption[0]);
 		UnityEngine.GUILayout.Label("Start New Game", "centered_label", new UnityEngine.GUILayoutOption[0]);
 		UnityEngine.GUILayout.Space(buttonVSpace);
-		if (UnityEngine.GUILayout.Button("New Open Game", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(((float)buttonWidth))})) {
+		if (UnityEngine.GUILayout.Button("New Open Game", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(buttonWidth)})) {
 			this.ToggleGUI();
 			// The open and private game buttons differ only in the last flag passed to Splash.
 			splash.ToggleGUIExtended(true, false, false, true, false, false);
 		}
-		if (UnityEngine.GUILayout.Button("New Private Game", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(((float)(buttonWidth)))})) {
+		if (UnityEngine.GUILayout.Button("New Private Game", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(buttonWidth)})) {
 			this.ToggleGUI();
 			splash.ToggleGUIExtended(true, false, false, true, false, true);
 		}
@@ -77,7 +77,7 @@ public class MultiplayerWindow : UnityEngine.MonoBehaviour
 		UnityEngine.GUILayout.BeginVertical(new UnityEngine.GUILayoutOption[0]);
 		UnityEngine.GUILayout.Label("Join a Game", "centered_label", new UnityEngine.GUILayoutOption[0]);
 		UnityEngine.GUILayout.Space(buttonVSpace);
-		if (UnityEngine.GUILayout.Button("Join Open Game", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(((float)buttonWidth))})) {
+		if (UnityEngine.GUILayout.Button("Join Open Game", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(buttonWidth)})) {
 			// Open is called before enabling the join window, so it is set up for the chosen mode
 			// before it draws.
 			this.joinWindow.Open(false);
@@ -85,7 +85,7 @@ public class MultiplayerWindow : UnityEngine.MonoBehaviour
 			this.joinWindow.enabled = true;
 			this.ToggleGUI();
 		}
-		if (UnityEngine.GUILayout.Button("Join Private Game", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(((float)buttonWidth))})) {
+		if (UnityEngine.GUILayout.Button("Join Private Game", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(buttonWidth)})) {
 			this.joinWindow.Open(true);
 			this.startWindow.enabled = false;
 			this.joinWindow.enabled = true;
