@@ -166,7 +166,7 @@ public class Splash : MonoBehaviour
 		int newWidth = Mathf.CeilToInt(logoGraphic.pixelInset.width / logoGraphic.pixelInset.height * Screen.height);
 		// Centres the logo on its anchor by using negative offsets of half the width and height.
 		// The extra pixel on each side covers the gap left by rounding.
-		logoGraphic.pixelInset = new Rect(0 - (1 + Mathf.CeilToInt( newWidth / 2)), 0 - Mathf.CeilToInt(Screen.height / 2), (float) (newWidth + 1), Screen.height + 1);
+		logoGraphic.pixelInset = new Rect(0 - (1 + Mathf.CeilToInt( newWidth / 2)), 0 - Mathf.CeilToInt(Screen.height / 2), newWidth + 1, Screen.height + 1);
 		GameObject music = GameObject.Find("Theme-Music");
 		music.audio.volume = PlayerPrefs.GetFloat("Music Volume", 0.8f);
 		music.audio.Play();
@@ -396,14 +396,14 @@ public class Splash : MonoBehaviour
 				GUILayout.BeginVertical();
 				GUILayout.FlexibleSpace();
 				GUILayout.BeginHorizontal();
-					if (GUILayout.Button("Single Player", (GUIStyle) "button_flex", GUILayout.Height(30), GUILayout.Width(buttonWidth))){
+					if (GUILayout.Button("Single Player", "button_flex", GUILayout.Height(30), GUILayout.Width(buttonWidth))){
 						SetLocalNameFiltering();
 						startup 		= false;
 						chooseSP		= true;
 						chooseMP		= false;
 					}
 					GUILayout.FlexibleSpace();
-					if (GUILayout.Button("Multiplayer", (GUIStyle) "button_flex", GUILayout.Height(30), GUILayout.Width(buttonWidth))){
+					if (GUILayout.Button("Multiplayer", "button_flex", GUILayout.Height(30), GUILayout.Width(buttonWidth))){
 						// Starts the download before hiding the menu. Until it finishes, the
 						// multiplayer window shows lexiconLoadMssg because downloadStarted is set.
 						StartCoroutine(FetchOnlineWords());
@@ -412,12 +412,12 @@ public class Splash : MonoBehaviour
 						customize.ToggleGUI();
 					}
 					GUILayout.FlexibleSpace();
-					if (GUILayout.Button("QUIT", (GUIStyle) "button_flex", GUILayout.Height(30), GUILayout.Width(80))) Application.Quit();
+					if (GUILayout.Button("QUIT", "button_flex", GUILayout.Height(30), GUILayout.Width(80))) Application.Quit();
 					GUILayout.FlexibleSpace();
 				GUILayout.EndHorizontal();
 				GUILayout.FlexibleSpace();
-				GUILayout.Label("Version " + publicVersionString + ", released on " + buildDate, (GUIStyle) "label_centered_yellow");
-				GUILayout.Label(copyrightNotice, (GUIStyle) "label_centered_yellow");
+				GUILayout.Label("Version " + publicVersionString + ", released on " + buildDate, "label_centered_yellow");
+				GUILayout.Label(copyrightNotice, "label_centered_yellow");
 				GUILayout.FlexibleSpace();
 				GUILayout.EndVertical();
 				GUILayout.EndArea();
@@ -453,7 +453,7 @@ public class Splash : MonoBehaviour
 			
       		GUILayout.BeginHorizontal();
 				GUILayout.BeginVertical();
-					GUILayout.Label("Start at the beginning on Amethyst Mountain", (GUIStyle) "label_centered_small", GUILayout.Width(buttonWidth));
+					GUILayout.Label("Start at the beginning on Amethyst Mountain", "label_centered_small", GUILayout.Width(buttonWidth));
 					GUILayout.Space(buttonVSpace);
 					if (GUILayout.Button("New Game", GUILayout.Width(buttonWidth))){
 						// Skybox 0 is also the one set for the Amethyst Mountain multiplayer map.
@@ -469,7 +469,7 @@ public class Splash : MonoBehaviour
 				GUILayout.EndVertical();
 				GUILayout.FlexibleSpace();
 				GUILayout.BeginVertical();
-					GUILayout.Label("Continue playing saved game", (GUIStyle) "label_centered_small", GUILayout.Width(buttonWidth));
+					GUILayout.Label("Continue playing saved game", "label_centered_small", GUILayout.Width(buttonWidth));
 					GUILayout.Space(buttonVSpace);
 					if (GUILayout.Button("Amethyst Mountain", GUILayout.Width(buttonWidth))){
 						// Returning to the startup state is safe because OnGUI draws the load
@@ -491,7 +491,7 @@ public class Splash : MonoBehaviour
 							chooseSP 	= false;
 							startup		= true;
 						}
-					} else GUILayout.Button("Slough Creek", (GUIStyle) "button_disabled", GUILayout.Width(buttonWidth));
+					} else GUILayout.Button("Slough Creek", "button_disabled", GUILayout.Width(buttonWidth));
 					GUILayout.FlexibleSpace();
 				GUILayout.EndVertical();
 			GUILayout.EndHorizontal();
@@ -499,7 +499,7 @@ public class Splash : MonoBehaviour
 			if (!SaveUtil.Episode2Available){
 				GUILayout.BeginHorizontal();
 					GUILayout.FlexibleSpace();
-					GUILayout.Label("(You must complete Amethyst Mountain before you can play Slough Creek.)",(GUIStyle) "label_centered_small");
+					GUILayout.Label("(You must complete Amethyst Mountain before you can play Slough Creek.)","label_centered_small");
 					GUILayout.FlexibleSpace();
 				GUILayout.EndHorizontal();
 				GUILayout.FlexibleSpace();
@@ -534,21 +534,21 @@ public class Splash : MonoBehaviour
 			// Otherwise the failure message would flash during loading.
 			if (downloadStarted){
 				GUILayout.Space(20);
-				GUILayout.Label(lexiconLoadMssg, (GUIStyle) "centered_label");
+				GUILayout.Label(lexiconLoadMssg, "centered_label");
 				GUILayout.Space(20);
 				return;
 			}
 			
 			if (!lexiconInit){
 				GUILayout.Space(20);
-				GUILayout.Label(loadFailMssg, (GUIStyle) "centered_label");
+				GUILayout.Label(loadFailMssg, "centered_label");
 				GUILayout.Space(20);
 				return;
 			}
 			
       		GUILayout.BeginHorizontal();
 				GUILayout.FlexibleSpace();
-				GUILayout.Label("Choose a time of day", (GUIStyle) "label_centered_small");
+				GUILayout.Label("Choose a time of day", "label_centered_small");
 				GUILayout.Space(buttonVSpace);
 				GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
@@ -559,7 +559,7 @@ public class Splash : MonoBehaviour
 			GUILayout.FlexibleSpace();
 			GUILayout.BeginHorizontal();
 				GUILayout.FlexibleSpace();
-				GUILayout.Label("Choose chat type", (GUIStyle) "label_centered_small");
+				GUILayout.Label("Choose chat type", "label_centered_small");
 				GUILayout.Space(buttonVSpace);
 				GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
@@ -578,7 +578,7 @@ public class Splash : MonoBehaviour
 			GUILayout.FlexibleSpace();
 			GUILayout.BeginHorizontal();
 				GUILayout.FlexibleSpace();
-				GUILayout.Label("Choose a location in Yellowstone to play in", (GUIStyle) "label_centered_small");
+				GUILayout.Label("Choose a location in Yellowstone to play in", "label_centered_small");
 				GUILayout.Space(buttonVSpace);
 				GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
