@@ -319,20 +319,20 @@ public class JoinMultiplayerWindow : MonoBehaviour
                             string name = string.Empty;
                             string chatType = string.Empty;
                             string location = string.Empty;
-                            foreach (string data2 in info)
+                            foreach (string entry in info)
                             {
                                 // An entry without ':' yields one part, so reading [1] for a
                                 // matching key would throw IndexOutOfRangeException.
-                                string metaData = data2.Split(':')[0];
-                                if (metaData == "name")
-                                    name = data2.Split(':')[1];
-                                if (metaData == "CM")
+                                string key = entry.Split(':')[0];
+                                if (key == "name")
+                                    name = entry.Split(':')[1];
+                                if (key == "CM")
                                 {
-                                    if (data2.Split(':')[1] == "lexicon")
+                                    if (entry.Split(':')[1] == "lexicon")
                                     {
                                         chatType = "Lexicon Chat";
                                     }
-                                    else if (data2.Split(':')[1] == "phrase")
+                                    else if (entry.Split(':')[1] == "phrase")
                                     {
                                         chatType = "Phrase Chat";
                                     }
@@ -341,11 +341,11 @@ public class JoinMultiplayerWindow : MonoBehaviour
                                         chatType = "Disabled";
                                     }
                                 }
-                                if (metaData == "loc")
+                                if (key == "loc")
                                 {
-                                    if(data2.Split(':')[1] == "1")
+                                    if(entry.Split(':')[1] == "1")
                                         location = "Amethyst";
-                                    else if (data2.Split(':')[1] == "2")
+                                    else if (entry.Split(':')[1] == "2")
                                         location = "Slough Creek";
                                     else
                                         location = "Slough Creek Snow";
