@@ -540,14 +540,14 @@ public class JoinMultiplayerWindow : MonoBehaviour
                         // by an exact, case-sensitive name match.
                         selectedGame = -1;
 
-                        HostData[] data1 = MasterServer.PollHostList();
+                        HostData[] hosts = MasterServer.PollHostList();
 
-                        for (int i = 0; i < data1.Length; i++)
+                        for (int i = 0; i < hosts.Length; i++)
                         {
                             // Only the name is matched here; the pack password is checked when
                             // connecting, so a wrong password still gets through this step.
-                            Debug.Log("Private Game " + i + ": " + data1[i].gameName);
-                            if (data1[i].gameName == gameName)
+                            Debug.Log("Private Game " + i + ": " + hosts[i].gameName);
+                            if (hosts[i].gameName == gameName)
                             {
                                 selectedGame = i;
                                 break;
@@ -559,7 +559,7 @@ public class JoinMultiplayerWindow : MonoBehaviour
                             Event.current.Use();
                             doGUIStuff = false;
                             NetworkController.gameName = gameName;
-                            StartCoroutine(this.StartValidation(data1[selectedGame]));
+                            StartCoroutine(this.StartValidation(hosts[selectedGame]));
                         }
                         else
                         {
