@@ -239,26 +239,26 @@ public class StartMultiplayerWindow : MonoBehaviour
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Game Name (no spaces):");
 		GUILayout.Space(10f);
-		Rect position = default(Rect);
+		Rect testFieldRect = default(Rect);
 		GUI.SetNextControlName("testGameNameControl");
-		GUI.TextField(position, string.Empty);
-		Rect position2 = new Rect(200f, 90f, 165f, 20f);
+		GUI.TextField(testFieldRect, string.Empty);
+		Rect gameNameRect = new Rect(200f, 90f, 165f, 20f);
 		// Screen mouse y grows upward while GUI y grows downward, so it is flipped; e.g. on a
 		// 768-high screen a mouse y of 700 becomes GUI y 68.
 		Vector2 point = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		// The text field's rect is window-relative, so the window origin is added before testing
 		// it against the screen-space mouse point.
-		Rect rect = new Rect(position2.x + windowRect.x, position2.y + windowRect.y, position2.width, position2.height);
+		Rect gameNameScreenRect = new Rect(gameNameRect.x + windowRect.x, gameNameRect.y + windowRect.y, gameNameRect.width, gameNameRect.height);
 		int controlID = GUIUtility.GetControlID(new GUIContent("testGameNameControl"), FocusType.Keyboard);
 		// A mouse press inside the game-name field's screen rect moves keyboard focus to that
 		// field and consumes the event.
-		if (Event.current.GetTypeForControl(controlID) == EventType.MouseDown && rect.Contains(point))
+		if (Event.current.GetTypeForControl(controlID) == EventType.MouseDown && gameNameScreenRect.Contains(point))
 		{
 			GUI.FocusControl("gameNameControl");
 			Event.current.Use();
 		}
 		GUI.SetNextControlName("gameNameControl");
-		gameName = GUI.TextField(position2, gameName, 16);
+		gameName = GUI.TextField(gameNameRect, gameName, 16);
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
 		GUILayout.Space(buttonVSpace);
