@@ -62,7 +62,7 @@ public class NetworkController : MonoBehaviour {
 
 	public static string lexiconBundleName = "WolfQuest_2_0_0" ;
 	public static string gameType = "WolfQuest 2.5" ;
-	public static int mainGameLevel = 1 ;
+	public static int mainGameLevel = DemoLevels.teaser_level ;
 
 	private Hashtable 	playerNames = new Hashtable() ;
 
