@@ -123,7 +123,7 @@ public class Splash : MonoBehaviour
 	/// <summary>
 	/// The time of day selection.
 	/// </summary>
-	static public int timeOfDaySelection	= 1; //morning is a sensible default
+	static public int timeOfDaySelection	= (int) DayTime.afternoon; //afternoon is a sensible default
 	/// <summary>
 	/// The button style.
 	/// </summary>
@@ -312,7 +312,7 @@ public class Splash : MonoBehaviour
 				if (Application.isEditor) Debug.Log("Builtin badwords loaded.");
 			} else {
 				if (Application.isEditor) Debug.Log("No builtin badwords found. Not filtering names in single player");
-				// Turned off so that line 297 reports no filtering when no builtin list exists.
+				// Turned off so that FilterNamesInSP below reports no filtering when no builtin list exists.
 				filterSinglePlayerNames = false;
 			}
 		}
