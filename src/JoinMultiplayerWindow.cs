@@ -300,17 +300,17 @@ public class JoinMultiplayerWindow : MonoBehaviour
 
                             GUILayout.BeginHorizontal();
 
-                            string txtTag = "small_text";
+                            string textStyle = "small_text";
                             if (selectedGame == i)
                             {
-                                txtTag = "small_text_hilite";
+                                textStyle = "small_text_hilite";
                                 GUILayout.Button(filtered[element.gameName].ToString(), "button_selected", GUILayout.Width(buttonWidth));
                             }
                             else if (GUILayout.Button(filtered[element.gameName].ToString(), GUILayout.Width(buttonWidth)))
                                 selectedGame = i;
 
                             GUILayout.Space(10);
-                            GUILayout.Label(element.connectedPlayers + "/" + element.playerLimit, txtTag, GUILayout.Width(playerCountWidth));
+                            GUILayout.Label(element.connectedPlayers + "/" + element.playerLimit, textStyle, GUILayout.Width(playerCountWidth));
 
                             // The host comment is parsed as "key:value" pairs separated by ';',
                             // e.g. "name:Al;CM:phrase;loc:2" gives Al, Phrase Chat and Slough
@@ -352,9 +352,9 @@ public class JoinMultiplayerWindow : MonoBehaviour
                                 }
                             }
 
-                            GUILayout.Label(name, txtTag, GUILayout.Width(leaderInfoWidth));
-                            GUILayout.Label(location, txtTag, GUILayout.Width(locationWidth));
-                            GUILayout.Label(chatType, txtTag, GUILayout.Width(chatTypeWidth));
+                            GUILayout.Label(name, textStyle, GUILayout.Width(leaderInfoWidth));
+                            GUILayout.Label(location, textStyle, GUILayout.Width(locationWidth));
+                            GUILayout.Label(chatType, textStyle, GUILayout.Width(chatTypeWidth));
 
                             GUILayout.FlexibleSpace();
                             GUILayout.EndHorizontal();
