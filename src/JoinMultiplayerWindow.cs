@@ -165,7 +165,7 @@ public class JoinMultiplayerWindow : MonoBehaviour
 		 
 		 Debug.Log("Start VAlidate");
 		 // Waits for the validation coroutine to finish before its result is checked.
-		 yield return nw.StartCoroutine(nw.Validate2());
+		 yield return nw.StartCoroutine(nw.Validate());
 		 
         if( ! nw.HasValidated())
         {
@@ -300,17 +300,17 @@ public class JoinMultiplayerWindow : MonoBehaviour
 
                             GUILayout.BeginHorizontal();
 
-                            string txtTag = "small_text";
+                            string textStyle = "small_text";
                             if (selectedGame == i)
                             {
-                                txtTag = "small_text_hilite";
+                                textStyle = "small_text_hilite";
                                 GUILayout.Button(filtered[element.gameName].ToString(), "button_selected", GUILayout.Width(buttonWidth));
                             }
                             else if (GUILayout.Button(filtered[element.gameName].ToString(), GUILayout.Width(buttonWidth)))
                                 selectedGame = i;
 
                             GUILayout.Space(10);
-                            GUILayout.Label(element.connectedPlayers + "/" + element.playerLimit, txtTag, GUILayout.Width(playerCountWidth));
+                            GUILayout.Label(element.connectedPlayers + "/" + element.playerLimit, textStyle, GUILayout.Width(playerCountWidth));
 
                             // The host comment is parsed as "key:value" pairs separated by ';',
                             // e.g. "name:Al;CM:phrase;loc:2" gives Al, Phrase Chat and Slough
@@ -319,20 +319,20 @@ public class JoinMultiplayerWindow : MonoBehaviour
                             string name = string.Empty;
                             string chatType = string.Empty;
                             string location = string.Empty;
-                            foreach (string data2 in info)
+                            foreach (string entry in info)
                             {
                                 // An entry without ':' yields one part, so reading [1] for a
                                 // matching key would throw IndexOutOfRangeException.
-                                string metaData = data2.Split(':')[0];
-                                if (metaData == "name")
-                                    name = data2.Split(':')[1];
-                                if (metaData == "CM")
+                                string key = entry.Split(':')[0];
+                                if (key == "name")
+                                    name = entry.Split(':')[1];
+                                if (key == "CM")
                                 {
-                                    if (data2.Split(':')[1] == "lexicon")
+                                    if (entry.Split(':')[1] == "lexicon")
                                     {
                                         chatType = "Lexicon Chat";
                                     }
-                                    else if (data2.Split(':')[1] == "phrase")
+                                    else if (entry.Split(':')[1] == "phrase")
                                     {
                                         chatType = "Phrase Chat";
                                     }
@@ -341,20 +341,20 @@ public class JoinMultiplayerWindow : MonoBehaviour
                                         chatType = "Disabled";
                                     }
                                 }
-                                if (metaData == "loc")
+                                if (key == "loc")
                                 {
-                                    if(data2.Split(':')[1] == "1")
+                                    if(entry.Split(':')[1] == "1")
                                         location = "Amethyst";
-                                    else if (data2.Split(':')[1] == "2")
+                                    else if (entry.Split(':')[1] == "2")
                                         location = "Slough Creek";
                                     else
                                         location = "Slough Creek Snow";
                                 }
                             }
 
-                            GUILayout.Label(name, txtTag, GUILayout.Width(leaderInfoWidth));
-                            GUILayout.Label(location, txtTag, GUILayout.Width(locationWidth));
-                            GUILayout.Label(chatType, txtTag, GUILayout.Width(chatTypeWidth));
+                            GUILayout.Label(name, textStyle, GUILayout.Width(leaderInfoWidth));
+                            GUILayout.Label(location, textStyle, GUILayout.Width(locationWidth));
+                            GUILayout.Label(chatType, textStyle, GUILayout.Width(chatTypeWidth));
 
                             GUILayout.FlexibleSpace();
                             GUILayout.EndHorizontal();
@@ -540,14 +540,14 @@ public class JoinMultiplayerWindow : MonoBehaviour
                         // by an exact, case-sensitive name match.
                         selectedGame = -1;
 
-                        HostData[] data1 = MasterServer.PollHostList();
+                        HostData[] hosts = MasterServer.PollHostList();
 
-                        for (int i = 0; i < data1.Length; i++)
+                        for (int i = 0; i < hosts.Length; i++)
                         {
                             // Only the name is matched here; the pack password is checked when
                             // connecting, so a wrong password still gets through this step.
-                            Debug.Log("Private Game " + i + ": " + data1[i].gameName);
-                            if (data1[i].gameName == gameName)
+                            Debug.Log("Private Game " + i + ": " + hosts[i].gameName);
+                            if (hosts[i].gameName == gameName)
                             {
                                 selectedGame = i;
                                 break;
@@ -559,7 +559,7 @@ public class JoinMultiplayerWindow : MonoBehaviour
                             Event.current.Use();
                             doGUIStuff = false;
                             NetworkController.gameName = gameName;
-                            StartCoroutine(this.StartValidation(data1[selectedGame]));
+                            StartCoroutine(this.StartValidation(hosts[selectedGame]));
                         }
                         else
                         {
