@@ -542,12 +542,12 @@ public class SocialController : MonoBehaviour
     public virtual void CalculateNpcAggressiveness ()
     {
         // winChance only feeds the debug string. The aggressiveness result does not use it.
-        float  winChance  = ( npcWolf.health )   / ( ( float ) playerWolf.health + ( float ) npcWolf.health );
+        float  winChance  = npcWolf.health / ( playerWolf.health + npcWolf.health );
         // Scales from 0.5 at zero health to 1.0 at full health. For example, 50 of 100 health
         // gives 0.75, so a wounded stranger is less likely to fight.
         float  deathChance = Mathf.Lerp ( 0.5f,
                                           1.0f,
-                                          ( float ) ( ( float ) npcWolf.health ) / ( ( float ) npcWolf.maxHealth ) );
+                                          npcWolf.health / npcWolf.maxHealth );
         // A stranger away from its home is less aggressive (×0.75). A same-sex encounter raises
         // aggressiveness by ×1.2.
         float  homeChance = ( ( npcWolf.isHome == false ) ? 0.75f : 1.0f );
@@ -587,12 +587,12 @@ public class SocialController : MonoBehaviour
         // Random.value × 1.99 rounded up gives 1 or 2, which picks whether the level button or the
         // wild-card button is drawn first. It gives 0 only when the random value is exactly 0,
         // which draws the same order as 2.
-        affiliativeOrder       = ( int ) Mathf.CeilToInt ( UnityEngine.Random.value * 1.99f );
+        affiliativeOrder       = Mathf.CeilToInt ( UnityEngine.Random.value * 1.99f );
         npcBehaviorWildCardLevel = npcBehaviorLevel;
         // Rerolls until the decoy level differs from the real one. ceil(value × 3) + 1 lands in
         // 2..4, or 1 only when the random value is exactly 0.
         while ( npcBehaviorWildCardLevel == npcBehaviorLevel )
-            npcBehaviorWildCardLevel = ( int ) Mathf.CeilToInt ( UnityEngine.Random.value * 3f ) + 1;
+            npcBehaviorWildCardLevel = Mathf.CeilToInt ( UnityEngine.Random.value * 3f ) + 1;
         Debug.Log ( "BehaviorLevel = " + npcBehaviorLevel );
         Debug.Log ( "WildCardLevel = " + npcBehaviorWildCardLevel );
     }
@@ -1016,7 +1016,7 @@ public class SocialController : MonoBehaviour
         // Blocks the coroutines started on later frames while the grin pause below is waiting.
         if  ( isAnimationWaiting )
             yield break;
-        var anim = ( Animation )( turn == SocialTurn.Player ? playerModel.animation : npcModel.animation );
+        var anim = turn == SocialTurn.Player ? playerModel.animation : npcModel.animation;
         if  ( doFullAnim )
         {
             int playing     = 0;
