@@ -630,14 +630,14 @@ public class SocialController : MonoBehaviour
         npcBehavior              = behaviorStates[npcBehaviorLevel];
     }
 
-    public virtual void ToggleGUI ( bool  flag )
+    public virtual void ToggleGUI ( bool  show )
     {
         // With the GUI shown, the cursor is freed and walking is disabled. Hiding the GUI reverses
         // both.
-        Screen.lockCursor = !flag;
-        ( ( WolfWalker ) playerGo.GetComponent ( typeof ( WolfWalker ) ) ).enabled = !flag;
-        compass.SetActiveRecursively ( !flag );
-        if ( flag )
+        Screen.lockCursor = !show;
+        ( ( WolfWalker ) playerGo.GetComponent ( typeof ( WolfWalker ) ) ).enabled = !show;
+        compass.SetActiveRecursively ( !show );
+        if ( show )
         {
             ( ( WolfCamera ) playerGo.GetComponent ( typeof ( WolfCamera ) ) ).ToggleCameraParent ( false );
             ( ( WolfCamera ) playerGo.GetComponent ( typeof ( WolfCamera ) ) ).StartCoroutine
