@@ -1400,11 +1400,9 @@ public class SocialController : MonoBehaviour
             anim = playerModel.animation;
         else
             anim = npcModel.animation;
-        AnimationState state;
-        foreach ( AnimationState iter in anim )
+        foreach ( AnimationState animState in anim )
         {
-            state       = iter;
-            state.speed = 1;
+            animState.speed = 1;
         }
     }
 
