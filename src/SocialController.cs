@@ -1910,7 +1910,7 @@ public class SocialController : MonoBehaviour
         }
         else
         {
-            SocialAction  tempAction = SocialAction.None;
+            SocialAction  npcReply   = SocialAction.None;
             string        result     = "No action";
             switch ( GetLastPlayerAction () )
             {
@@ -1919,7 +1919,7 @@ public class SocialController : MonoBehaviour
                                                 {
                                                     if ( npcBehaviorLevel > 3 )
                                                         playerWolf.Damage ( NpcAttack () );
-                                                    tempAction = SocialAction.Aggressive;
+                                                    npcReply   = SocialAction.Aggressive;
                                                     result     = GetAggressiveText (); 
                                                 }
                                                 else 
@@ -1933,7 +1933,7 @@ public class SocialController : MonoBehaviour
                                                             ++lookFor;
                                                     if ( lookFor > 0 )
                                                     {
-                                                        tempAction = SocialAction.Run;
+                                                        npcReply   = SocialAction.Run;
                                                         result     = GetRunText ();
                                                     }
                                                     else
@@ -1943,9 +1943,9 @@ public class SocialController : MonoBehaviour
                                                         // drops two levels when it submits.
                                                         if ( npcBehaviorLevel > 1 )
                                                             --npcBehaviorLevel;
-                                                        tempAction = SocialAction.Submissive;
+                                                        npcReply   = SocialAction.Submissive;
                                                         result     = GetSubmissiveText ();
-                                                        SetNpcBehavior ( tempAction );
+                                                        SetNpcBehavior ( npcReply );
                                                     }
                                                 }
                                                 break;
@@ -1957,7 +1957,7 @@ public class SocialController : MonoBehaviour
                                                         ++looksFor;
                                                 if ( looksFor < 2 )
                                                 {
-                                                    tempAction = SocialAction.Neutral;
+                                                    npcReply   = SocialAction.Neutral;
                                                     result     = GetNeutralText (); 
                                                 }
                                                 else
@@ -1965,7 +1965,7 @@ public class SocialController : MonoBehaviour
                                                     npcPreviousBehaviorLevel = npcBehaviorLevel;
                                                     npcBehaviorLevel         = 4;
                                                     playerWolf.Damage ( npcWolf.AttackForce () );
-                                                    tempAction = SocialAction.Aggressive;
+                                                    npcReply   = SocialAction.Aggressive;
                                                     result     = GetAggressiveText (); 
                                                 }
                                                 break;
@@ -1985,14 +1985,14 @@ public class SocialController : MonoBehaviour
                                                     }  
                                                     if ( npcBehaviorLevel > 2 )
                                                         playerWolf.Damage ( NpcAttack () );
-                                                    tempAction = SocialAction.Aggressive;
+                                                    npcReply   = SocialAction.Aggressive;
                                                     result     = GetAggressiveText (); 
                                                 }
                                                 else
                                                 { 
                                                     if  ( npcBehaviorLevel <= 1 )
                                                     {
-                                                        tempAction = SocialAction.Run;
+                                                        npcReply   = SocialAction.Run;
                                                         result     = GetRunText (); 
                                                     }
                                                     else
@@ -2007,36 +2007,36 @@ public class SocialController : MonoBehaviour
                                                         if ( lookedFor < 2 &&
                                                              npcWolf.naturalAggressiveness > 0.90f )
                                                         {
-                                                            tempAction = SocialAction.Neutral;
+                                                            npcReply   = SocialAction.Neutral;
                                                             result     = GetNeutralText (); 
                                                         }
                                                         else if ( lookedFor < 1 &&
                                                                   npcWolf.naturalAggressiveness > 0.80f )
                                                         {
-                                                            tempAction = SocialAction.Neutral;
+                                                            npcReply   = SocialAction.Neutral;
                                                             result     = GetNeutralText (); 
                                                         }
                                                         else
                                                         {
-                                                            tempAction = SocialAction.Submissive;
+                                                            npcReply   = SocialAction.Submissive;
                                                             result     = GetSubmissiveText (); 
-                                                            SetNpcBehavior ( tempAction );
+                                                            SetNpcBehavior ( npcReply );
                                                         }
                                                     }
                                                 }
                                                 break;
             }
-            if ( tempAction == SocialAction.None || tempAction == SocialAction.Neutral )
+            if ( npcReply == SocialAction.None || npcReply == SocialAction.Neutral )
             {
                 npcModel.animation.CrossFade ( "Idle", 0, UnityEngine.PlayMode.StopAll );
                 ResetNpcAnimations ();
             }
-            else if ( tempAction == SocialAction.Run )
+            else if ( npcReply == SocialAction.Run )
             {
                 npcModel.animation.CrossFade ( "Idle", fadeTime, UnityEngine.PlayMode.StopAll );
                 ResetNpcAnimations ();
             }
-            else if ( tempAction == SocialAction.Aggressive )
+            else if ( npcReply == SocialAction.Aggressive )
             {
                 npcModel.animation.CrossFade ( "Idle", 0, UnityEngine.PlayMode.StopAll );
                 ResetNpcAnimations ();
@@ -2063,7 +2063,7 @@ public class SocialController : MonoBehaviour
                               break;
                 }
             }
-            else if ( tempAction == SocialAction.Submissive )
+            else if ( npcReply == SocialAction.Submissive )
             {
                 npcModel.animation.CrossFade ( "Idle", 0, UnityEngine.PlayMode.StopAll );
                 ResetNpcAnimations ();
@@ -2099,7 +2099,7 @@ public class SocialController : MonoBehaviour
                 }
             }
             // A player action with no matching case (such as Run) records None with "No action".
-            npcActionHistory.Add ( tempAction );
+            npcActionHistory.Add ( npcReply );
             npcResults      = result;
         }
     }
