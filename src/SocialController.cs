@@ -1927,11 +1927,11 @@ public class SocialController : MonoBehaviour
                                                     // A stranger that has submitted before and is now
                                                     // threatened but not aggressive runs away instead of
                                                     // submitting again.
-                                                    int  lookFor = 0;
+                                                    int  npcSubmissions = 0;
                                                     foreach ( SocialAction action in npcActionHistory )
                                                         if ( action == SocialAction.Submissive )
-                                                            ++lookFor;
-                                                    if ( lookFor > 0 )
+                                                            ++npcSubmissions;
+                                                    if ( npcSubmissions > 0 )
                                                     {
                                                         npcReply   = SocialAction.Run;
                                                         result     = GetRunText ();
@@ -1951,11 +1951,11 @@ public class SocialController : MonoBehaviour
                                                 break;
                 // The first player submission is met with neutrality. From the second one on, the
                 // stranger jumps to level 4 and hits with full attack force, ignoring defense.
-                case  SocialAction.Submissive:  int  looksFor = 0;
+                case  SocialAction.Submissive:  int  playerSubmissions = 0;
                                                 foreach ( SocialAction action in playerActionHistory )
                                                     if ( action == SocialAction.Submissive )
-                                                        ++looksFor;
-                                                if ( looksFor < 2 )
+                                                        ++playerSubmissions;
+                                                if ( playerSubmissions < 2 )
                                                 {
                                                     npcReply   = SocialAction.Neutral;
                                                     result     = GetNeutralText (); 
@@ -1972,13 +1972,13 @@ public class SocialController : MonoBehaviour
                 case  SocialAction.Neutral    : 
                                                 if ( npcWolf.isAggressive () )
                                                 {
-                                                    int lookedFor = 0;
+                                                    int playerNeutrals = 0;
                                                     foreach ( SocialAction action in playerActionHistory )
                                                         if ( action == SocialAction.Neutral )
-                                                            ++lookedFor;
+                                                            ++playerNeutrals;
                                                     // After more than 3 neutral turns, an aggressive
                                                     // stranger escalates straight to level 4.
-                                                    if ( lookedFor > 3 )
+                                                    if ( playerNeutrals > 3 )
                                                     {
                                                         npcPreviousBehaviorLevel = npcBehaviorLevel;
                                                         npcBehaviorLevel         = 4;
@@ -1997,20 +1997,20 @@ public class SocialController : MonoBehaviour
                                                     }
                                                     else
                                                     {
-                                                        int lookedFor = 0;
+                                                        int npcNeutrals = 0;
                                                         foreach ( SocialAction action in npcActionHistory )
                                                             if ( action == SocialAction.Neutral )
-                                                                ++lookedFor;
+                                                                ++npcNeutrals;
                                                         // A highly aggressive stranger (above 0.90) may hold
                                                         // neutral twice before submitting, and one above
                                                         // 0.80 may hold neutral once.
-                                                        if ( lookedFor < 2 &&
+                                                        if ( npcNeutrals < 2 &&
                                                              npcWolf.naturalAggressiveness > 0.90f )
                                                         {
                                                             npcReply   = SocialAction.Neutral;
                                                             result     = GetNeutralText (); 
                                                         }
-                                                        else if ( lookedFor < 1 &&
+                                                        else if ( npcNeutrals < 1 &&
                                                                   npcWolf.naturalAggressiveness > 0.80f )
                                                         {
                                                             npcReply   = SocialAction.Neutral;
