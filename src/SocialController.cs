@@ -1642,8 +1642,7 @@ public class SocialController : MonoBehaviour
         if ( isRunning )
             return;
         isRunning                      = true;
-        SocialAction action            = SocialAction.Run;
-        playerActionHistory.Add ( action );
+        playerActionHistory.Add ( SocialAction.Run );
         // At level 1 or below, the previous result text is left unchanged.
         if ( npcBehaviorLevel > 1 )
         {
@@ -1743,8 +1742,7 @@ public class SocialController : MonoBehaviour
 
     public virtual void NeutralAction ()
     {
-        SocialAction action            = SocialAction.Neutral;
-        playerActionHistory.Add ( action );
+        playerActionHistory.Add ( SocialAction.Neutral );
         playerModel.animation.CrossFade ( "Idle", 0, UnityEngine.PlayMode.StopAll );
         ResetPlayerAnimations ();
     }
