@@ -19,7 +19,7 @@ public class MateHealthUpdate : UnityEngine.MonoBehaviour
 	public virtual void SetHealthPercentage (object percent)
 	{
 		// Quietly does nothing when no WolfMeters exists in the scene.
-		if ((!((UnityEngine.Object)this.meters))) {
+		if (!this.meters) {
 			return;
 		}
 		this.meters.SetStatusAlpha(RuntimeServices.UnboxSingle(percent));

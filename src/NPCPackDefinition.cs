@@ -25,7 +25,7 @@ public class NPCPackDefinition:MonoBehaviour{
 			return InstantiateRandomWolf(tr);
 		// Random.Range with ints excludes the upper bound, so every index is valid.
 		GameObject newWolfInstance=((NPCWolfDefinition)liveWolves[UnityEngine.Random.Range(0,
-				liveWolves.Count)]).InstantiateNPC(tr)as GameObject;
+				liveWolves.Count)]).InstantiateNPC(tr);
 		//update the newly created's pack name (in case the wolf strays away and falls in another pack)
 		Physiology phys=newWolfInstance.GetComponent(typeof(Physiology)) as Physiology;
 		// The spawned wolf is tagged with this pack even if its definition came elsewhere.
