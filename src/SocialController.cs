@@ -556,7 +556,7 @@ public class SocialController : MonoBehaviour
         // 0.72. In a territorial encounter that maps to level 3 in SetInitialNpcBehavior. The
         // product can exceed 1.
         float  aggressiveChance = deathChance * npcWolf.naturalAggressiveness * homeChance * sexChance;
-        // In the arctic episode, outside the final journey mission, aggressiveness is scaled by
+        // In episode 2, outside the final journey mission, aggressiveness is scaled by
         // the player's distance ratio from the den center. During that mission it is a flat ×0.6
         // instead.
         if ( GlobalStated.CurrentEpisode == WQEpisode.WE_2 )
@@ -1603,7 +1603,7 @@ public class SocialController : MonoBehaviour
         {
             if ( GlobalStated.CurrentEpisode == WQEpisode.WE_2 )
             {
-                // In the arctic episode, fleeing counts as failure and every other ending counts
+                // In episode 2, fleeing counts as failure and every other ending counts
                 // as success.
                 if ( GetLastPlayerAction () == SocialAction.Run )
                     Ep2MissionManager.StrangerWolfFailure ();
