@@ -542,12 +542,12 @@ public class SocialController : MonoBehaviour
     public virtual void CalculateNpcAggressiveness ()
     {
         // winChance only feeds the debug string. The aggressiveness result does not use it.
-        float  winChance  = ( npcWolf.health )   / ( ( float ) playerWolf.health + ( float ) npcWolf.health );
+        float  winChance  = npcWolf.health / ( playerWolf.health + npcWolf.health );
         // Scales from 0.5 at zero health to 1.0 at full health. For example, 50 of 100 health
         // gives 0.75, so a wounded stranger is less likely to fight.
         float  deathChance = Mathf.Lerp ( 0.5f,
                                           1.0f,
-                                          ( float ) ( ( float ) npcWolf.health ) / ( ( float ) npcWolf.maxHealth ) );
+                                          npcWolf.health / npcWolf.maxHealth );
         // A stranger away from its home is less aggressive (×0.75). A same-sex encounter raises
         // aggressiveness by ×1.2.
         float  homeChance = ( ( npcWolf.isHome == false ) ? 0.75f : 1.0f );
@@ -556,7 +556,7 @@ public class SocialController : MonoBehaviour
         // 0.72. In a territorial encounter that maps to level 3 in SetInitialNpcBehavior. The
         // product can exceed 1.
         float  aggressiveChance = deathChance * npcWolf.naturalAggressiveness * homeChance * sexChance;
-        // In the arctic episode, outside the final journey mission, aggressiveness is scaled by
+        // In episode 2, outside the final journey mission, aggressiveness is scaled by
         // the player's distance ratio from the den center. During that mission it is a flat ×0.6
         // instead.
         if ( GlobalStated.CurrentEpisode == WQEpisode.WE_2 )
@@ -587,12 +587,12 @@ public class SocialController : MonoBehaviour
         // Random.value × 1.99 rounded up gives 1 or 2, which picks whether the level button or the
         // wild-card button is drawn first. It gives 0 only when the random value is exactly 0,
         // which draws the same order as 2.
-        affiliativeOrder       = ( int ) Mathf.CeilToInt ( UnityEngine.Random.value * 1.99f );
+        affiliativeOrder       = Mathf.CeilToInt ( UnityEngine.Random.value * 1.99f );
         npcBehaviorWildCardLevel = npcBehaviorLevel;
         // Rerolls until the decoy level differs from the real one. ceil(value × 3) + 1 lands in
         // 2..4, or 1 only when the random value is exactly 0.
         while ( npcBehaviorWildCardLevel == npcBehaviorLevel )
-            npcBehaviorWildCardLevel = ( int ) Mathf.CeilToInt ( UnityEngine.Random.value * 3f ) + 1;
+            npcBehaviorWildCardLevel = Mathf.CeilToInt ( UnityEngine.Random.value * 3f ) + 1;
         Debug.Log ( "BehaviorLevel = " + npcBehaviorLevel );
         Debug.Log ( "WildCardLevel = " + npcBehaviorWildCardLevel );
     }
@@ -630,14 +630,14 @@ public class SocialController : MonoBehaviour
         npcBehavior              = behaviorStates[npcBehaviorLevel];
     }
 
-    public virtual void ToggleGUI ( bool  flag )
+    public virtual void ToggleGUI ( bool  show )
     {
         // With the GUI shown, the cursor is freed and walking is disabled. Hiding the GUI reverses
         // both.
-        Screen.lockCursor = !flag;
-        ( ( WolfWalker ) playerGo.GetComponent ( typeof ( WolfWalker ) ) ).enabled = !flag;
-        compass.SetActiveRecursively ( !flag );
-        if ( flag )
+        Screen.lockCursor = !show;
+        ( ( WolfWalker ) playerGo.GetComponent ( typeof ( WolfWalker ) ) ).enabled = !show;
+        compass.SetActiveRecursively ( !show );
+        if ( show )
         {
             ( ( WolfCamera ) playerGo.GetComponent ( typeof ( WolfCamera ) ) ).ToggleCameraParent ( false );
             ( ( WolfCamera ) playerGo.GetComponent ( typeof ( WolfCamera ) ) ).StartCoroutine
@@ -1016,7 +1016,7 @@ public class SocialController : MonoBehaviour
         // Blocks the coroutines started on later frames while the grin pause below is waiting.
         if  ( isAnimationWaiting )
             yield break;
-        var anim = ( Animation )( turn == SocialTurn.Player ? playerModel.animation : npcModel.animation );
+        var anim = turn == SocialTurn.Player ? playerModel.animation : npcModel.animation;
         if  ( doFullAnim )
         {
             int playing     = 0;
@@ -1400,11 +1400,9 @@ public class SocialController : MonoBehaviour
             anim = playerModel.animation;
         else
             anim = npcModel.animation;
-        AnimationState state;
-        foreach ( AnimationState iter in anim )
+        foreach ( AnimationState animState in anim )
         {
-            state       = iter;
-            state.speed = 1;
+            animState.speed = 1;
         }
     }
 
@@ -1605,7 +1603,7 @@ public class SocialController : MonoBehaviour
         {
             if ( GlobalStated.CurrentEpisode == WQEpisode.WE_2 )
             {
-                // In the arctic episode, fleeing counts as failure and every other ending counts
+                // In episode 2, fleeing counts as failure and every other ending counts
                 // as success.
                 if ( GetLastPlayerAction () == SocialAction.Run )
                     Ep2MissionManager.StrangerWolfFailure ();
@@ -1644,8 +1642,7 @@ public class SocialController : MonoBehaviour
         if ( isRunning )
             return;
         isRunning                      = true;
-        SocialAction action            = SocialAction.Run;
-        playerActionHistory.Add ( action );
+        playerActionHistory.Add ( SocialAction.Run );
         // At level 1 or below, the previous result text is left unchanged.
         if ( npcBehaviorLevel > 1 )
         {
@@ -1745,8 +1742,7 @@ public class SocialController : MonoBehaviour
 
     public virtual void NeutralAction ()
     {
-        SocialAction action            = SocialAction.Neutral;
-        playerActionHistory.Add ( action );
+        playerActionHistory.Add ( SocialAction.Neutral );
         playerModel.animation.CrossFade ( "Idle", 0, UnityEngine.PlayMode.StopAll );
         ResetPlayerAnimations ();
     }
@@ -1912,7 +1908,7 @@ public class SocialController : MonoBehaviour
         }
         else
         {
-            SocialAction  tempAction = SocialAction.None;
+            SocialAction  npcReply   = SocialAction.None;
             string        result     = "No action";
             switch ( GetLastPlayerAction () )
             {
@@ -1921,7 +1917,7 @@ public class SocialController : MonoBehaviour
                                                 {
                                                     if ( npcBehaviorLevel > 3 )
                                                         playerWolf.Damage ( NpcAttack () );
-                                                    tempAction = SocialAction.Aggressive;
+                                                    npcReply   = SocialAction.Aggressive;
                                                     result     = GetAggressiveText (); 
                                                 }
                                                 else 
@@ -1929,13 +1925,13 @@ public class SocialController : MonoBehaviour
                                                     // A stranger that has submitted before and is now
                                                     // threatened but not aggressive runs away instead of
                                                     // submitting again.
-                                                    int  lookFor = 0;
+                                                    int  npcSubmissions = 0;
                                                     foreach ( SocialAction action in npcActionHistory )
                                                         if ( action == SocialAction.Submissive )
-                                                            ++lookFor;
-                                                    if ( lookFor > 0 )
+                                                            ++npcSubmissions;
+                                                    if ( npcSubmissions > 0 )
                                                     {
-                                                        tempAction = SocialAction.Run;
+                                                        npcReply   = SocialAction.Run;
                                                         result     = GetRunText ();
                                                     }
                                                     else
@@ -1945,21 +1941,21 @@ public class SocialController : MonoBehaviour
                                                         // drops two levels when it submits.
                                                         if ( npcBehaviorLevel > 1 )
                                                             --npcBehaviorLevel;
-                                                        tempAction = SocialAction.Submissive;
+                                                        npcReply   = SocialAction.Submissive;
                                                         result     = GetSubmissiveText ();
-                                                        SetNpcBehavior ( tempAction );
+                                                        SetNpcBehavior ( npcReply );
                                                     }
                                                 }
                                                 break;
                 // The first player submission is met with neutrality. From the second one on, the
                 // stranger jumps to level 4 and hits with full attack force, ignoring defense.
-                case  SocialAction.Submissive:  int  looksFor = 0;
+                case  SocialAction.Submissive:  int  playerSubmissions = 0;
                                                 foreach ( SocialAction action in playerActionHistory )
                                                     if ( action == SocialAction.Submissive )
-                                                        ++looksFor;
-                                                if ( looksFor < 2 )
+                                                        ++playerSubmissions;
+                                                if ( playerSubmissions < 2 )
                                                 {
-                                                    tempAction = SocialAction.Neutral;
+                                                    npcReply   = SocialAction.Neutral;
                                                     result     = GetNeutralText (); 
                                                 }
                                                 else
@@ -1967,78 +1963,78 @@ public class SocialController : MonoBehaviour
                                                     npcPreviousBehaviorLevel = npcBehaviorLevel;
                                                     npcBehaviorLevel         = 4;
                                                     playerWolf.Damage ( npcWolf.AttackForce () );
-                                                    tempAction = SocialAction.Aggressive;
+                                                    npcReply   = SocialAction.Aggressive;
                                                     result     = GetAggressiveText (); 
                                                 }
                                                 break;
                 case  SocialAction.Neutral    : 
                                                 if ( npcWolf.isAggressive () )
                                                 {
-                                                    int lookedFor = 0;
+                                                    int playerNeutrals = 0;
                                                     foreach ( SocialAction action in playerActionHistory )
                                                         if ( action == SocialAction.Neutral )
-                                                            ++lookedFor;
+                                                            ++playerNeutrals;
                                                     // After more than 3 neutral turns, an aggressive
                                                     // stranger escalates straight to level 4.
-                                                    if ( lookedFor > 3 )
+                                                    if ( playerNeutrals > 3 )
                                                     {
                                                         npcPreviousBehaviorLevel = npcBehaviorLevel;
                                                         npcBehaviorLevel         = 4;
                                                     }  
                                                     if ( npcBehaviorLevel > 2 )
                                                         playerWolf.Damage ( NpcAttack () );
-                                                    tempAction = SocialAction.Aggressive;
+                                                    npcReply   = SocialAction.Aggressive;
                                                     result     = GetAggressiveText (); 
                                                 }
                                                 else
                                                 { 
                                                     if  ( npcBehaviorLevel <= 1 )
                                                     {
-                                                        tempAction = SocialAction.Run;
+                                                        npcReply   = SocialAction.Run;
                                                         result     = GetRunText (); 
                                                     }
                                                     else
                                                     {
-                                                        int lookedFor = 0;
+                                                        int npcNeutrals = 0;
                                                         foreach ( SocialAction action in npcActionHistory )
                                                             if ( action == SocialAction.Neutral )
-                                                                ++lookedFor;
+                                                                ++npcNeutrals;
                                                         // A highly aggressive stranger (above 0.90) may hold
                                                         // neutral twice before submitting, and one above
                                                         // 0.80 may hold neutral once.
-                                                        if ( lookedFor < 2 &&
+                                                        if ( npcNeutrals < 2 &&
                                                              npcWolf.naturalAggressiveness > 0.90f )
                                                         {
-                                                            tempAction = SocialAction.Neutral;
+                                                            npcReply   = SocialAction.Neutral;
                                                             result     = GetNeutralText (); 
                                                         }
-                                                        else if ( lookedFor < 1 &&
+                                                        else if ( npcNeutrals < 1 &&
                                                                   npcWolf.naturalAggressiveness > 0.80f )
                                                         {
-                                                            tempAction = SocialAction.Neutral;
+                                                            npcReply   = SocialAction.Neutral;
                                                             result     = GetNeutralText (); 
                                                         }
                                                         else
                                                         {
-                                                            tempAction = SocialAction.Submissive;
+                                                            npcReply   = SocialAction.Submissive;
                                                             result     = GetSubmissiveText (); 
-                                                            SetNpcBehavior ( tempAction );
+                                                            SetNpcBehavior ( npcReply );
                                                         }
                                                     }
                                                 }
                                                 break;
             }
-            if ( tempAction == SocialAction.None || tempAction == SocialAction.Neutral )
+            if ( npcReply == SocialAction.None || npcReply == SocialAction.Neutral )
             {
                 npcModel.animation.CrossFade ( "Idle", 0, UnityEngine.PlayMode.StopAll );
                 ResetNpcAnimations ();
             }
-            else if ( tempAction == SocialAction.Run )
+            else if ( npcReply == SocialAction.Run )
             {
                 npcModel.animation.CrossFade ( "Idle", fadeTime, UnityEngine.PlayMode.StopAll );
                 ResetNpcAnimations ();
             }
-            else if ( tempAction == SocialAction.Aggressive )
+            else if ( npcReply == SocialAction.Aggressive )
             {
                 npcModel.animation.CrossFade ( "Idle", 0, UnityEngine.PlayMode.StopAll );
                 ResetNpcAnimations ();
@@ -2065,7 +2061,7 @@ public class SocialController : MonoBehaviour
                               break;
                 }
             }
-            else if ( tempAction == SocialAction.Submissive )
+            else if ( npcReply == SocialAction.Submissive )
             {
                 npcModel.animation.CrossFade ( "Idle", 0, UnityEngine.PlayMode.StopAll );
                 ResetNpcAnimations ();
@@ -2101,7 +2097,7 @@ public class SocialController : MonoBehaviour
                 }
             }
             // A player action with no matching case (such as Run) records None with "No action".
-            npcActionHistory.Add ( tempAction );
+            npcActionHistory.Add ( npcReply );
             npcResults      = result;
         }
     }
