@@ -881,7 +881,7 @@ public class WolfWalker : MonoBehaviour {
 	public float castZoneVerticalOffset = 1.5f, castZoneForwardOffset = 1.0f;
 	public float biteRotationSpeed = 5.0f;
 	
-	private ActionZone aaz;
+	private ActionZone targetZone;
 
 	private Physiology targetPhys;
 	private CreatureFSM targetCreature;
@@ -1107,12 +1107,12 @@ public class WolfWalker : MonoBehaviour {
 	
 	public virtual void LateUpdate(){
 		//keep the mouth on the target's action zone while biting an elk
-		if(isInBiteProcess && targetPhys && targetPhys.isElk() && aaz){
+		if(isInBiteProcess && targetPhys && targetPhys.isElk() && targetZone){
 			// The cast starts at a point above and in front of the bite zone. The wolf is shifted
 			// by the offset to the hit, which keeps its mouth pinned to the elk's action zone
 			// while hanging on.
 			Vector3 mouthVec = wolfBiteZone.position + new Vector3(0, castZoneVerticalOffset, 0) + wolfBiteZone.transform.TransformDirection(Vector3.forward * castZoneForwardOffset);
-			Vector3 targetVec = aaz.transform.position;
+			Vector3 targetVec = targetZone.transform.position;
 			Debug.DrawLine(mouthVec, targetVec, Color.red);
 			RaycastHit rayHit = new RaycastHit();
 			// Casts up to 5 units, against action zones only.
@@ -1235,16 +1235,16 @@ public class WolfWalker : MonoBehaviour {
 	
 	public virtual IEnumerator Bite(){
 		
-		aaz = Cursor3D.singleton.activeActionZone;
+		targetZone = Cursor3D.singleton.activeActionZone;
 		// Don't initiate biting if the target area is too far away.
-		if(aaz)
-			if((aaz.transform.position - wolfBiteZone.position).magnitude > maxBiteRange){
+		if(targetZone)
+			if((targetZone.transform.position - wolfBiteZone.position).magnitude > maxBiteRange){
 				isInBiteProcess = false;
 				yield break;
 			}
 		//trying to attack?
-		if(Cursor3D.hoverCreature && Cursor3D.hoverCreature.transform && aaz && aaz.transform.root == Cursor3D.hoverCreature.transform){
-			if(aaz.actionIsAvailable("Bite")){
+		if(Cursor3D.hoverCreature && Cursor3D.hoverCreature.transform && targetZone && targetZone.transform.root == Cursor3D.hoverCreature.transform){
+			if(targetZone.actionIsAvailable("Bite")){
 				Transform targetElk = Cursor3D.hoverCreature.transform;
 				targetPhys = (Physiology)targetElk.GetComponent("Physiology");
 				targetCreature = (CreatureFSM)targetElk.GetComponent(typeof(CreatureFSM));
@@ -1277,7 +1277,7 @@ public class WolfWalker : MonoBehaviour {
 	
 				targetElk.SendMessage("OnBitten", this.transform);
 				
-				if(aaz.canTakeDamage)
+				if(targetZone.canTakeDamage)
 					phys.DoAttack(initialBiteDamage, initialBiteDrain, targetPhys);
 				else
 					phys.UseEnergy(initialBiteDrain);
@@ -1316,10 +1316,10 @@ public class WolfWalker : MonoBehaviour {
 					}
 
 					// Don't drain energy from something that doesn't exist
-					if(!aaz)
+					if(!targetZone)
 						break;
 					
-					if(aaz.canTakeDamage)
+					if(targetZone.canTakeDamage)
 						phys.DoAttack(sustainedDamagePerSecond * Time.deltaTime,
 							bitingEnergyDrain * Time.deltaTime, 
 							targetPhys);
@@ -1359,8 +1359,8 @@ public class WolfWalker : MonoBehaviour {
 					wolfAnim["Lunge_forward_leap_on_gallop"].speed = 1f;
 				}
 				wolfAnim["Hang_on_rear_walk_forward"].weight = 0;
-			}else if(aaz.actionIsAvailable("Pick up")){
-				PuppyFSM pup = (PuppyFSM)aaz.transform.root.GetComponent(typeof(PuppyFSM));
+			}else if(targetZone.actionIsAvailable("Pick up")){
+				PuppyFSM pup = (PuppyFSM)targetZone.transform.root.GetComponent(typeof(PuppyFSM));
 
 				// A howling pup cannot be picked up.
 				if(!pup.brains.howling){
@@ -1371,7 +1371,7 @@ public class WolfWalker : MonoBehaviour {
 						StartCoroutine(ChangeAction(WolfAction.Pickup));
 						yield return null;
 					}
-					pup.Pickup(pickupAttachPoint, aaz);
+					pup.Pickup(pickupAttachPoint, targetZone);
 					wolfAnim["Eating_posture"].speed = -1.2f;
 					while(wolfAnim["Eating_posture"].normalizedTime >= 0){
 						StartCoroutine(ChangeAction(WolfAction.Pickup));
@@ -1385,10 +1385,10 @@ public class WolfWalker : MonoBehaviour {
 			
 			wolfAnim.Stop("Hang_on_rear_walk_forward");
 			
-		}else if(aaz && aaz.actionIsAvailable("Eat")){
+		}else if(targetZone && targetZone.actionIsAvailable("Eat")){
 			
 			Debug.Log("Eat");
-			ActionZone eatingZone = aaz;
+			ActionZone eatingZone = targetZone;
 			Transform creatureRoot = eatingZone.transform.root;
 			Carcass carcass = (Carcass)eatingZone.GetComponent(typeof(Carcass));
 			
