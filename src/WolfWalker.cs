@@ -1480,10 +1480,10 @@ public class WolfWalker : MonoBehaviour {
 	
 	public virtual IEnumerator Feed(){
 		
-		ActionZone aaz = Cursor3D.singleton.activeActionZone;
+		ActionZone activeZone = Cursor3D.singleton.activeActionZone;
 	
-		if(aaz != null && aaz.actionIsAvailable("Pick up")){
-			PuppyFSM pup = (PuppyFSM)aaz.transform.root.GetComponent(typeof(PuppyFSM));
+		if(activeZone != null && activeZone.actionIsAvailable("Pick up")){
+			PuppyFSM pup = (PuppyFSM)activeZone.transform.root.GetComponent(typeof(PuppyFSM));
 	
 			// Regurgitated food is placed from the low-quality model's head bone.
 			Transform headTransform = transform.Find("Wolf_lobone/root/spine1/spine3/chest/neck1/neck2/head");
