@@ -1741,37 +1741,37 @@ public class WolfWalker : MonoBehaviour {
 	/// <summary>
 	/// Returns the action zone closest to the wolf's bite zone in this hierarchy
 	/// </summary>
-	/// <param name="tp">
+	/// <param name="creature">
 	/// A <see cref="Transform"/>
 	/// </param>
 	/// <returns>
 	/// A <see cref="ActionZone"/>
 	/// </returns>
-	public virtual ActionZone GetClosestActionZone(Transform tp){
-		Component[] aaz = tp.GetComponentsInChildren(typeof(ActionZone));
+	public virtual ActionZone GetClosestActionZone(Transform creature){
+		Component[] zones = creature.GetComponentsInChildren(typeof(ActionZone));
 		
 		// 999 is the starting distance, so zones farther than that are never returned. If none is
 		// closer, the result is null.
 		float min = 999;
 		float dist = 0;
 		
-		ActionZone tReturn = null;
+		ActionZone closest = null;
 		
-		tReturn = null;
+		closest = null;
 		
 		min = 999;
 		
 		dist = 0;
 		
-		foreach(ActionZone azLocal in aaz){
-			dist = (azLocal.transform.position-wolfBiteZone.position).magnitude;
+		foreach(ActionZone zone in zones){
+			dist = (zone.transform.position-wolfBiteZone.position).magnitude;
 			if(dist < min){
-				tReturn = azLocal;
+				closest = zone;
 				min = dist;
 			}
 		}
 		
-		return tReturn;
+		return closest;
 	}
 	
 	public virtual void OnTriggerEnter(Collider coll){
