@@ -1245,9 +1245,9 @@ public class WolfWalker : MonoBehaviour {
 		//trying to attack?
 		if(Cursor3D.hoverCreature && Cursor3D.hoverCreature.transform && targetZone && targetZone.transform.root == Cursor3D.hoverCreature.transform){
 			if(targetZone.actionIsAvailable("Bite")){
-				Transform targetElk = Cursor3D.hoverCreature.transform;
-				targetPhys = (Physiology)targetElk.GetComponent("Physiology");
-				targetCreature = (CreatureFSM)targetElk.GetComponent(typeof(CreatureFSM));
+				Transform target = Cursor3D.hoverCreature.transform;
+				targetPhys = (Physiology)target.GetComponent("Physiology");
+				targetCreature = (CreatureFSM)target.GetComponent(typeof(CreatureFSM));
 				
 				//magic force stuff
 				float minBiteLength = 1.0f;
@@ -1275,7 +1275,7 @@ public class WolfWalker : MonoBehaviour {
 				// first frame.
 				WolfWalker.biteInterrupt = false;
 	
-				targetElk.SendMessage("OnBitten", this.transform);
+				target.SendMessage("OnBitten", this.transform);
 				
 				if(targetZone.canTakeDamage)
 					phys.DoAttack(initialBiteDamage, initialBiteDrain, targetPhys);
@@ -1298,7 +1298,7 @@ public class WolfWalker : MonoBehaviour {
 					}
 					
 					//elk died on us
-					if(!targetElk || !(Physiology)targetElk.GetComponent(typeof(Physiology))){
+					if(!target || !target.GetComponent(typeof(Physiology))){
 						Messenger.PostDebug("Bite ending - creature dead");
 						break;
 					}
