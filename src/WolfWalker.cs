@@ -1809,7 +1809,7 @@ public class WolfWalker : MonoBehaviour {
                     ((MateFSM)mate.GetComponent(typeof(MateFSM))).HelpWith(Cursor3D.hoverCreature.transform);
                 }
 
-				pc.SetLock((Transform)coll.transform);
+				pc.SetLock(coll.transform);
 				lastLock = coll.transform;
 				
 				if(Cursor3D.hoverCreature.isElk())
@@ -1817,7 +1817,7 @@ public class WolfWalker : MonoBehaviour {
 			}
 		}else if(coll.gameObject.GetComponent(typeof(Carcass))){
 			Cursor3D.singleton.activeActionZone = (ActionZone)coll.gameObject.GetComponent(typeof(ActionZone));
-			pc.SetLock((Transform)coll.transform);
+			pc.SetLock(coll.transform);
 			missionManager.RegisterEvent(MissionEvent.AimCarcass);
 		}
 	}
@@ -1848,13 +1848,13 @@ public class WolfWalker : MonoBehaviour {
 			if(!pc.HasLock() && Time.time > Cursor3D.singleton.mouseMovedTimer + Cursor3D.singleton.mouseMovedTime + 0.4f){
 				Cursor3D.hoverCreature = (Physiology)coll.transform.root.gameObject.GetComponent(typeof(Physiology));
 				Cursor3D.singleton.activeActionZone = GetClosestActionZone(coll.transform.root);
-				pc.SetLock((Transform)coll.transform);
+				pc.SetLock(coll.transform);
 			}
-		}else if(coll.gameObject.layer == azLayer && (Carcass)coll.gameObject.GetComponent(typeof(Carcass)) &&
+		}else if(coll.gameObject.layer == azLayer && coll.gameObject.GetComponent(typeof(Carcass)) &&
 				Time.time > Cursor3D.singleton.mouseMovedTimer + Cursor3D.singleton.mouseMovedTime + reclaimCarcassLockTime){
 				
 				Cursor3D.singleton.activeActionZone = (ActionZone)coll.gameObject.GetComponent(typeof(ActionZone));
-				pc.SetLock((Transform)coll.transform);
+				pc.SetLock(coll.transform);
 		}
 	}
 	
@@ -1873,7 +1873,7 @@ public class WolfWalker : MonoBehaviour {
 				Cursor3D.singleton.activeActionZone = null;
 				Cursor3D.hoverCreature = null;
 			}
-		}else if((Carcass)coll.GetComponent(typeof(Carcass))){
+		}else if(coll.GetComponent(typeof(Carcass))){
 			pc.ReleaseLock();
 			Cursor3D.singleton.activeActionZone = null;
 			Cursor3D.hoverCreature = null;
