@@ -961,9 +961,8 @@ public class WolfWalker : MonoBehaviour {
 
 	[RPC]
 	public virtual void NetworkChangeAction(NetworkViewID vid, int act){
-		WolfAction actAsEnum = (WolfAction)act;
 		if(vid == networkView.viewID && !networkView.isMine)
-			StartCoroutine(ChangeAction(actAsEnum));
+			StartCoroutine(ChangeAction((WolfAction)act));
 	}
 	
 	public virtual IEnumerator ChangeAction(WolfAction act){
