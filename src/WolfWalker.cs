@@ -1643,8 +1643,7 @@ public class WolfWalker : MonoBehaviour {
 			
 			Camera.main.transform.localPosition = Vector3.zero;
 			Quaternion r = Camera.main.transform.localRotation;
-			Vector3 e = Vector3.zero;
-			r.eulerAngles = e;
+			r.eulerAngles = Vector3.zero;
 			Camera.main.transform.localRotation = r;
 			
 			// The owner creates the replacement first and makes it the singleton. Only after the
@@ -1691,8 +1690,7 @@ public class WolfWalker : MonoBehaviour {
 
 			Camera.main.transform.localPosition = Vector3.zero;
 			Quaternion r = Camera.main.transform.localRotation;
-			Vector3 e = Vector3.zero;
-			r.eulerAngles = e;
+			r.eulerAngles = Vector3.zero;
 			Camera.main.transform.localRotation = r;
 			
 			newPlayer = (GameObject)UnityRuntimeServices.Invoke(NetworkController.main, "CreateOfflineWolf", new object[0], typeof(MonoBehaviour));
@@ -1700,8 +1698,7 @@ public class WolfWalker : MonoBehaviour {
 			
 			//handle the mate resurrection
 			if(mate){
-				GameObject myMate = mate;
-				WolfWalker.singleton.mate = myMate;
+				WolfWalker.singleton.mate = mate;
 				mate.BroadcastMessage("SetMate", newPlayer.transform);
 			}
 
