@@ -513,7 +513,7 @@ public class WolfWalker : MonoBehaviour {
 	}
 	
 	[RPC]
-	public virtual void SetGhostPelt(NetworkViewID vid, int plt, Vector3 col){
+	public virtual void SetGhostPelt(NetworkViewID vid, int peltNumber, Vector3 rgb){
 
 		// The RPC is buffered to everyone, so each instance applies it only for its own view, and
 		// only when the view belongs to someone else.
@@ -523,10 +523,10 @@ public class WolfWalker : MonoBehaviour {
 				wolfAnim = (Animation)GetComponentInChildren(typeof(Animation));
 			
 			if(Application.isEditor)
-				ChatWindow.main.println("Received pelt id:" + plt + " vid: " + vid + " my vid: " + networkView.viewID+" is mine: "+networkView.isMine);
+				ChatWindow.main.println("Received pelt id:" + peltNumber + " vid: " + vid + " my vid: " + networkView.viewID+" is mine: "+networkView.isMine);
 			WolfPelts pelts = (WolfPelts)transform.GetComponentInChildren(typeof(WolfPelts));
-			pelts.SetPeltTexture(plt, wolfAnim.transform);
-			Color newCol = new Color(col.x, col.y, col.z, 1);
+			pelts.SetPeltTexture(peltNumber, wolfAnim.transform);
+			Color newCol = new Color(rgb.x, rgb.y, rgb.z, 1);
 			pelts.SetPeltColor(newCol, wolfAnim.transform);
 			pelts.DestroyPelts();
 		}
@@ -542,10 +542,10 @@ public class WolfWalker : MonoBehaviour {
 	}
 	
 	[RPC]
-	public virtual void SetGhostName(NetworkViewID vid, string nm){
+	public virtual void SetGhostName(NetworkViewID vid, string ghostName){
 		if(vid == networkView.viewID){
-			Debug.Log("Got ghostname "+nm);
-			((PlayerNameDisplay)gameObject.GetComponent(typeof(PlayerNameDisplay))).SetDisplayName(nm);
+			Debug.Log("Got ghostname "+ghostName);
+			((PlayerNameDisplay)gameObject.GetComponent(typeof(PlayerNameDisplay))).SetDisplayName(ghostName);
 		}
 	}
 	
