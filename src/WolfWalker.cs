@@ -223,8 +223,8 @@ public class WolfWalker : MonoBehaviour {
 			Transform allMarks = transform.Find("MapMarker/pack");
 			allMarks.gameObject.active = false;
 			
-			RaycastForScents colorChange = (RaycastForScents)FindObjectOfType(typeof(RaycastForScents));
-			colorChange.SetWolfCamera(this.gameObject);
+			RaycastForScents scentDisplay = (RaycastForScents)FindObjectOfType(typeof(RaycastForScents));
+			scentDisplay.SetWolfCamera(this.gameObject);
 		}
 		
 		oTerritoryQuality = (TerritoryQuality) FindObjectOfType(typeof(TerritoryQuality));
@@ -576,8 +576,8 @@ public class WolfWalker : MonoBehaviour {
 			networkView.RPC("SetGhostName", RPCMode.OthersBuffered, networkView.viewID, GetName());
 		}else{
 			//	this is a ghost version of us on someone else's machine
-			Transform pm = transform.Find("MapMarker/player");
-			pm.gameObject.active = false;
+			Transform playerMarker = transform.Find("MapMarker/player");
+			playerMarker.gameObject.active = false;
 
 			name = name + " -- ghost";
 
@@ -1116,10 +1116,10 @@ public class WolfWalker : MonoBehaviour {
 			RaycastHit rayHit = new RaycastHit();
 			// Casts up to 5 units, against action zones only.
 			if(Physics.Raycast(mouthVec, targetVec - mouthVec, out rayHit, 5.0f, Layers.CreateInclusiveMask(new int[] {Layers.actionZones}))){
-				Vector3 t = rayHit.point - mouthVec;
-				Debug.DrawRay(mouthVec, t, Color.yellow);
+				Vector3 offset = rayHit.point - mouthVec;
+				Debug.DrawRay(mouthVec, offset, Color.yellow);
 				Debug.DrawRay(rayHit.point, rayHit.normal * 10, Color.blue);
-				transform.position = transform.position + t;
+				transform.position = transform.position + offset;
 			}
 		}
 	}
