@@ -1563,13 +1563,13 @@ public class WolfWalker : MonoBehaviour {
 	    }
 	}
 	
-	public virtual IEnumerator DestroyFeed(GameObject fp, Transform td){
+	public virtual IEnumerator DestroyFeed(GameObject particles, Transform food){
 		yield return new WaitForSeconds(destroyFeedParticleTime);
 		// The bite flag is only released when the effect is destroyed, so feeding blocks bites for
 		// destroyFeedParticleTime seconds after it ends.
 		isInBiteProcess = false;
-		DestroyObject(fp);
-		DestroyObject(td.gameObject);
+		DestroyObject(particles);
+		DestroyObject(food.gameObject);
 	}
 	
 	public virtual bool GetIsDead(){ return isDead; }
@@ -1877,7 +1877,7 @@ public class WolfWalker : MonoBehaviour {
 		
 	}
 	
-	public virtual void GrizzlyAsksForSpeed(GrizzlyFSM fsm){
-		fsm.SetEscapeSpeed(moveSpeed);
+	public virtual void GrizzlyAsksForSpeed(GrizzlyFSM grizzly){
+		grizzly.SetEscapeSpeed(moveSpeed);
 	}
 }
