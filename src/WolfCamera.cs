@@ -184,7 +184,7 @@ public partial class WolfCamera : MonoBehaviour
         return Mathf.Clamp (angle, min, max);
     }
  
-    public virtual IEnumerator SpiralCamera (string str, Ep2Mission m)
+    public virtual IEnumerator SpiralCamera (string dialogText, Ep2Mission mission)
     {
         MusicFSM.main.RegisterEvent(MusicEvent.SetPendingMusic);
 
@@ -203,7 +203,7 @@ public partial class WolfCamera : MonoBehaviour
         if (!((Boid)GetComponent(typeof(Boid))))
             flyer = true;
 
-        PlayerApproachMission pam = (PlayerApproachMission) m;
+        PlayerApproachMission pam = (PlayerApproachMission) mission;
 
         if (pam)
             radius = pam.GetBlipDistance();
