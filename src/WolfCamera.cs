@@ -1086,9 +1086,9 @@ public partial class WolfCamera : MonoBehaviour
 		campos.rotation = obs.rotation;
 	}
 
-	public virtual void ToggleCameraParent(bool flag)
+	public virtual void ToggleCameraParent(bool parentToWolf)
 	{
-		if (flag)
+		if (parentToWolf)
 			cameras.parent = transform;
 		else
 			cameras.parent = null;
