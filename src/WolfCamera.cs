@@ -403,7 +403,7 @@ public partial class WolfCamera : MonoBehaviour
 
         if (timer <= 0)
         {
-            ReleaseCamera((Boid)aggBoid);
+            ReleaseCamera(aggBoid);
             yield break;
         }
 
