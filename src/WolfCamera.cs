@@ -788,9 +788,8 @@ public partial class WolfCamera : MonoBehaviour
                 if (scentToggle) {
                     cameras.position = POV.position;
 
-                    float tempY = this.transform.eulerAngles.y;
                     Vector3 targetRotation = cameraTarget.eulerAngles;
-                    targetRotation.y = tempY;
+                    targetRotation.y = this.transform.eulerAngles.y;
                     cameraTarget.eulerAngles = targetRotation;
                 }
                 else if (headView)
