@@ -55,22 +55,22 @@ using UnityScript.Lang;
 		playerWolf = go;
 	}
 
-	public virtual bool IsLockDisabled (Transform tcheck)
+	public virtual bool IsLockDisabled (Transform target)
 	{
 		for(int i = 0; i < disableLocksFor.Length; i++)
-			if (disableLocksFor[i] == tcheck)
+			if (disableLocksFor[i] == target)
 		     return true;
 
 		return false;
 	}
 	
-	public virtual void DisableLock (Transform specFor)
+	public virtual void DisableLock (Transform target)
 	{
 		// Fills the first empty slot. Disabling the same transform twice takes two slots.
 		for(int i = 0; i < disableLocksFor.Length; i++)
 			if (disableLocksFor[i] == null)
 			{
-		     disableLocksFor[i] = specFor;
+		     disableLocksFor[i] = target;
 		     break;
 			}
 	}
