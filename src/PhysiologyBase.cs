@@ -65,9 +65,9 @@ public class PhysiologyBase : MonoBehaviour {
 
 	// An attacker's "Attack" on its victim tells those who watch the victim's kind.
 	public virtual void Attack (Transform victim) {
-		PhysiologyBase v = victim ? (PhysiologyBase)victim.GetComponent(typeof(PhysiologyBase)) : null;
-		if(v && aggressorWatchers[v.CreatureType] != null)
-			((AggressorCallback)aggressorWatchers[v.CreatureType])(transform, victim);
+		PhysiologyBase victimPhys = victim ? (PhysiologyBase)victim.GetComponent(typeof(PhysiologyBase)) : null;
+		if(victimPhys && aggressorWatchers[victimPhys.CreatureType] != null)
+			((AggressorCallback)aggressorWatchers[victimPhys.CreatureType])(transform, victim);
 	}
 
 	// Health stops at exactly 0, and the creature dies on the hit that brings it there.
