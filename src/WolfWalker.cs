@@ -1833,7 +1833,7 @@ public class WolfWalker : MonoBehaviour {
 			// carcass, so the next bite eats instead.
 			if(Cursor3D.hoverCreature && Cursor3D.hoverCreature.health <= 1 && Cursor3D.hoverCreature &&
 					Cursor3D.hoverCreature.GetComponentInChildren(typeof(Carcass))){
-				GameObject carcass = ((Carcass)Cursor3D.hoverCreature.GetComponentInChildren(typeof(Carcass))).gameObject;
+				GameObject carcass = Cursor3D.hoverCreature.GetComponentInChildren(typeof(Carcass)).gameObject;
 				if(carcass)
 					Cursor3D.singleton.activeActionZone = (ActionZone)carcass.GetComponent(typeof(ActionZone));
 			}
