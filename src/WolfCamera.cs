@@ -184,7 +184,7 @@ public partial class WolfCamera : MonoBehaviour
         return Mathf.Clamp (angle, min, max);
     }
  
-    public virtual IEnumerator SpiralCamera (string str, Ep2Mission m)
+    public virtual IEnumerator SpiralCamera (string dialogText, Ep2Mission mission)
     {
         MusicFSM.main.RegisterEvent(MusicEvent.SetPendingMusic);
 
@@ -203,7 +203,7 @@ public partial class WolfCamera : MonoBehaviour
         if (!((Boid)GetComponent(typeof(Boid))))
             flyer = true;
 
-        PlayerApproachMission pam = (PlayerApproachMission) m;
+        PlayerApproachMission pam = (PlayerApproachMission) mission;
 
         if (pam)
             radius = pam.GetBlipDistance();
@@ -403,7 +403,7 @@ public partial class WolfCamera : MonoBehaviour
 
         if (timer <= 0)
         {
-            ReleaseCamera((Boid)aggBoid);
+            ReleaseCamera(aggBoid);
             yield break;
         }
 
@@ -788,9 +788,8 @@ public partial class WolfCamera : MonoBehaviour
                 if (scentToggle) {
                     cameras.position = POV.position;
 
-                    float tempY = this.transform.eulerAngles.y;
                     Vector3 targetRotation = cameraTarget.eulerAngles;
-                    targetRotation.y = tempY;
+                    targetRotation.y = this.transform.eulerAngles.y;
                     cameraTarget.eulerAngles = targetRotation;
                 }
                 else if (headView)
@@ -1086,9 +1085,9 @@ public partial class WolfCamera : MonoBehaviour
 		campos.rotation = obs.rotation;
 	}
 
-	public virtual void ToggleCameraParent(bool flag)
+	public virtual void ToggleCameraParent(bool parentToWolf)
 	{
-		if (flag)
+		if (parentToWolf)
 			cameras.parent = transform;
 		else
 			cameras.parent = null;

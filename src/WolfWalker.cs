@@ -223,8 +223,8 @@ public class WolfWalker : MonoBehaviour {
 			Transform allMarks = transform.Find("MapMarker/pack");
 			allMarks.gameObject.active = false;
 			
-			RaycastForScents colorChange = (RaycastForScents)FindObjectOfType(typeof(RaycastForScents));
-			colorChange.SetWolfCamera(this.gameObject);
+			RaycastForScents scentDisplay = (RaycastForScents)FindObjectOfType(typeof(RaycastForScents));
+			scentDisplay.SetWolfCamera(this.gameObject);
 		}
 		
 		oTerritoryQuality = (TerritoryQuality) FindObjectOfType(typeof(TerritoryQuality));
@@ -513,7 +513,7 @@ public class WolfWalker : MonoBehaviour {
 	}
 	
 	[RPC]
-	public virtual void SetGhostPelt(NetworkViewID vid, int plt, Vector3 col){
+	public virtual void SetGhostPelt(NetworkViewID vid, int peltNumber, Vector3 rgb){
 
 		// The RPC is buffered to everyone, so each instance applies it only for its own view, and
 		// only when the view belongs to someone else.
@@ -523,10 +523,10 @@ public class WolfWalker : MonoBehaviour {
 				wolfAnim = (Animation)GetComponentInChildren(typeof(Animation));
 			
 			if(Application.isEditor)
-				ChatWindow.main.println("Received pelt id:" + plt + " vid: " + vid + " my vid: " + networkView.viewID+" is mine: "+networkView.isMine);
+				ChatWindow.main.println("Received pelt id:" + peltNumber + " vid: " + vid + " my vid: " + networkView.viewID+" is mine: "+networkView.isMine);
 			WolfPelts pelts = (WolfPelts)transform.GetComponentInChildren(typeof(WolfPelts));
-			pelts.SetPeltTexture(plt, wolfAnim.transform);
-			Color newCol = new Color(col.x, col.y, col.z, 1);
+			pelts.SetPeltTexture(peltNumber, wolfAnim.transform);
+			Color newCol = new Color(rgb.x, rgb.y, rgb.z, 1);
 			pelts.SetPeltColor(newCol, wolfAnim.transform);
 			pelts.DestroyPelts();
 		}
@@ -542,10 +542,10 @@ public class WolfWalker : MonoBehaviour {
 	}
 	
 	[RPC]
-	public virtual void SetGhostName(NetworkViewID vid, string nm){
+	public virtual void SetGhostName(NetworkViewID vid, string ghostName){
 		if(vid == networkView.viewID){
-			Debug.Log("Got ghostname "+nm);
-			((PlayerNameDisplay)gameObject.GetComponent(typeof(PlayerNameDisplay))).SetDisplayName(nm);
+			Debug.Log("Got ghostname "+ghostName);
+			((PlayerNameDisplay)gameObject.GetComponent(typeof(PlayerNameDisplay))).SetDisplayName(ghostName);
 		}
 	}
 	
@@ -576,8 +576,8 @@ public class WolfWalker : MonoBehaviour {
 			networkView.RPC("SetGhostName", RPCMode.OthersBuffered, networkView.viewID, GetName());
 		}else{
 			//	this is a ghost version of us on someone else's machine
-			Transform pm = transform.Find("MapMarker/player");
-			pm.gameObject.active = false;
+			Transform playerMarker = transform.Find("MapMarker/player");
+			playerMarker.gameObject.active = false;
 
 			name = name + " -- ghost";
 
@@ -881,7 +881,7 @@ public class WolfWalker : MonoBehaviour {
 	public float castZoneVerticalOffset = 1.5f, castZoneForwardOffset = 1.0f;
 	public float biteRotationSpeed = 5.0f;
 	
-	private ActionZone aaz;
+	private ActionZone targetZone;
 
 	private Physiology targetPhys;
 	private CreatureFSM targetCreature;
@@ -961,9 +961,8 @@ public class WolfWalker : MonoBehaviour {
 
 	[RPC]
 	public virtual void NetworkChangeAction(NetworkViewID vid, int act){
-		WolfAction actAsEnum = (WolfAction)act;
 		if(vid == networkView.viewID && !networkView.isMine)
-			StartCoroutine(ChangeAction(actAsEnum));
+			StartCoroutine(ChangeAction((WolfAction)act));
 	}
 	
 	public virtual IEnumerator ChangeAction(WolfAction act){
@@ -1107,20 +1106,20 @@ public class WolfWalker : MonoBehaviour {
 	
 	public virtual void LateUpdate(){
 		//keep the mouth on the target's action zone while biting an elk
-		if(isInBiteProcess && targetPhys && targetPhys.isElk() && aaz){
+		if(isInBiteProcess && targetPhys && targetPhys.isElk() && targetZone){
 			// The cast starts at a point above and in front of the bite zone. The wolf is shifted
 			// by the offset to the hit, which keeps its mouth pinned to the elk's action zone
 			// while hanging on.
 			Vector3 mouthVec = wolfBiteZone.position + new Vector3(0, castZoneVerticalOffset, 0) + wolfBiteZone.transform.TransformDirection(Vector3.forward * castZoneForwardOffset);
-			Vector3 targetVec = aaz.transform.position;
+			Vector3 targetVec = targetZone.transform.position;
 			Debug.DrawLine(mouthVec, targetVec, Color.red);
 			RaycastHit rayHit = new RaycastHit();
 			// Casts up to 5 units, against action zones only.
 			if(Physics.Raycast(mouthVec, targetVec - mouthVec, out rayHit, 5.0f, Layers.CreateInclusiveMask(new int[] {Layers.actionZones}))){
-				Vector3 t = rayHit.point - mouthVec;
-				Debug.DrawRay(mouthVec, t, Color.yellow);
+				Vector3 offset = rayHit.point - mouthVec;
+				Debug.DrawRay(mouthVec, offset, Color.yellow);
 				Debug.DrawRay(rayHit.point, rayHit.normal * 10, Color.blue);
-				transform.position = transform.position + t;
+				transform.position = transform.position + offset;
 			}
 		}
 	}
@@ -1235,19 +1234,19 @@ public class WolfWalker : MonoBehaviour {
 	
 	public virtual IEnumerator Bite(){
 		
-		aaz = Cursor3D.singleton.activeActionZone;
+		targetZone = Cursor3D.singleton.activeActionZone;
 		// Don't initiate biting if the target area is too far away.
-		if(aaz)
-			if((aaz.transform.position - wolfBiteZone.position).magnitude > maxBiteRange){
+		if(targetZone)
+			if((targetZone.transform.position - wolfBiteZone.position).magnitude > maxBiteRange){
 				isInBiteProcess = false;
 				yield break;
 			}
 		//trying to attack?
-		if(Cursor3D.hoverCreature && Cursor3D.hoverCreature.transform && aaz && aaz.transform.root == Cursor3D.hoverCreature.transform){
-			if(aaz.actionIsAvailable("Bite")){
-				Transform targetElk = Cursor3D.hoverCreature.transform;
-				targetPhys = (Physiology)targetElk.GetComponent("Physiology");
-				targetCreature = (CreatureFSM)targetElk.GetComponent(typeof(CreatureFSM));
+		if(Cursor3D.hoverCreature && Cursor3D.hoverCreature.transform && targetZone && targetZone.transform.root == Cursor3D.hoverCreature.transform){
+			if(targetZone.actionIsAvailable("Bite")){
+				Transform target = Cursor3D.hoverCreature.transform;
+				targetPhys = (Physiology)target.GetComponent("Physiology");
+				targetCreature = (CreatureFSM)target.GetComponent(typeof(CreatureFSM));
 				
 				//magic force stuff
 				float minBiteLength = 1.0f;
@@ -1275,9 +1274,9 @@ public class WolfWalker : MonoBehaviour {
 				// first frame.
 				WolfWalker.biteInterrupt = false;
 	
-				targetElk.SendMessage("OnBitten", this.transform);
+				target.SendMessage("OnBitten", this.transform);
 				
-				if(aaz.canTakeDamage)
+				if(targetZone.canTakeDamage)
 					phys.DoAttack(initialBiteDamage, initialBiteDrain, targetPhys);
 				else
 					phys.UseEnergy(initialBiteDrain);
@@ -1298,7 +1297,7 @@ public class WolfWalker : MonoBehaviour {
 					}
 					
 					//elk died on us
-					if(!targetElk || !(Physiology)targetElk.GetComponent(typeof(Physiology))){
+					if(!target || !target.GetComponent(typeof(Physiology))){
 						Messenger.PostDebug("Bite ending - creature dead");
 						break;
 					}
@@ -1316,10 +1315,10 @@ public class WolfWalker : MonoBehaviour {
 					}
 
 					// Don't drain energy from something that doesn't exist
-					if(!aaz)
+					if(!targetZone)
 						break;
 					
-					if(aaz.canTakeDamage)
+					if(targetZone.canTakeDamage)
 						phys.DoAttack(sustainedDamagePerSecond * Time.deltaTime,
 							bitingEnergyDrain * Time.deltaTime, 
 							targetPhys);
@@ -1359,8 +1358,8 @@ public class WolfWalker : MonoBehaviour {
 					wolfAnim["Lunge_forward_leap_on_gallop"].speed = 1f;
 				}
 				wolfAnim["Hang_on_rear_walk_forward"].weight = 0;
-			}else if(aaz.actionIsAvailable("Pick up")){
-				PuppyFSM pup = (PuppyFSM)aaz.transform.root.GetComponent(typeof(PuppyFSM));
+			}else if(targetZone.actionIsAvailable("Pick up")){
+				PuppyFSM pup = (PuppyFSM)targetZone.transform.root.GetComponent(typeof(PuppyFSM));
 
 				// A howling pup cannot be picked up.
 				if(!pup.brains.howling){
@@ -1371,7 +1370,7 @@ public class WolfWalker : MonoBehaviour {
 						StartCoroutine(ChangeAction(WolfAction.Pickup));
 						yield return null;
 					}
-					pup.Pickup(pickupAttachPoint, aaz);
+					pup.Pickup(pickupAttachPoint, targetZone);
 					wolfAnim["Eating_posture"].speed = -1.2f;
 					while(wolfAnim["Eating_posture"].normalizedTime >= 0){
 						StartCoroutine(ChangeAction(WolfAction.Pickup));
@@ -1385,10 +1384,10 @@ public class WolfWalker : MonoBehaviour {
 			
 			wolfAnim.Stop("Hang_on_rear_walk_forward");
 			
-		}else if(aaz && aaz.actionIsAvailable("Eat")){
+		}else if(targetZone && targetZone.actionIsAvailable("Eat")){
 			
 			Debug.Log("Eat");
-			ActionZone eatingZone = aaz;
+			ActionZone eatingZone = targetZone;
 			Transform creatureRoot = eatingZone.transform.root;
 			Carcass carcass = (Carcass)eatingZone.GetComponent(typeof(Carcass));
 			
@@ -1480,10 +1479,10 @@ public class WolfWalker : MonoBehaviour {
 	
 	public virtual IEnumerator Feed(){
 		
-		ActionZone aaz = Cursor3D.singleton.activeActionZone;
+		ActionZone activeZone = Cursor3D.singleton.activeActionZone;
 	
-		if(aaz != null && aaz.actionIsAvailable("Pick up")){
-			PuppyFSM pup = (PuppyFSM)aaz.transform.root.GetComponent(typeof(PuppyFSM));
+		if(activeZone != null && activeZone.actionIsAvailable("Pick up")){
+			PuppyFSM pup = (PuppyFSM)activeZone.transform.root.GetComponent(typeof(PuppyFSM));
 	
 			// Regurgitated food is placed from the low-quality model's head bone.
 			Transform headTransform = transform.Find("Wolf_lobone/root/spine1/spine3/chest/neck1/neck2/head");
@@ -1564,13 +1563,13 @@ public class WolfWalker : MonoBehaviour {
 	    }
 	}
 	
-	public virtual IEnumerator DestroyFeed(GameObject fp, Transform td){
+	public virtual IEnumerator DestroyFeed(GameObject particles, Transform food){
 		yield return new WaitForSeconds(destroyFeedParticleTime);
 		// The bite flag is only released when the effect is destroyed, so feeding blocks bites for
 		// destroyFeedParticleTime seconds after it ends.
 		isInBiteProcess = false;
-		DestroyObject(fp);
-		DestroyObject(td.gameObject);
+		DestroyObject(particles);
+		DestroyObject(food.gameObject);
 	}
 	
 	public virtual bool GetIsDead(){ return isDead; }
@@ -1644,8 +1643,7 @@ public class WolfWalker : MonoBehaviour {
 			
 			Camera.main.transform.localPosition = Vector3.zero;
 			Quaternion r = Camera.main.transform.localRotation;
-			Vector3 e = Vector3.zero;
-			r.eulerAngles = e;
+			r.eulerAngles = Vector3.zero;
 			Camera.main.transform.localRotation = r;
 			
 			// The owner creates the replacement first and makes it the singleton. Only after the
@@ -1692,8 +1690,7 @@ public class WolfWalker : MonoBehaviour {
 
 			Camera.main.transform.localPosition = Vector3.zero;
 			Quaternion r = Camera.main.transform.localRotation;
-			Vector3 e = Vector3.zero;
-			r.eulerAngles = e;
+			r.eulerAngles = Vector3.zero;
 			Camera.main.transform.localRotation = r;
 			
 			newPlayer = (GameObject)UnityRuntimeServices.Invoke(NetworkController.main, "CreateOfflineWolf", new object[0], typeof(MonoBehaviour));
@@ -1701,8 +1698,7 @@ public class WolfWalker : MonoBehaviour {
 			
 			//handle the mate resurrection
 			if(mate){
-				GameObject myMate = mate;
-				WolfWalker.singleton.mate = myMate;
+				WolfWalker.singleton.mate = mate;
 				mate.BroadcastMessage("SetMate", newPlayer.transform);
 			}
 
@@ -1741,37 +1737,37 @@ public class WolfWalker : MonoBehaviour {
 	/// <summary>
 	/// Returns the action zone closest to the wolf's bite zone in this hierarchy
 	/// </summary>
-	/// <param name="tp">
+	/// <param name="creature">
 	/// A <see cref="Transform"/>
 	/// </param>
 	/// <returns>
 	/// A <see cref="ActionZone"/>
 	/// </returns>
-	public virtual ActionZone GetClosestActionZone(Transform tp){
-		Component[] aaz = tp.GetComponentsInChildren(typeof(ActionZone));
+	public virtual ActionZone GetClosestActionZone(Transform creature){
+		Component[] zones = creature.GetComponentsInChildren(typeof(ActionZone));
 		
 		// 999 is the starting distance, so zones farther than that are never returned. If none is
 		// closer, the result is null.
 		float min = 999;
 		float dist = 0;
 		
-		ActionZone tReturn = null;
+		ActionZone closest = null;
 		
-		tReturn = null;
+		closest = null;
 		
 		min = 999;
 		
 		dist = 0;
 		
-		foreach(ActionZone azLocal in aaz){
-			dist = (azLocal.transform.position-wolfBiteZone.position).magnitude;
+		foreach(ActionZone zone in zones){
+			dist = (zone.transform.position-wolfBiteZone.position).magnitude;
 			if(dist < min){
-				tReturn = azLocal;
+				closest = zone;
 				min = dist;
 			}
 		}
 		
-		return tReturn;
+		return closest;
 	}
 	
 	public virtual void OnTriggerEnter(Collider coll){
@@ -1809,7 +1805,7 @@ public class WolfWalker : MonoBehaviour {
                     ((MateFSM)mate.GetComponent(typeof(MateFSM))).HelpWith(Cursor3D.hoverCreature.transform);
                 }
 
-				pc.SetLock((Transform)coll.transform);
+				pc.SetLock(coll.transform);
 				lastLock = coll.transform;
 				
 				if(Cursor3D.hoverCreature.isElk())
@@ -1817,7 +1813,7 @@ public class WolfWalker : MonoBehaviour {
 			}
 		}else if(coll.gameObject.GetComponent(typeof(Carcass))){
 			Cursor3D.singleton.activeActionZone = (ActionZone)coll.gameObject.GetComponent(typeof(ActionZone));
-			pc.SetLock((Transform)coll.transform);
+			pc.SetLock(coll.transform);
 			missionManager.RegisterEvent(MissionEvent.AimCarcass);
 		}
 	}
@@ -1837,7 +1833,7 @@ public class WolfWalker : MonoBehaviour {
 			// carcass, so the next bite eats instead.
 			if(Cursor3D.hoverCreature && Cursor3D.hoverCreature.health <= 1 && Cursor3D.hoverCreature &&
 					Cursor3D.hoverCreature.GetComponentInChildren(typeof(Carcass))){
-				GameObject carcass = ((Carcass)Cursor3D.hoverCreature.GetComponentInChildren(typeof(Carcass))).gameObject;
+				GameObject carcass = Cursor3D.hoverCreature.GetComponentInChildren(typeof(Carcass)).gameObject;
 				if(carcass)
 					Cursor3D.singleton.activeActionZone = (ActionZone)carcass.GetComponent(typeof(ActionZone));
 			}
@@ -1848,13 +1844,13 @@ public class WolfWalker : MonoBehaviour {
 			if(!pc.HasLock() && Time.time > Cursor3D.singleton.mouseMovedTimer + Cursor3D.singleton.mouseMovedTime + 0.4f){
 				Cursor3D.hoverCreature = (Physiology)coll.transform.root.gameObject.GetComponent(typeof(Physiology));
 				Cursor3D.singleton.activeActionZone = GetClosestActionZone(coll.transform.root);
-				pc.SetLock((Transform)coll.transform);
+				pc.SetLock(coll.transform);
 			}
-		}else if(coll.gameObject.layer == azLayer && (Carcass)coll.gameObject.GetComponent(typeof(Carcass)) &&
+		}else if(coll.gameObject.layer == azLayer && coll.gameObject.GetComponent(typeof(Carcass)) &&
 				Time.time > Cursor3D.singleton.mouseMovedTimer + Cursor3D.singleton.mouseMovedTime + reclaimCarcassLockTime){
 				
 				Cursor3D.singleton.activeActionZone = (ActionZone)coll.gameObject.GetComponent(typeof(ActionZone));
-				pc.SetLock((Transform)coll.transform);
+				pc.SetLock(coll.transform);
 		}
 	}
 	
@@ -1873,7 +1869,7 @@ public class WolfWalker : MonoBehaviour {
 				Cursor3D.singleton.activeActionZone = null;
 				Cursor3D.hoverCreature = null;
 			}
-		}else if((Carcass)coll.GetComponent(typeof(Carcass))){
+		}else if(coll.GetComponent(typeof(Carcass))){
 			pc.ReleaseLock();
 			Cursor3D.singleton.activeActionZone = null;
 			Cursor3D.hoverCreature = null;
@@ -1881,7 +1877,7 @@ public class WolfWalker : MonoBehaviour {
 		
 	}
 	
-	public virtual void GrizzlyAsksForSpeed(GrizzlyFSM fsm){
-		fsm.SetEscapeSpeed(moveSpeed);
+	public virtual void GrizzlyAsksForSpeed(GrizzlyFSM grizzly){
+		grizzly.SetEscapeSpeed(moveSpeed);
 	}
 }
