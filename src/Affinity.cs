@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Sends pack affinity to the meters every frame. It starts disabled and is registered for the
-/// episode 2.
+/// second episode.
 /// </summary>
 [System.Serializable]
 public class Affinity : UnityEngine.MonoBehaviour
